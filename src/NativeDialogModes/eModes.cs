@@ -1,0 +1,10 @@
+namespace NativeDialogModes
+{
+	#if UNITY_ANDROID
+	public enum eModes
+	{
+		WEBVIEW_DIALOG_MODE = 0,
+		FAST_APP_SWITCH_SHARE_DIALOG = 1
+	}
+	#endif
+}
