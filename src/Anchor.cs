@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Nine screen anchor points, then the whole screen and no anchor.
+/// Nine screen anchor points, then the whole screen and no anchor; eMax counts them.
 /// </summary>
 public enum Anchor : int
 {
@@ -9,5 +9,6 @@ public enum Anchor : int
 	eML, eMC, eMR,
 	eDL, eDC, eDR,
 	eFull,
-	eNone
+	eNone,
+	eMax	// count sentinel, keep last
 }

@@ -10,16 +10,3 @@ public enum BGMKey : int
 	/// </summary>
 	eBGMMAX,
 }
-public enum BreedingTankPhase
-{
-	eEmpty,
-	eBreed,
-	eChild,
-	eBuy,
-}
-public enum BreedingWindowPhase
-{
-	eBreedingMainWindow,
-	eSelfMatingWindow,        //의도하지 않은 교배요청인 경우
-	eNone,
-}

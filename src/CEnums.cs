@@ -290,7 +290,8 @@ public enum MenuState
 	eRandomVisit,
 	eFood,
 	eHelp,
-	eGiftItem
+	eGiftItem,
+	eNone						// no state; never set, only compared
 };
 
 

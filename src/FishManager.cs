@@ -1985,12 +1985,12 @@ public class FishManager : InteractionResponder
 			GUI.depth = 2;
 			
 			Rect rMainRectForGUI = GUIManager.GetRectAResize(-441, -159, 308, 218, Anchor.eMC);
-			GUI.Box(GUIManager.GetRectAResize(-444, -162, 314, 224), string.Empty, texMatingBox_.guiStyle);
-			GUI.Box(GUIManager.GetRectAResize(121, -162, 314, 224), string.Empty, texMatingBox_.guiStyle);
+			GUI.Box(GUIManager.GetRectAResize(-444, -162, 314, 224, Anchor.eMC), string.Empty, texMatingBox_.guiStyle);
+			GUI.Box(GUIManager.GetRectAResize(121, -162, 314, 224, Anchor.eMC), string.Empty, texMatingBox_.guiStyle);
 			GUI.Box(rMainRectForGUI, string.Empty, texMatingBG_.guiStyle);
-			GUI.Box(GUIManager.GetRectAResize(124, -159, 308, 218), string.Empty, texMatingBG_.guiStyle);
+			GUI.Box(GUIManager.GetRectAResize(124, -159, 308, 218, Anchor.eMC), string.Empty, texMatingBG_.guiStyle);
 			
-			GUI.DrawTexture(GUIManager.GetRectAResize(-543, -306, 512, 512), pRTexSelectedFish_); 
+			GUI.DrawTexture(GUIManager.GetRectAResize(-543, -306, 512, 512, Anchor.eMC), pRTexSelectedFish_); 
 			
 			GUI.Box(pFollowBonus_.rect, string.Empty, pFollowBonus_.guiStyle);
 			if(GUI.Button(pFollowBtn_.rect, string.Empty, pFollowBtn_.guiStyle))
@@ -2000,9 +2000,9 @@ public class FishManager : InteractionResponder
 			}
 			
 			if(BreedingManager.shared.pSelectedFishInfo_ != null)
-				GUI.Label(GUIManager.GetRectAResize(-441, -190, 228, 22), BreedingManager.shared.pSelectedFishInfo_.pData_.sName_, pNanum20WhiteML_.guiStyle);
+				GUI.Label(GUIManager.GetRectAResize(-441, -190, 228, 22, Anchor.eMC), BreedingManager.shared.pSelectedFishInfo_.pData_.sName_, pNanum20WhiteML_.guiStyle);
 			if(pTargetFishInfo_ != null)
-				GUI.Label(GUIManager.GetRectAResize(124, -190, 228, 22), pTargetFishInfo_.pData_.sName_, pNanum20WhiteML_.guiStyle);
+				GUI.Label(GUIManager.GetRectAResize(124, -190, 228, 22, Anchor.eMC), pTargetFishInfo_.pData_.sName_, pNanum20WhiteML_.guiStyle);
 			
 			OnGUIBabyFollowTargetSCRView();
 			
@@ -2033,7 +2033,7 @@ public class FishManager : InteractionResponder
 				
 				GUI.depth = 2;
 				// 물고기
-				GUI.DrawTexture(GUIManager.GetRectAResize(-462, -258, 512, 512), pRTexSelectedFish_);
+				GUI.DrawTexture(GUIManager.GetRectAResize(-462, -258, 512, 512, Anchor.eMC), pRTexSelectedFish_);
 				
 				if(bPopMoveToMainTank_ == false)
 				{
@@ -2049,18 +2049,18 @@ public class FishManager : InteractionResponder
 
                 GUI.depth = 3;
 
-				GUI.Label(GUIManager.GetRectAResize(-345, 101, 288, 30), pSelectedFishStat.pFishInfo_.pData_.sName_, pNanum20WhiteMC_.guiStyle); 
+				GUI.Label(GUIManager.GetRectAResize(-345, 101, 288, 30, Anchor.eMC), pSelectedFishStat.pFishInfo_.pData_.sName_, pNanum20WhiteMC_.guiStyle); 
 	
-                GUI.Box(GUIManager.GetRectAResize(229, -106, 81, 32), string.Empty, pIcoGrow_.guiStyle);    
+                GUI.Box(GUIManager.GetRectAResize(229, -106, 81, 32, Anchor.eMC), string.Empty, pIcoGrow_.guiStyle);    
 				GUIManager.DrawBarLeft(cGrowthBGRect_, 	pBarBGStyle_.guiStyle, 
 														cGrowthGaugeRect_, 	pBarGaugeStyle_.guiStyle, pSelectedFishStat.getGrowth());
 				if(pSelectedFishStat.pFishInfo_.sBody_.Contains("Baby") == true)
 				{
-					GUI.Label(GUIManager.GetRectAResize(2, -74, 299, 31), "1 / " + pSelectedFishStat.pFishInfo_.pData_.iMaxAge_.ToString(), pNanum16WhiteMC_.guiStyle);
+					GUI.Label(GUIManager.GetRectAResize(2, -74, 299, 31, Anchor.eMC), "1 / " + pSelectedFishStat.pFishInfo_.pData_.iMaxAge_.ToString(), pNanum16WhiteMC_.guiStyle);
 				}
 				else
 				{
-					GUI.Label(GUIManager.GetRectAResize(2, -74, 299, 31), pSelectedFishStat.pFishInfo_.iCurrAge_.ToString() + " / " + pSelectedFishStat.pFishInfo_.pData_.iMaxAge_.ToString(), pNanum16WhiteMC_.guiStyle);
+					GUI.Label(GUIManager.GetRectAResize(2, -74, 299, 31, Anchor.eMC), pSelectedFishStat.pFishInfo_.iCurrAge_.ToString() + " / " + pSelectedFishStat.pFishInfo_.pData_.iMaxAge_.ToString(), pNanum16WhiteMC_.guiStyle);
 				}
 	
 				sSatietyTime_ = pSelectedFishStat.getRemainSatietyTimeToString();
@@ -2099,20 +2099,20 @@ public class FishManager : InteractionResponder
 						}
 					}
 				}
-				GUI.Box(GUIManager.GetRectAResize(13, -170, 76, 51), string.Empty, pFoodImage_);
+				GUI.Box(GUIManager.GetRectAResize(13, -170, 76, 51, Anchor.eMC), string.Empty, pFoodImage_);
 				
-				GUI.Box(GUIManager.GetRectAResize(229, -26, 81, 32), string.Empty, pIcoSatiety_.guiStyle);
+				GUI.Box(GUIManager.GetRectAResize(229, -26, 81, 32, Anchor.eMC), string.Empty, pIcoSatiety_.guiStyle);
 				GUIManager.DrawBarLeft(cSatietyBGRect_, 	pBarBGStyle_.guiStyle, 
 														cSatietyGaugeRect_, 	pBarGaugeStyle_.guiStyle, 
 														pSelectedFishStat.getSatiety());
-				GUI.Label(GUIManager.GetRectAResize(2, 8, 299, 31), GUIManager.GetText("fish_next_grow_time")+sSatietyTime_, pNanum16WhiteMC_.guiStyle);
+				GUI.Label(GUIManager.GetRectAResize(2, 8, 299, 31, Anchor.eMC), GUIManager.GetText("fish_next_grow_time")+sSatietyTime_, pNanum16WhiteMC_.guiStyle);
 					
 
-				GUI.Box(GUIManager.GetRectAResize(229, 58, 81, 32), string.Empty, pIcoHappy_.guiStyle);
+				GUI.Box(GUIManager.GetRectAResize(229, 58, 81, 32, Anchor.eMC), string.Empty, pIcoHappy_.guiStyle);
 				GUIManager.DrawBarLeft(cHappinessBGRect_, 	pBarBGStyle_.guiStyle, 
 															cHappinessGaugeRect_, pBarGaugeStyle_.guiStyle, 
 															pSelectedFishStat.getHappiness());				
-				GUI.Label(GUIManager.GetRectAResize(2, 90, 299, 31), (int)(100 * pSelectedFishStat.getHappiness()) + "%", pNanum16WhiteMC_.guiStyle);
+				GUI.Label(GUIManager.GetRectAResize(2, 90, 299, 31, Anchor.eMC), (int)(100 * pSelectedFishStat.getHappiness()) + "%", pNanum16WhiteMC_.guiStyle);
 								
 				if(PlayerManager.shared.bVisitFriend_ == true)
 				{
@@ -2122,16 +2122,16 @@ public class FishManager : InteractionResponder
 						{
 							// 부화비용
 							bool bIsEnough = PlayerManager.shared.iCoin_ >= pSelectedFishStat.pFishInfo_.pData_.iStorePrice_;
-							GUI.Label(GUIManager.GetRectAResize(-430 - iSize_, 144, 200, 30), GUIManager.GetText("breeding_money"), pNanum20WhiteMR_.guiStyle);
-							GUI.Label(GUIManager.GetRectAResize(-160 - iSize_, 144, 200, 30), pSelectedFishStat.pFishInfo_.pData_.iStorePrice_.ToString("###,##0") + GUIManager.GetText("string_coins"), bIsEnough ? pNanum20WhiteML_.guiStyle : pNanum20RedML_.guiStyle);
-							GUI.Box(GUIManager.GetRectAResize(-220 - iSize_, 131, 56, 54), string.Empty, pCoinTex_.guiStyle);
+							GUI.Label(GUIManager.GetRectAResize(-430 - iSize_, 144, 200, 30, Anchor.eMC), GUIManager.GetText("breeding_money"), pNanum20WhiteMR_.guiStyle);
+							GUI.Label(GUIManager.GetRectAResize(-160 - iSize_, 144, 200, 30, Anchor.eMC), pSelectedFishStat.pFishInfo_.pData_.iStorePrice_.ToString("###,##0") + GUIManager.GetText("string_coins"), bIsEnough ? pNanum20WhiteML_.guiStyle : pNanum20RedML_.guiStyle);
+							GUI.Box(GUIManager.GetRectAResize(-220 - iSize_, 131, 56, 54, Anchor.eMC), string.Empty, pCoinTex_.guiStyle);
 						}	
 					}
 				}
 				else
 				{
-					GUI.Label(GUIManager.GetRectAResize(-220, 144, 200, 30), pSelectedFishStat.pFishInfo_.getSalePrice().ToString("###,##0") + GUIManager.GetText("string_coins"), pNanum20WhiteML_.guiStyle);
-					GUI.Box(GUIManager.GetRectAResize(-280, 131, 56, 54), string.Empty, pCoinTex_.guiStyle);
+					GUI.Label(GUIManager.GetRectAResize(-220, 144, 200, 30, Anchor.eMC), pSelectedFishStat.pFishInfo_.getSalePrice().ToString("###,##0") + GUIManager.GetText("string_coins"), pNanum20WhiteML_.guiStyle);
+					GUI.Box(GUIManager.GetRectAResize(-280, 131, 56, 54, Anchor.eMC), string.Empty, pCoinTex_.guiStyle);
 				}				
 				
 				if(PlayerManager.shared.bVisitFriend_ == true)
@@ -2794,8 +2794,8 @@ public class FishManager : InteractionResponder
         GUI.Box(pSubWindowStyle_.rect, string.Empty, pSubWindowStyle_.guiStyle);
 		GUI.Box(pSellPopupTitle_.rect, string.Empty, pSellPopupTitle_.guiStyle);
 
-		GUI.Label(GUIManager.GetRectAResize(25, 20, 200, 22), pStat.pFishInfo_.getSalePrice().ToString(), pNanum20WhiteML_.guiStyle);
-		GUI.Label(GUIManager.GetRectAResize(25, 70, 200, 22), pStat.pFishInfo_.getMaxSalePrice().ToString(), pNanum20WhiteML_.guiStyle);
+		GUI.Label(GUIManager.GetRectAResize(25, 20, 200, 22, Anchor.eMC), pStat.pFishInfo_.getSalePrice().ToString(), pNanum20WhiteML_.guiStyle);
+		GUI.Label(GUIManager.GetRectAResize(25, 70, 200, 22, Anchor.eMC), pStat.pFishInfo_.getMaxSalePrice().ToString(), pNanum20WhiteML_.guiStyle);
 		
 		if(GUI.Button(GUIManager.GetRectAResize(-201, 116, 181, 94, Anchor.eMC), string.Empty, pOKButtonStyle_.guiStyle))
 		{
@@ -4671,7 +4671,7 @@ public class FishManager : InteractionResponder
 		GUI.depth = 0;
 		GUI.BeginGroup(rMainRect_);
 		
-		GUI.DrawTexture(GUIManager.GetRectAResize(-582, -467, 512, 512), rtexTargetFish_);
+		GUI.DrawTexture(GUIManager.GetRectAResize(-582, -467, 512, 512, Anchor.eMC), rtexTargetFish_);
 		
 		GUI.EndGroup();
 	}
@@ -4794,7 +4794,7 @@ public class FishManager : InteractionResponder
     private void windowCongratulation(int iID)
     {
         GUI.Box(texCongratulationBG_.rect, string.Empty, texCongratulationBG_.guiStyle);
-        GUI.DrawTexture(GUIManager.GetRectAResize(-270, -305, 512, 512), pRTexSelectedFish_);
+        GUI.DrawTexture(GUIManager.GetRectAResize(-270, -305, 512, 512, Anchor.eMC), pRTexSelectedFish_);
         if (GUI.Button(GUIManager.GetRectAResize(0, 0, 960, 640, Anchor.eUL), string.Empty, pEmpty_)
         && QuestManager.shared.actableGUI("congratulation_close"))
         {

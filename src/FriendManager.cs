@@ -873,7 +873,7 @@ public class FriendManager : UIButton {
 
 	public void setFriendPhoto(Texture2D pTexture)
 	{
-		if(HistoryManager.shared.iState_ == HistoryState.eActivityCommon)
+		if(HistoryManager.shared.iState_ == HistoryState.eFriendActivity)
 		{
 			foreach (FriendInfo pFriend in HistoryManager.shared.pFriendActivities_)
 			{

@@ -92,7 +92,7 @@ using UnityEngine;
         }
 
         public void sendLog(J9LogType iType, string sContentID, int iVal1, int iVal2, int iVal3, 
-            int iVal4, int iVal5, String sVal1 = null, String sVal2 = null, String sVal3 = null) {
+            int iVal4 = 0, int iVal5 = 0, String sVal1 = null, String sVal2 = null, String sVal3 = null) {
             WWWForm form = new WWWForm();
             if(Application.platform == RuntimePlatform.IPhonePlayer) {
                 // On iPhone only, each underscore-separated part of the content ID is also sent as

@@ -68,7 +68,7 @@ public class LoadingManager : MonoBehaviour
 
     void setTarget()
     {
-        if (iTarget == TARGET.eREV_1_0)
+        if (iTarget == TARGET.eLIVE)
         {
             sServerURL_ = "http://203.0.113.10:10081/J9AquaAndroid/";
             sVersionFile_ = "mlf_version.xml";
@@ -134,8 +134,8 @@ public class LoadingManager : MonoBehaviour
         GUI.depth = 0;
         if (bBannedPlayer_)
         {
-            GUI.Label(GUIManager.GetRectAResize(269.0f, 235.0f, 422.0f, 253.0f), GUIManager.GetText("block_player"), pWindowStyle_);
-            if (GUI.Button(GUIManager.GetRectAResize(405.0f, 400.0f, 150.0f, 50.0f), GUIManager.GetText("aqua_exit"), pButtonStyle_))
+            GUI.Label(GUIManager.GetRectAResize(269.0f, 235.0f, 422.0f, 253.0f, Anchor.eUL), GUIManager.GetText("block_player"), pWindowStyle_);
+            if (GUI.Button(GUIManager.GetRectAResize(405.0f, 400.0f, 150.0f, 50.0f, Anchor.eUL), GUIManager.GetText("aqua_exit"), pButtonStyle_))
             {
                 Plugin.Quit();
             }
@@ -143,8 +143,8 @@ public class LoadingManager : MonoBehaviour
 
         if (bNotReachable_ && (fNetCheckTimer_ > 3.0f))
         {
-             GUI.Box (GUIManager.GetRectAResize(269.0f, 235.0f, 422.0f, 253.0f), GUIManager.GetText("network_access_fail"), pWindowStyle_) ;
-             if (GUI.Button(GUIManager.GetRectAResize(380.0f, 400.0f, 200.0f, 50.0f), GUIManager.GetText("popup_reload"), pButtonStyle_))
+             GUI.Box (GUIManager.GetRectAResize(269.0f, 235.0f, 422.0f, 253.0f, Anchor.eUL), GUIManager.GetText("network_access_fail"), pWindowStyle_) ;
+             if (GUI.Button(GUIManager.GetRectAResize(380.0f, 400.0f, 200.0f, 50.0f, Anchor.eUL), GUIManager.GetText("popup_reload"), pButtonStyle_))
              {
                  fNetCheckTimer_ = 0.0f;
              }
@@ -152,8 +152,8 @@ public class LoadingManager : MonoBehaviour
 
         if (bAppStoreOpenURL_)
         {
-            GUI.Box(GUIManager.GetRectAResize(269.0f, 235.0f, 422.0f, 253.0f), ProgressManager.sharde.GetText("application_version_update"), pWindowStyle_);
-            if (GUI.Button(GUIManager.GetRectAResize(380.0f, 400.0f, 200.0f, 50.0f), ProgressManager.sharde.GetText("go_to_appstore"), pButtonStyle_))
+            GUI.Box(GUIManager.GetRectAResize(269.0f, 235.0f, 422.0f, 253.0f, Anchor.eUL), ProgressManager.sharde.GetText("application_version_update"), pWindowStyle_);
+            if (GUI.Button(GUIManager.GetRectAResize(380.0f, 400.0f, 200.0f, 50.0f, Anchor.eUL), ProgressManager.sharde.GetText("go_to_appstore"), pButtonStyle_))
             {
                 Application.OpenURL(sAppstoreUrl_);
             }
@@ -161,8 +161,8 @@ public class LoadingManager : MonoBehaviour
 
         if (!bServerAvailable_)
         {
-            GUI.Label(GUIManager.GetRectAResize(269.0f, 235.0f, 422.0f, 253.0f), sReason_, pWindowStyle_);
-            if (GUI.Button(GUIManager.GetRectAResize(380.0f, 400.0f, 200.0f, 50.0f), "OK", pButtonStyle_))
+            GUI.Label(GUIManager.GetRectAResize(269.0f, 235.0f, 422.0f, 253.0f, Anchor.eUL), sReason_, pWindowStyle_);
+            if (GUI.Button(GUIManager.GetRectAResize(380.0f, 400.0f, 200.0f, 50.0f, Anchor.eUL), "OK", pButtonStyle_))
             {
                 Application.Quit();
             }

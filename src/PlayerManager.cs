@@ -1780,10 +1780,10 @@ public class PlayerManager : MonoBehaviour
     {
         GUI.depth = 0;
         GUI.Box(pSubWindowStyle_.rect, string.Empty, pSubWindowStyle_.guiStyle);
-        GUI.Label(GUIManager.GetRectAResize(259, 295, 400, 25), GUIManager.GetText("tank_fish_full"), pNanum20WhiteMC_.guiStyle);
-        GUI.Label(GUIManager.GetRectAResize(259, 355, 400, 25), GUIManager.GetText("tank_upgrade_or_buy"), pNanum20WhiteMC_.guiStyle);
+        GUI.Label(GUIManager.GetRectAResize(259, 295, 400, 25, Anchor.eUL), GUIManager.GetText("tank_fish_full"), pNanum20WhiteMC_.guiStyle);
+        GUI.Label(GUIManager.GetRectAResize(259, 355, 400, 25, Anchor.eUL), GUIManager.GetText("tank_upgrade_or_buy"), pNanum20WhiteMC_.guiStyle);
         
-        if (GUI.Button(GUIManager.GetRectAResize(370f, 438f, 181, 94), string.Empty, pPopClose_.guiStyle))
+        if (GUI.Button(GUIManager.GetRectAResize(370f, 438f, 181, 94, Anchor.eUL), string.Empty, pPopClose_.guiStyle))
         {
             SFXManager.shared.play(SFXKey.eButtonClick);
             bSelectedTankIsFull_ = false;
@@ -1794,10 +1794,10 @@ public class PlayerManager : MonoBehaviour
     {
         GUI.depth = -100;
         GUI.Box(pSubWindowStyle_.rect, string.Empty, pSubWindowStyle_.guiStyle);
-        GUI.Label(GUIManager.GetRectAResize(259, 295, 400, 25), GUIManager.GetText("player_state_logout"), pNanum20WhiteMC_.guiStyle);
-        GUI.Label(GUIManager.GetRectAResize(259, 355, 400, 25), GUIManager.GetText("player_state_aqua_exit"), pNanum20WhiteMC_.guiStyle);
+        GUI.Label(GUIManager.GetRectAResize(259, 295, 400, 25, Anchor.eUL), GUIManager.GetText("player_state_logout"), pNanum20WhiteMC_.guiStyle);
+        GUI.Label(GUIManager.GetRectAResize(259, 355, 400, 25, Anchor.eUL), GUIManager.GetText("player_state_aqua_exit"), pNanum20WhiteMC_.guiStyle);
 
-        if (GUI.Button(GUIManager.GetRectAResize(370f, 438f, 181, 94), string.Empty, pCloseBtn_.guiStyle))
+        if (GUI.Button(GUIManager.GetRectAResize(370f, 438f, 181, 94, Anchor.eUL), string.Empty, pCloseBtn_.guiStyle))
         {
             pSubWindowStyle_.release();
             pNanum20WhiteMC_.release();
@@ -1810,10 +1810,10 @@ public class PlayerManager : MonoBehaviour
     {
         GUI.depth = -100;
         GUI.Box(pSubWindowStyle_.rect, string.Empty, pSubWindowStyle_.guiStyle);
-        GUI.Label(GUIManager.GetRectAResize(259, 295, 400, 25), GUIManager.GetText("player_state_change"), pNanum20WhiteMC_.guiStyle);
-        GUI.Label(GUIManager.GetRectAResize(259, 355, 400, 25), GUIManager.GetText("player_state_aqua_exit"), pNanum20WhiteMC_.guiStyle);
+        GUI.Label(GUIManager.GetRectAResize(259, 295, 400, 25, Anchor.eUL), GUIManager.GetText("player_state_change"), pNanum20WhiteMC_.guiStyle);
+        GUI.Label(GUIManager.GetRectAResize(259, 355, 400, 25, Anchor.eUL), GUIManager.GetText("player_state_aqua_exit"), pNanum20WhiteMC_.guiStyle);
 
-        if (GUI.Button(GUIManager.GetRectAResize(370f, 438f, 181, 94), string.Empty, pCloseBtn_.guiStyle))
+        if (GUI.Button(GUIManager.GetRectAResize(370f, 438f, 181, 94, Anchor.eUL), string.Empty, pCloseBtn_.guiStyle))
         {
             pSubWindowStyle_.release();
             pNanum20WhiteMC_.release();
@@ -1826,10 +1826,10 @@ public class PlayerManager : MonoBehaviour
     {
         GUI.depth = -100;
         GUI.Box(pSubWindowStyle_.rect, string.Empty, pSubWindowStyle_.guiStyle);
-        GUI.Label(GUIManager.GetRectAResize(259, 295, 400, 25), GUIManager.GetText("player_state_different_access"), pNanum20WhiteMC_.guiStyle);
-        GUI.Label(GUIManager.GetRectAResize(259, 355, 400, 25), GUIManager.GetText("player_state_aqua_exit"), pNanum20WhiteMC_.guiStyle);
+        GUI.Label(GUIManager.GetRectAResize(259, 295, 400, 25, Anchor.eUL), GUIManager.GetText("player_state_different_access"), pNanum20WhiteMC_.guiStyle);
+        GUI.Label(GUIManager.GetRectAResize(259, 355, 400, 25, Anchor.eUL), GUIManager.GetText("player_state_aqua_exit"), pNanum20WhiteMC_.guiStyle);
 
-        if (GUI.Button(GUIManager.GetRectAResize(370f, 438f, 181, 94), string.Empty, pCloseBtn_.guiStyle))
+        if (GUI.Button(GUIManager.GetRectAResize(370f, 438f, 181, 94, Anchor.eUL), string.Empty, pCloseBtn_.guiStyle))
         {
             pSubWindowStyle_.release();
             pNanum20WhiteMC_.release();
@@ -1850,10 +1850,10 @@ public class PlayerManager : MonoBehaviour
         NotificationInfo pNoti = (NotificationInfo) pNotifications_[0];
         GUI.depth = -100;
         GUI.Box(pSubWindowStyle_.rect, string.Empty, pSubWindowStyle_.guiStyle);
-        GUI.Label(GUIManager.GetRectAResize(259, 295, 400, 25), "NOTIFICATION", pNanum20WhiteMC_.guiStyle);
-        GUI.Label(GUIManager.GetRectAResize(259, 355, 400, 25), pNoti.sContent_, pNanum20WhiteMC_.guiStyle);
+        GUI.Label(GUIManager.GetRectAResize(259, 295, 400, 25, Anchor.eUL), "NOTIFICATION", pNanum20WhiteMC_.guiStyle);
+        GUI.Label(GUIManager.GetRectAResize(259, 355, 400, 25, Anchor.eUL), pNoti.sContent_, pNanum20WhiteMC_.guiStyle);
 
-        if (GUI.Button(GUIManager.GetRectAResize(370f, 438f, 181, 94), string.Empty, pCloseBtn_.guiStyle))
+        if (GUI.Button(GUIManager.GetRectAResize(370f, 438f, 181, 94, Anchor.eUL), string.Empty, pCloseBtn_.guiStyle))
         {
             pNotifications_.Remove(pNoti);
             if (pNotifications_.Count <= 0)
@@ -1999,7 +1999,7 @@ public class PlayerManager : MonoBehaviour
         }
     }
     
-    public void updatePlayerInfos(int iCoin, int iCash, int iExp, int iHeart, int iPop, bool bAdjustHeart)
+    public void updatePlayerInfos(int iCoin, int iCash, int iExp, int iHeart, int iPop = 0, bool bAdjustHeart = false)
     {
         if (iCoin > 0) {
 	        print("got coin : " + iCoin);

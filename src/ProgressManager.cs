@@ -37,7 +37,7 @@ public class ProgressManager : MonoBehaviour
 		
 		// Every language except kr reads the en column.
 		string sLan = "en";
-		if(GUIManager.iLan_ == eLanguage.kr)
+		if(GUIManager.iLan_ == Language.eKr)
 		{
 			sLan = "kr";
 		}

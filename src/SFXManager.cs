@@ -69,38 +69,38 @@ public class SFXManager
         // on write here or on read in play.
         pSFXs_ = new AudioClip[32];
 
-        pSFXs_[(int)SFXKey.eAccessory01] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Accessory_01", typeof(AudioClip));
-        // eAccessory02 gets the same clip as eAccessory01.
-        pSFXs_[(int)SFXKey.eAccessory02] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Accessory_01", typeof(AudioClip));
+        pSFXs_[(int)SFXKey.eAccessory_01] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Accessory_01", typeof(AudioClip));
+        // eAccessory_02 gets the same clip as eAccessory_01.
+        pSFXs_[(int)SFXKey.eAccessory_02] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Accessory_01", typeof(AudioClip));
         pSFXs_[(int)SFXKey.eBreedingComplete] = (AudioClip)DataManager.GetResource("Sounds/Sfx_BreedingComplete", typeof(AudioClip));
         pSFXs_[(int)SFXKey.eBreedingStart] = (AudioClip)DataManager.GetResource("Sounds/Sfx_BreedingStart", typeof(AudioClip));
-        pSFXs_[(int)SFXKey.eBubble01] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Bubble_01", typeof(AudioClip));
-        pSFXs_[(int)SFXKey.eBubble02] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Bubble_02", typeof(AudioClip));
+        pSFXs_[(int)SFXKey.eBubble_01] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Bubble_01", typeof(AudioClip));
+        pSFXs_[(int)SFXKey.eBubble_02] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Bubble_02", typeof(AudioClip));
         pSFXs_[(int)SFXKey.eButtonClick] = (AudioClip)DataManager.GetResource("Sounds/Sfx_ButtonClick", typeof(AudioClip));
         pSFXs_[(int)SFXKey.eBuyLittleFish] = (AudioClip)DataManager.GetResource("Sounds/Sfx_BuyLittleFish", typeof(AudioClip));
         pSFXs_[(int)SFXKey.eCam] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Cam", typeof(AudioClip));
         pSFXs_[(int)SFXKey.eCheer] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Cheer", typeof(AudioClip));
         pSFXs_[(int)SFXKey.eCheerQuest] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Cheer_quest", typeof(AudioClip));
         pSFXs_[(int)SFXKey.eCleanDeco] = (AudioClip)DataManager.GetResource("Sounds/Sfx_CleanDeco", typeof(AudioClip));
-        pSFXs_[(int)SFXKey.eClickFish01] = (AudioClip)DataManager.GetResource("Sounds/Sfx_ClickFish_01", typeof(AudioClip));
-        pSFXs_[(int)SFXKey.eClickFish02] = (AudioClip)DataManager.GetResource("Sounds/Sfx_ClickFish_02", typeof(AudioClip));
-        pSFXs_[(int)SFXKey.eClickFish03] = (AudioClip)DataManager.GetResource("Sounds/Sfx_ClickFish_03", typeof(AudioClip));
-        pSFXs_[(int)SFXKey.eCollect01] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Collect_01", typeof(AudioClip));
-        pSFXs_[(int)SFXKey.eCollect02] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Collect_02", typeof(AudioClip));
-        pSFXs_[(int)SFXKey.eEat01] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Eat_1", typeof(AudioClip));
-        pSFXs_[(int)SFXKey.eEat02] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Eat_2", typeof(AudioClip));
+        pSFXs_[(int)SFXKey.eClickFish_01] = (AudioClip)DataManager.GetResource("Sounds/Sfx_ClickFish_01", typeof(AudioClip));
+        pSFXs_[(int)SFXKey.eClickFish_02] = (AudioClip)DataManager.GetResource("Sounds/Sfx_ClickFish_02", typeof(AudioClip));
+        pSFXs_[(int)SFXKey.eClickFish_03] = (AudioClip)DataManager.GetResource("Sounds/Sfx_ClickFish_03", typeof(AudioClip));
+        pSFXs_[(int)SFXKey.eCollect_01] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Collect_01", typeof(AudioClip));
+        pSFXs_[(int)SFXKey.eCollect_02] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Collect_02", typeof(AudioClip));
+        pSFXs_[(int)SFXKey.eEat_1] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Eat_1", typeof(AudioClip));
+        pSFXs_[(int)SFXKey.eEat_2] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Eat_2", typeof(AudioClip));
         pSFXs_[(int)SFXKey.eFood] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Food", typeof(AudioClip));
         pSFXs_[(int)SFXKey.eFullGrowth] = (AudioClip)DataManager.GetResource("Sounds/Sfx_FullGrowth", typeof(AudioClip));
-        pSFXs_[(int)SFXKey.eGauge01] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Gauge_01", typeof(AudioClip));
-        pSFXs_[(int)SFXKey.eGauge02] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Gauge_02", typeof(AudioClip));
-        pSFXs_[(int)SFXKey.eHappy01] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Happy_01", typeof(AudioClip));
-        pSFXs_[(int)SFXKey.eHappy02] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Happy_02", typeof(AudioClip));
-        pSFXs_[(int)SFXKey.eHappy03] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Happy_03", typeof(AudioClip));
+        pSFXs_[(int)SFXKey.eGauge_01] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Gauge_01", typeof(AudioClip));
+        pSFXs_[(int)SFXKey.eGauge_02] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Gauge_02", typeof(AudioClip));
+        pSFXs_[(int)SFXKey.eHappy_01] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Happy_01", typeof(AudioClip));
+        pSFXs_[(int)SFXKey.eHappy_02] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Happy_02", typeof(AudioClip));
+        pSFXs_[(int)SFXKey.eHappy_03] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Happy_03", typeof(AudioClip));
         pSFXs_[(int)SFXKey.eInactiveButton] = (AudioClip)DataManager.GetResource("Sounds/Sfx_InactiveButton", typeof(AudioClip));
         pSFXs_[(int)SFXKey.ePay] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Pay", typeof(AudioClip));
-        pSFXs_[(int)SFXKey.eSplash01] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Splash_01", typeof(AudioClip));
-        pSFXs_[(int)SFXKey.eSplash02] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Splash_02", typeof(AudioClip));
-        pSFXs_[(int)SFXKey.eSplash03] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Splash_03", typeof(AudioClip));
+        pSFXs_[(int)SFXKey.eSplash_01] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Splash_01", typeof(AudioClip));
+        pSFXs_[(int)SFXKey.eSplash_02] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Splash_02", typeof(AudioClip));
+        pSFXs_[(int)SFXKey.eSplash_03] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Splash_03", typeof(AudioClip));
         pSFXs_[(int)SFXKey.eTouch] = (AudioClip)DataManager.GetResource("Sounds/Sfx_Touch", typeof(AudioClip));
     }
 

@@ -358,7 +358,7 @@ public class SettingManager
         }
 
         //Language Button.
-        if (PlayerManager.pAndroidPublish_ == AndroidPublishKind.eGoogle)
+        if (PlayerManager.pAndroidPublish_ == AndroidPublish.GooglePlay)
         {
             if (GUI.Button(GUIManager.GetRectAResize(-133f, 140f, 512f, 67f, Anchor.eMC), string.Empty,
                 (GUIManager.iLan_ == Language.eKr) ? gsbLanguageKr_.guiStyle : gsbLanguageEn_.guiStyle) == true)
