@@ -142,6 +142,26 @@ namespace UnityEngine
 		}
 	}
 
+	/// One control of a GUI pass: its kind, its rect on the screen, what it shows.
+	internal sealed class GUIControl
+	{
+		internal string sKind_;
+		internal Rect cRect_;
+		internal string sText_;
+		internal string sLook_;
+		internal string sKey_;
+		internal int iWindow_ = -1;
+		internal int iDepth_;
+		internal int iOrder_;
+		internal int iWindowOrder_;
+
+		internal bool interactive { get { return sKind_ == "Button" || sKind_ == "TextField" || sKind_ == "PasswordField" || sKind_ == "Window"; } }
+	}
+
+	/// The immediate-mode GUI. Each frame the host runs a repaint pass over every OnGUI, which
+	/// records what is drawn; a tap first runs an event pass, in which the topmost control under the
+	/// point in the last record gets it: a button returns true when the touch ends on it, a text
+	/// field takes the keyboard. A window takes taps on its rect away from what lies beneath.
 	public static class GUI
 	{
 		public delegate void WindowFunction(int id);
@@ -153,33 +173,217 @@ namespace UnityEngine
 		public static GUISkin skin;
 		public static Matrix4x4 matrix { get { return mMatrix_; } set { mMatrix_ = value; } }
 
+		internal static List<GUIControl> pDrawn_ = new List<GUIControl>();
+		private static List<GUIControl> pDrawing_ = new List<GUIControl>();
+		internal static object pOwner_;
+		private static int iWindow_ = -1;
+		private static int iWindowCount_;
+		private static readonly Dictionary<string, int> pCounts_ = new Dictionary<string, int>();
+		private static readonly List<Vector2> pOffsets_ = new List<Vector2>();
+		private static readonly List<Rect> pClips_ = new List<Rect>();
+
+		internal static string sHot_;
+		internal static string sKeyboard_;
+		internal static string sTyped_ = "";
 		private static string sNextControlName_;
-		private static string sFocused_ = "";
+		private static string sFocusedName_ = "";
 
 		public static void SetNextControlName(string name) { sNextControlName_ = name; }
-		public static string GetNameOfFocusedControl() { return sFocused_; }
+		public static string GetNameOfFocusedControl() { return sFocusedName_; }
 
-		public static void BeginGroup(Rect position) { }
-		public static void EndGroup() { }
-		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) { return scrollPosition; }
-		public static void EndScrollView() { }
+		/// Starts a pass over every OnGUI of the frame.
+		internal static void beginPass(EventType type)
+		{
+			Event.pCurrent_ = new Event();
+			Event.pCurrent_.type = type;
+			pDrawing_ = new List<GUIControl>();
+			pCounts_.Clear();
+			iWindowCount_ = 0;
+			sFocusedName_ = "";
+		}
+
+		/// Ends the pass; a repaint pass becomes what the screen shows.
+		internal static void endPass()
+		{
+			if (Event.pCurrent_.type == EventType.Repaint) pDrawn_ = pDrawing_;
+			if (Event.pCurrent_.type == EventType.MouseUp) sHot_ = null;
+			if (Event.pCurrent_.type == EventType.KeyDown) sTyped_ = "";
+			Event.pCurrent_ = new Event();
+		}
+
+		/// Before each OnGUI: what it draws belongs to pOwner, at no offset, no clip, no matrix.
+		internal static void beginOwner(object pOwner)
+		{
+			pOwner_ = pOwner;
+			pOffsets_.Clear();
+			pClips_.Clear();
+			mMatrix_ = Matrix4x4.identity;
+			color = Color.white;
+			iWindow_ = -1;
+		}
+
+		/// The topmost control of the last repaint under the screen point: windows above the rest,
+		/// the later window above the earlier; beneath them a lower depth above a higher one, then the
+		/// later drawn above the earlier.
+		internal static GUIControl hit(Vector2 point)
+		{
+			GUIControl pBest = null;
+			foreach (GUIControl c in pDrawn_)
+			{
+				if (!c.interactive || !c.cRect_.Contains(point)) continue;
+				if (pBest == null || above(c, pBest)) pBest = c;
+			}
+			return pBest;
+		}
+
+		private static bool above(GUIControl a, GUIControl b)
+		{
+			bool aw = a.iWindow_ >= 0, bw = b.iWindow_ >= 0;
+			if (aw != bw) return aw;
+			if (aw && a.iWindowOrder_ != b.iWindowOrder_) return a.iWindowOrder_ > b.iWindowOrder_;
+			if (!aw && a.iDepth_ != b.iDepth_) return a.iDepth_ < b.iDepth_;
+			return a.iOrder_ > b.iOrder_;
+		}
+
+		/// Records a control and tells whether it has the current event.
+		private static GUIControl control(string kind, Rect position, string text, GUIStyle style, Texture image)
+		{
+			string sOwner = pOwner_ == null ? "" : System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(pOwner_).ToString();
+			string sScope = sOwner + "/" + iWindow_;
+			int n;
+			pCounts_.TryGetValue(sScope, out n);
+			pCounts_[sScope] = n + 1;
+
+			GUIControl c = new GUIControl();
+			c.sKind_ = kind;
+			c.cRect_ = toScreen(position);
+			c.sText_ = text ?? "";
+			c.sLook_ = image != null ? image.name : style != null && style.normal.background != null ? style.normal.background.name : style != null ? style.name : "";
+			c.sKey_ = sScope + "/" + n + "/" + kind;
+			c.iWindow_ = iWindow_;
+			c.iWindowOrder_ = iWindowCount_;
+			c.iDepth_ = depth;
+			c.iOrder_ = pDrawing_.Count;
+			if (pClips_.Count > 0 && !overlaps(pClips_[pClips_.Count - 1], c.cRect_)) return c;
+			pDrawing_.Add(c);
+			return c;
+		}
+
+		private static bool overlaps(Rect a, Rect b)
+		{
+			return a.x < b.x + b.width && b.x < a.x + a.width && a.y < b.y + b.height && b.y < a.y + a.height;
+		}
+
+		/// A rect in the current group, window or scroll view, as it stands on the screen.
+		private static Rect toScreen(Rect r)
+		{
+			Vector2 o = pOffsets_.Count > 0 ? pOffsets_[pOffsets_.Count - 1] : Vector2.zero;
+			Vector3 a = mMatrix_.MultiplyPoint(new Vector3(r.x + o.x, r.y + o.y, 0f));
+			Vector3 b = mMatrix_.MultiplyPoint(new Vector3(r.x + o.x + r.width, r.y + o.y + r.height, 0f));
+			Vector3 c = mMatrix_.MultiplyPoint(new Vector3(r.x + o.x + r.width, r.y + o.y, 0f));
+			Vector3 d = mMatrix_.MultiplyPoint(new Vector3(r.x + o.x, r.y + o.y + r.height, 0f));
+			float x0 = Mathf.Min(Mathf.Min(a.x, b.x), Mathf.Min(c.x, d.x)), x1 = Mathf.Max(Mathf.Max(a.x, b.x), Mathf.Max(c.x, d.x));
+			float y0 = Mathf.Min(Mathf.Min(a.y, b.y), Mathf.Min(c.y, d.y)), y1 = Mathf.Max(Mathf.Max(a.y, b.y), Mathf.Max(c.y, d.y));
+			return new Rect(x0, y0, x1 - x0, y1 - y0);
+		}
+
+		private static void push(Rect position, Vector2 scroll)
+		{
+			Vector2 o = pOffsets_.Count > 0 ? pOffsets_[pOffsets_.Count - 1] : Vector2.zero;
+			Rect cClip = toScreen(position);
+			if (pClips_.Count > 0)
+			{
+				Rect p = pClips_[pClips_.Count - 1];
+				float x0 = Mathf.Max(p.x, cClip.x), y0 = Mathf.Max(p.y, cClip.y);
+				cClip = new Rect(x0, y0, Mathf.Max(0f, Mathf.Min(p.xMax, cClip.xMax) - x0), Mathf.Max(0f, Mathf.Min(p.yMax, cClip.yMax) - y0));
+			}
+			pOffsets_.Add(new Vector2(o.x + position.x - scroll.x, o.y + position.y - scroll.y));
+			pClips_.Add(cClip);
+		}
+
+		private static void pop()
+		{
+			if (pOffsets_.Count == 0) return;
+			pOffsets_.RemoveAt(pOffsets_.Count - 1);
+			pClips_.RemoveAt(pClips_.Count - 1);
+		}
+
+		public static void BeginGroup(Rect position) { push(position, Vector2.zero); }
+		public static void EndGroup() { pop(); }
+
+		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect)
+		{
+			control("ScrollView", position, "", null, null);
+			push(position, scrollPosition);
+			return scrollPosition;
+		}
+
+		public static void EndScrollView() { pop(); }
 
 		public static void Box(Rect position, string text) { Box(position, text, GUIStyle.none); }
-		public static void Box(Rect position, string text, GUIStyle style) { }
+		public static void Box(Rect position, string text, GUIStyle style) { control("Box", position, text, style, null); }
 		public static void Label(Rect position, string text) { Label(position, text, GUIStyle.none); }
-		public static void Label(Rect position, string text, GUIStyle style) { }
-		public static void DrawTexture(Rect position, Texture image) { }
-		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) { }
+		public static void Label(Rect position, string text, GUIStyle style) { control("Label", position, text, style, null); }
+		public static void DrawTexture(Rect position, Texture image) { control("Texture", position, "", null, image); }
+		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) { control("Texture", position, "", null, image); }
 
 		public static bool Button(Rect position, string text) { return Button(position, text, GUIStyle.none); }
-		public static bool Button(Rect position, string text, GUIStyle style) { return false; }
 
-		public static string TextField(Rect position, string text, GUIStyle style) { sNextControlName_ = null; return text; }
-		public static string PasswordField(Rect position, string password, char maskChar, GUIStyle style) { sNextControlName_ = null; return password; }
+		public static bool Button(Rect position, string text, GUIStyle style)
+		{
+			GUIControl c = control("Button", position, text, style, null);
+			if (sHot_ != c.sKey_) return false;
+			if (Event.pCurrent_.type == EventType.MouseDown) sKeyboard_ = null;
+			return Event.pCurrent_.type == EventType.MouseUp;
+		}
+
+		public static string TextField(Rect position, string text, GUIStyle style) { return field("TextField", position, text, style); }
+
+		public static string PasswordField(Rect position, string password, char maskChar, GUIStyle style)
+		{
+			string sText = field("PasswordField", position, password, style);
+			if (pDrawing_.Count > 0 && pDrawing_[pDrawing_.Count - 1].sKind_ == "PasswordField") pDrawing_[pDrawing_.Count - 1].sText_ = new string(maskChar, sText.Length);
+			return sText;
+		}
+
+		/// A text field: a tap on it takes the keyboard; what is typed then is added to its text.
+		private static string field(string kind, Rect position, string text, GUIStyle style)
+		{
+			string sName = sNextControlName_;
+			sNextControlName_ = null;
+			GUIControl c = control(kind, position, text, style, null);
+			if (sHot_ == c.sKey_ && Event.pCurrent_.type == EventType.MouseDown) sKeyboard_ = c.sKey_;
+			if (sKeyboard_ != c.sKey_) return text;
+			sFocusedName_ = sName ?? "";
+			if (Event.pCurrent_.type != EventType.KeyDown || sTyped_.Length == 0) return text;
+			string sText = text ?? "";
+			foreach (char ch in sTyped_)
+			{
+				if (ch == '\b') { if (sText.Length > 0) sText = sText.Substring(0, sText.Length - 1); }
+				else sText += ch;
+			}
+			c.sText_ = sText;
+			return sText;
+		}
 
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text, GUIStyle style)
 		{
-			func(id);
+			int iOuter = iWindow_;
+			iWindowCount_++;
+			iWindow_ = id;
+			control("Window", clientRect, text, style, null);
+			push(clientRect, Vector2.zero);
+			Matrix4x4 mOuter = mMatrix_;
+			try
+			{
+				func(id);
+			}
+			finally
+			{
+				pop();
+				mMatrix_ = mOuter;
+				iWindow_ = iOuter;
+			}
 			return clientRect;
 		}
 	}

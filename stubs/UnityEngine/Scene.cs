@@ -287,6 +287,8 @@ namespace UnityEngine
 		private object pWaitingFor_;
 		private float fWaitLeft_;
 		internal bool bDone_;
+		/// The frame it last ran in: a routine started in a frame goes on in the next one.
+		internal int iSteppedFrame_ = -1;
 
 		internal Coroutine(MonoBehaviour pOwner, IEnumerator pRoutine)
 		{
@@ -294,10 +296,13 @@ namespace UnityEngine
 			pRoutine_ = pRoutine;
 		}
 
+		internal bool waitsForEndOfFrame() { return pWaitingFor_ is WaitForEndOfFrame; }
+
 		/// Resumes the routine if what it waits for is over; false once it has ended.
 		internal bool step(float fDeltaTime)
 		{
 			if (bDone_) return false;
+			iSteppedFrame_ = Engine.iFrame_;
 			if (pWaitingFor_ is WaitForSeconds)
 			{
 				fWaitLeft_ -= fDeltaTime;
