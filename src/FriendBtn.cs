@@ -167,7 +167,7 @@ public class FriendBtn : UIButton
 		{
 			SocialScene.shared.flag_close = false;
 			SocialScene.shared.setJ9Key(LoadingManager.GetPlayerPrefString("J9Key"));
-			SocialScene.shared.setUserEmail(LoadingManager.GetPlayerPrefString("PlayerEmailID"));
+			SocialScene.shared.setUserEmail(LoadingManager.GetPlayerPrefString("PlayerEmaiiID"));
 			SocialScene.shared.setUserName(LoadingManager.GetPlayerPrefString("PlayerNickname"));
 			FriendManager.shared.hide();
 			MenuManager.shared.bMenuDraw_ = false ;

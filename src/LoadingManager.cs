@@ -414,6 +414,7 @@ public class LoadingManager : MonoBehaviour
 
 			case eLoadingState.eLogin:
 				{
+					bBannedPlayer_ = LoginManager.shared.CheckbBannedPlayer();
 					if ( LoginManager.shared.LoginState() )
 					{
 						sJ9Key_ = LoginManager.shared.GetJ9key();

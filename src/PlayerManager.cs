@@ -1168,7 +1168,7 @@ public class PlayerManager : MonoBehaviour
 					SocialScene.shared.menu_ = Menu.ReceivedGiftList;
 					SocialScene.shared.flag_close = false;
 					SocialScene.shared.setJ9Key(LoadingManager.GetPlayerPrefString("J9Key"));
-					SocialScene.shared.setUserEmail(LoadingManager.GetPlayerPrefString("PlayerEmailID"));
+					SocialScene.shared.setUserEmail(LoadingManager.GetPlayerPrefString("PlayerEmaiiID"));
 					SocialScene.shared.setUserName(LoadingManager.GetPlayerPrefString("PlayerNickname"));
 					
 					FriendManager.shared.hide();

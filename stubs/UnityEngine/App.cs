@@ -158,7 +158,7 @@ namespace UnityEngine
 			Directory.CreateDirectory(Application.sDataPath_);
 			List<string> pLines = new List<string>();
 			foreach (KeyValuePair<string, string> p in values()) pLines.Add(escape(p.Key) + "\t" + escape(p.Value));
-			File.WriteAllLines(file(), pLines, Encoding.UTF8);
+			File.WriteAllLines(file(), pLines, new UTF8Encoding(false));
 		}
 
 		private static void set(string key, string value) { values()[key] = value; Save(); }
@@ -326,7 +326,7 @@ namespace UnityEngine
 			}
 		}
 		public static int graphicsMemorySize { get { return 256; } }
-		public static string operatingSystem { get { return "Android OS (stand-in)"; } }
+		public static string operatingSystem { get { return "Android OS 4.4.2 / API-19 (stand-in)"; } }
 	}
 
 	/// The phone's Java side: there is none here. Each call is printed and answers its type's

@@ -46,7 +46,10 @@ namespace UnityEngine
 			Scene.destroy(obj);
 		}
 
-		public static void DestroyImmediate(Object obj) { Destroy(obj); }
+		public static void DestroyImmediate(Object obj)
+		{
+			if (alive(obj)) Scene.destroyNow(obj);
+		}
 
 		public static void DontDestroyOnLoad(Object target)
 		{

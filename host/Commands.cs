@@ -1,0 +1,142 @@
+// The start: the commands read from standard input, one a line, each followed by frames.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using UnityEngine;
+
+namespace Host
+{
+	public sealed class Commands
+	{
+		private readonly TextReader pIn_;
+		private readonly TextWriter pOut_;
+		private const int FRAMES_PER_SECOND = 30;
+
+		public Commands(TextReader pIn, TextWriter pOut)
+		{
+			pIn_ = pIn;
+			pOut_ = pOut;
+		}
+
+		/// Runs the commands until quit or the end of the input; the exit code.
+		public int run()
+		{
+			frames(1);
+			string sLine;
+			while ((sLine = pIn_.ReadLine()) != null)
+			{
+				sLine = sLine.Trim();
+				if (sLine.Length == 0 || sLine.StartsWith("#")) continue;
+				pOut_.WriteLine("> " + sLine);
+				if (!command(sLine) || Application.bQuit_) break;
+			}
+			quit();
+			return 0;
+		}
+
+		private bool command(string sLine)
+		{
+			int i = sLine.IndexOf(' ');
+			string sName = i < 0 ? sLine : sLine.Substring(0, i);
+			string sArgs = i < 0 ? "" : sLine.Substring(i + 1).Trim();
+			string[] pArgs = sArgs.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			switch (sName)
+			{
+				case "wait":
+					frames((int)Math.Round(number(pArgs, 0) * FRAMES_PER_SECOND));
+					break;
+				case "screen":
+					screen();
+					break;
+				case "tap":
+					Engine.tap(new Vector2(number(pArgs, 0), number(pArgs, 1)));
+					settle();
+					break;
+				case "press":
+					press(sArgs);
+					break;
+				case "type":
+					Engine.type(sArgs);
+					settle();
+					break;
+				case "key":
+					if (sArgs != "escape") { pOut_.WriteLine("unknown key " + sArgs); break; }
+					Engine.key(KeyCode.Escape);
+					settle();
+					break;
+				case "pause":
+				case "resume":
+					Engine.broadcast("OnApplicationPause", sName == "pause");
+					settle();
+					break;
+				case "quit":
+					return false;
+				default:
+					pOut_.WriteLine("unknown command " + sName + " (wait S, screen, tap X Y, press NAME, type TEXT, key escape, pause, resume, quit)");
+					break;
+			}
+			return true;
+		}
+
+		private static float number(string[] pArgs, int i)
+		{
+			return pArgs.Length > i ? float.Parse(pArgs[i], CultureInfo.InvariantCulture) : 0f;
+		}
+
+		private void frames(int n)
+		{
+			for (int i = 0; i < n && !Application.bQuit_; i++) Engine.frame();
+		}
+
+		/// Runs the frames that the queued input needs, and one more.
+		private void settle()
+		{
+			do frames(1); while (Engine.pendingInput && !Application.bQuit_);
+			frames(1);
+		}
+
+		private void quit()
+		{
+			Engine.broadcast("OnApplicationQuit", null);
+			pOut_.Flush();
+		}
+
+		/// Taps the UIButton on the named object where it is drawn.
+		private void press(string sName)
+		{
+			UIButton pButton = null;
+			foreach (UIButton b in (UIButton[])UnityEngine.Object.FindObjectsOfType(typeof(UIButton)))
+			{
+				if (b.name == sName) { pButton = b; break; }
+			}
+			if (pButton == null)
+			{
+				pOut_.WriteLine("no button " + sName);
+				return;
+			}
+			Rect r = pButton.cCurrRect_;
+			Engine.tap(new Vector2(r.x + r.width / 2f, r.y + r.height / 2f));
+			settle();
+		}
+
+		/// Prints each control the last frame drew.
+		private void screen()
+		{
+			Dictionary<Rect, string> pViews = new Dictionary<Rect, string>();
+			foreach (UIView v in (UIView[])UnityEngine.Object.FindObjectsOfType(typeof(UIView))) pViews[v.cCurrRect_] = v.name;
+			foreach (GUIControl c in GUI.pDrawn_)
+			{
+				StringBuilder b = new StringBuilder(c.sKind_);
+				if (c.iWindow_ >= 0 && c.sKind_ == "Window") b.Append(" " + c.iWindow_);
+				b.AppendFormat(CultureInfo.InvariantCulture, " ({0:0},{1:0},{2:0},{3:0})", c.cRect_.x, c.cRect_.y, c.cRect_.width, c.cRect_.height);
+				if (c.sText_.Length > 0) b.Append(" \"" + c.sText_.Replace("\n", "\\n") + "\"");
+				if (!string.IsNullOrEmpty(c.sLook_)) b.Append(" [" + c.sLook_ + "]");
+				string sView;
+				if (c.sKind_ == "Button" && pViews.TryGetValue(c.cRect_, out sView)) b.Append(" view=" + sView);
+				pOut_.WriteLine(b.ToString());
+			}
+		}
+	}
+}

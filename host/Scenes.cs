@@ -1,0 +1,42 @@
+// The start: builds the scenes that the code loads, in code, as their Unity scenes would hold them:
+// one object per manager, named as the code finds it, with the inspector values the code needs.
+using System;
+using UnityEngine;
+
+namespace Host
+{
+	public static class Scenes
+	{
+		public static void build(string sName)
+		{
+			switch (sName)
+			{
+				case "Loading": Engine.loadScene(sName, loading); break;
+				default:
+					Debug.Log("Host: the scene " + sName + " is not built here yet");
+					Engine.loadScene(sName, () => { });
+					break;
+			}
+		}
+
+		private static T add<T>(string sObject) where T : Component
+		{
+			return new GameObject(sObject).AddComponent<T>();
+		}
+
+		private static void loading()
+		{
+			GameObject pLoading = new GameObject("LoadingManager");
+			pLoading.AddComponent<AudioSource>();
+			LoadingManager pManager = pLoading.AddComponent<LoadingManager>();
+			pManager.pLoadingGUI_ = add<LoadingGUI>("LoadingGUI");
+			add<LoginManager>("LoginManager");
+			pManager.eProgressManager = add<ProgressManager>("ProgressManager");
+			add<PluginManager>("PluginManager");
+			add<J9LogManager>("J9LogManager");
+			add<DataManager>("DataManager");
+			add<XMLManager>("XMLManager");
+			add<AdManager>("AdManager");
+		}
+	}
+}

@@ -1,0 +1,60 @@
+// Stand-in for the game's server: accounts and login (CreateDeviceAccount, CreateAccount,
+// J9AquaDeviceLogin, J9AquaLogin). A login gives a new j9key of 32 characters.
+using System;
+using System.Collections.Generic;
+
+namespace GameServer
+{
+	public sealed partial class Server
+	{
+		private void addAccountPages()
+		{
+			pPages_["CreateDeviceAccount.aspx"] = f =>
+			{
+				string sDevice = secret(f, "deviceid");
+				if (pState_.findDevice(sDevice) != null) return reply("Device already exist");
+				Account a = new Account();
+				a.sMemberNo_ = sDevice;
+				a.sDeviceID_ = sDevice;
+				a.sNick_ = "Guest" + (pState_.pAccounts_.Count + 1);
+				pState_.pAccounts_.Add(a);
+				return reply("OK");
+			};
+			pPages_["CreateAccount.aspx"] = f =>
+			{
+				string sEmail = secret(f, "acctid");
+				if (pState_.findEmail(sEmail) != null) return reply("Account already exist");
+				Account a = new Account();
+				a.sMemberNo_ = sEmail;
+				a.sEmail_ = sEmail;
+				a.sPassword_ = secret(f, "pwd");
+				a.sNick_ = secret(f, "usernick");
+				a.sGender_ = secret(f, "gender");
+				a.sDeviceID_ = secret(f, "deviceid");
+				pState_.pAccounts_.Add(a);
+				return reply("OK");
+			};
+			pPages_["J9AquaDeviceLogin.aspx"] = f =>
+			{
+				Account a = pState_.findDevice(secret(f, "deviceid"));
+				return a == null ? reply("Cannot find the device") : login(a);
+			};
+			pPages_["J9AquaLogin.aspx"] = f =>
+			{
+				Account a = pState_.findEmail(secret(f, "acctid"));
+				if (a == null) return reply("Account not exist");
+				if (a.sPassword_ != secret(f, "pwd")) return reply("Invalid Password");
+				return login(a);
+			};
+		}
+
+		/// A banned player's reply passes the client's first check (it holds "OK") and stops it at
+		/// the second, which looks for "Banned Player" first.
+		private string login(Account a)
+		{
+			if (pOptions_.pBanned_.Contains(a.sMemberNo_)) return reply("OK", element("Status", "text", "Banned Player"));
+			a.sJ9Key_ = Guid.NewGuid().ToString("N");
+			return reply("OK", element("Login", "j9key", a.sJ9Key_, "usernick", a.sNick_, "iconimagehash", a.sIconImageHash_, "sequence", a.iSequence_));
+		}
+	}
+}

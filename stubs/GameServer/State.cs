@@ -1,0 +1,48 @@
+// Stand-in for the game's server: what it keeps for the run, saved as JSON in a file.
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+
+namespace GameServer
+{
+	public sealed class Account
+	{
+		/// The e-mail for an e-mail account, the device id for a guest: what the client sends as
+		/// its member number.
+		[JsonInclude] public string sMemberNo_;
+		[JsonInclude] public string sEmail_ = "";
+		[JsonInclude] public string sPassword_ = "";
+		[JsonInclude] public string sDeviceID_ = "";
+		[JsonInclude] public string sNick_ = "";
+		[JsonInclude] public string sGender_ = "0";
+		[JsonInclude] public string sJ9Key_ = "";
+		[JsonInclude] public string sIconImageHash_ = "";
+		[JsonInclude] public int iSequence_ = 100000;
+	}
+
+	public sealed class State
+	{
+		[JsonInclude] public List<Account> pAccounts_ = new List<Account>();
+		private string sFile_;
+
+		public static State load(string sFile)
+		{
+			State s = sFile != null && File.Exists(sFile) ? JsonSerializer.Deserialize<State>(File.ReadAllText(sFile)) : new State();
+			s.sFile_ = sFile;
+			return s;
+		}
+
+		public void save()
+		{
+			if (sFile_ == null) return;
+			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(sFile_)));
+			File.WriteAllText(sFile_, JsonSerializer.Serialize(this, new JsonSerializerOptions { WriteIndented = true }));
+		}
+
+		/// A guest account is found by its device.
+		public Account findDevice(string sDevice) { return pAccounts_.Find(a => a.sEmail_ == "" && a.sDeviceID_ == sDevice); }
+		public Account findEmail(string sEmail) { return pAccounts_.Find(a => a.sEmail_ != "" && a.sEmail_ == sEmail); }
+		public Account findKey(string sKey) { return pAccounts_.Find(a => a.sJ9Key_ == sKey); }
+	}
+}
