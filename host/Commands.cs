@@ -121,11 +121,24 @@ namespace Host
 			settle();
 		}
 
+		/// The shown UIView that drew a button: its rect is the button's, and its name the look's
+		/// when several are.
+		private static string view(UIView[] pViews, GUIControl c)
+		{
+			string sFound = null;
+			foreach (UIView v in pViews)
+			{
+				if (v.bHidden_ || v.cCurrRect_ != c.cRect_) continue;
+				if (v.name == c.sLook_) return v.name;
+				sFound = sFound ?? v.name;
+			}
+			return sFound;
+		}
+
 		/// Prints each control the last frame drew.
 		private void screen()
 		{
-			Dictionary<Rect, string> pViews = new Dictionary<Rect, string>();
-			foreach (UIView v in (UIView[])UnityEngine.Object.FindObjectsOfType(typeof(UIView))) pViews[v.cCurrRect_] = v.name;
+			UIView[] pViews = (UIView[])UnityEngine.Object.FindObjectsOfType(typeof(UIView));
 			foreach (GUIControl c in GUI.pDrawn_)
 			{
 				StringBuilder b = new StringBuilder(c.sKind_);
@@ -133,8 +146,8 @@ namespace Host
 				b.AppendFormat(CultureInfo.InvariantCulture, " ({0:0},{1:0},{2:0},{3:0})", c.cRect_.x, c.cRect_.y, c.cRect_.width, c.cRect_.height);
 				if (c.sText_.Length > 0) b.Append(" \"" + c.sText_.Replace("\n", "\\n") + "\"");
 				if (!string.IsNullOrEmpty(c.sLook_)) b.Append(" [" + c.sLook_ + "]");
-				string sView;
-				if (c.sKind_ == "Button" && pViews.TryGetValue(c.cRect_, out sView)) b.Append(" view=" + sView);
+				string sView = c.sKind_ == "Button" ? view(pViews, c) : null;
+				if (sView != null) b.Append(" view=" + sView);
 				pOut_.WriteLine(b.ToString());
 			}
 		}

@@ -31,6 +31,9 @@ namespace Host
 				}
 			}
 
+			// the game parses and prints numbers and dates as the invariant culture does
+			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 			Directory.CreateDirectory(sRun);
 			Application.sDataPath_ = Path.GetFullPath(sRun);
 			Application.ePlatform_ = RuntimePlatform.Android;
@@ -52,6 +55,7 @@ namespace Host
 			try
 			{
 				Engine.pSceneBuilder_ = Scenes.build;
+				Resources.pPrefabFactory_ = Prefabs.build;
 				Scenes.build("Loading");
 				return new Commands(Console.In, Console.Out).run();
 			}

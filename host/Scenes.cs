@@ -12,6 +12,7 @@ namespace Host
 			switch (sName)
 			{
 				case "Loading": Engine.loadScene(sName, loading); break;
+				case "Main": Engine.loadScene(sName, MainScene.build); break;
 				default:
 					Debug.Log("Host: the scene " + sName + " is not built here yet");
 					Engine.loadScene(sName, () => { });

@@ -26,6 +26,8 @@ namespace GameServer
 		public string sDownReason_;
 		/// When set, the version file announces this market version instead of its own.
 		public string sVersion_;
+		/// When set, the server's clock says this time (yyyyMMddHHmmss).
+		public string sNow_;
 		/// Accounts (e-mail or device id) that are banned.
 		public List<string> pBanned_ = new List<string>();
 	}
@@ -60,6 +62,8 @@ namespace GameServer
 			sURL_ = "http://127.0.0.1:" + iPort + "/";
 			pListener_.Prefixes.Add(sURL_);
 			addAccountPages();
+			addPlayerPages();
+			addSocialPages();
 		}
 
 		public void start()
@@ -101,6 +105,7 @@ namespace GameServer
 				pBody = dataFile(Uri.UnescapeDataString(sPath.Substring(5)));
 				if (pBody == null)
 				{
+					Console.Error.WriteLine("GameServer: no file " + sPath);
 					c.Response.StatusCode = 404;
 					c.Response.Close();
 					return;
@@ -127,6 +132,7 @@ namespace GameServer
 				}
 				if (sReply == null)
 				{
+					Console.Error.WriteLine("GameServer: no page " + sPath);
 					c.Response.StatusCode = 404;
 					c.Response.Close();
 					return;

@@ -20,6 +20,7 @@ namespace GameServer
 					case "--server-down": o.sDownReason_ = args[i + 1]; break;
 					case "--version": o.sVersion_ = args[i + 1]; break;
 					case "--ban": o.pBanned_.Add(args[i + 1]); break;
+					case "--now": o.sNow_ = args[i + 1]; break;
 					default: Console.Error.WriteLine("unknown option " + args[i]); return;
 				}
 			}

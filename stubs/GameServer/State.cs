@@ -19,6 +19,20 @@ namespace GameServer
 		[JsonInclude] public string sJ9Key_ = "";
 		[JsonInclude] public string sIconImageHash_ = "";
 		[JsonInclude] public int iSequence_ = 100000;
+
+		/// PlayerInfo's attributes, as UpdatePlayer sends them.
+		[JsonInclude] public Dictionary<string, string> pInfo_ = new Dictionary<string, string>
+		{
+			{ "level", "1" }, { "exp", "0" }, { "coin", "1000" }, { "cash", "10" }, { "heart", "10" },
+			{ "poplevel", "1" }, { "popexp", "0" }, { "defaulttank", "" }, { "defaultfood", "" },
+			{ "quest", "" }, { "reward", "" }, { "stats", "" }, { "fishtreasure", "" },
+		};
+		/// The rows of the player's lists, each an element's attributes, in the order they were added.
+		[JsonInclude] public List<Dictionary<string, string>> pTanks_ = new List<Dictionary<string, string>>();
+		[JsonInclude] public List<Dictionary<string, string>> pFishes_ = new List<Dictionary<string, string>>();
+		[JsonInclude] public List<Dictionary<string, string>> pFoods_ = new List<Dictionary<string, string>>();
+		[JsonInclude] public List<Dictionary<string, string>> pDecorations_ = new List<Dictionary<string, string>>();
+		[JsonInclude] public List<Dictionary<string, string>> pVisitors_ = new List<Dictionary<string, string>>();
 	}
 
 	public sealed class State

@@ -194,6 +194,8 @@ namespace UnityEngine
 	{
 		internal static string sRoot_ = findRoot();
 		internal static readonly Dictionary<string, GameObject> pPrefabs_ = new Dictionary<string, GameObject>();
+		/// Builds the prefab of a path, or null when there is none; the host sets it.
+		internal static Func<string, GameObject> pPrefabFactory_;
 		private static readonly Dictionary<string, Object> pLoaded_ = new Dictionary<string, Object>();
 		private static readonly string[] TEXT_EXTENSIONS = { ".txt", ".xml", ".bytes", ".json", ".html", ".csv" };
 
@@ -214,7 +216,12 @@ namespace UnityEngine
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			GameObject pPrefab;
-			if (pPrefabs_.TryGetValue(path, out pPrefab) && (systemTypeInstance == null || systemTypeInstance == typeof(GameObject))) return pPrefab;
+			if (!pPrefabs_.TryGetValue(path, out pPrefab) && pPrefabFactory_ != null)
+			{
+				pPrefab = Scene.asset(() => pPrefabFactory_(path));
+				if (pPrefab != null) pPrefabs_[path] = pPrefab;
+			}
+			if (pPrefab != null && (systemTypeInstance == null || systemTypeInstance == typeof(GameObject))) return pPrefab;
 			string sKey = path + "|" + (systemTypeInstance == null ? "" : systemTypeInstance.Name);
 			Object pAsset;
 			if (pLoaded_.TryGetValue(sKey, out pAsset)) return pAsset;

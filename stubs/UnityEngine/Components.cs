@@ -207,6 +207,8 @@ namespace UnityEngine
 		public Vector2 mainTextureScale = Vector2.one;
 		public Vector2 mainTextureOffset = Vector2.zero;
 
+		internal Material copy() { return (Material)MemberwiseClone(); }
+
 		public void SetTextureOffset(string propertyName, Vector2 offset) { mainTextureOffset = offset; }
 		public void SetTextureScale(string propertyName, Vector2 scale) { mainTextureScale = scale; }
 	}

@@ -35,6 +35,14 @@ namespace UnityEngine
 			{
 				Scene.bLoading_ = false;
 			}
+			wake();
+		}
+
+		/// Wakes what a scene's build or a prefab's added: their fields as Unity's serializer
+		/// leaves them, then Awake for each on an active object.
+		internal static void wake()
+		{
+			foreach (MonoBehaviour b in Scene.pToAwake_.ToArray()) Scene.serializeDefaults(b, 0);
 			foreach (MonoBehaviour b in Scene.pToAwake_.ToArray())
 			{
 				if (!b.bDestroyed_ && b.gameObject.activeInHierarchy) Scene.awake(b);

@@ -22,6 +22,29 @@ namespace UnityEngine
 
 		internal static void register(GameObject pObject) { pObjects_.Add(pObject); }
 
+		/// Builds an asset (a prefab): its objects are not in the scene and its behaviours never
+		/// wake; their fields are as Unity's serializer leaves them, for Instantiate to copy.
+		internal static GameObject asset(Func<GameObject> build)
+		{
+			int iObjects = pObjects_.Count, iAwake = pToAwake_.Count;
+			bool bLoading = bLoading_;
+			bLoading_ = true;
+			GameObject pAsset;
+			try
+			{
+				pAsset = build();
+			}
+			finally
+			{
+				bLoading_ = bLoading;
+			}
+			List<MonoBehaviour> pNew = pToAwake_.GetRange(iAwake, pToAwake_.Count - iAwake);
+			pToAwake_.RemoveRange(iAwake, pToAwake_.Count - iAwake);
+			pObjects_.RemoveRange(iObjects, pObjects_.Count - iObjects);
+			foreach (MonoBehaviour b in pNew) serializeDefaults(b, 0);
+			return pAsset;
+		}
+
 		/// Tears the scene down: every object but those kept on load (all of them when bAll).
 		internal static void unload(bool bAll)
 		{
@@ -155,6 +178,47 @@ namespace UnityEngine
 			pCoroutines_.RemoveAll(c => c.pOwner_ == pOwner);
 		}
 
+		/// What Unity's serializer gives a behaviour of a scene or prefab: each public field it
+		/// serializes that is null gets a value (a string "", a GUIStyle, an empty array or list, an
+		/// instance of a [Serializable] class with its own fields filled the same way); references
+		/// to engine objects stay as the scene set them.
+		internal static void serializeDefaults(object pTarget, int iDepth)
+		{
+			if (iDepth > 7) return;
+			for (Type t = pTarget.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+			{
+				foreach (FieldInfo pField in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+				{
+					if (pField.IsInitOnly || (pField.Attributes & FieldAttributes.NotSerialized) != 0) continue;
+					object value = pField.GetValue(pTarget);
+					if (value != null)
+					{
+						if (serializable(pField.FieldType) && !pField.FieldType.IsValueType && !(value is string) && !(value is Array) && !(value is IList)) serializeDefaults(value, iDepth + 1);
+						continue;
+					}
+					Type type = pField.FieldType;
+					if (type == typeof(string)) value = "";
+					else if (type.IsArray && (serializable(type.GetElementType()) || typeof(Object).IsAssignableFrom(type.GetElementType()))) value = Array.CreateInstance(type.GetElementType(), 0);
+					else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(type);
+					else if (serializable(type))
+					{
+						value = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+							? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+						serializeDefaults(value, iDepth + 1);
+					}
+					if (value != null) pField.SetValue(pTarget, value);
+				}
+			}
+		}
+
+		/// A class Unity serializes by value: [Serializable] and not an engine object, or a GUIStyle.
+		private static bool serializable(Type type)
+		{
+			if (type == typeof(GUIStyle) || type == typeof(RectOffset)) return true;
+			return type.IsClass && !type.IsAbstract && (type.Attributes & TypeAttributes.Serializable) != 0 && !typeof(Object).IsAssignableFrom(type)
+				&& !typeof(Delegate).IsAssignableFrom(type) && type.Namespace == null;
+		}
+
 		/// Copies a hierarchy: every game object and component, the public fields of each component
 		/// with references inside the hierarchy pointed at the copies.
 		internal static GameObject clone(GameObject pOriginal)
@@ -168,6 +232,8 @@ namespace UnityEngine
 			foreach (KeyValuePair<Component, Component> pPair in pPairs)
 			{
 				copyFields(pPair.Key, pPair.Value, pMap);
+				Renderer pRenderer = pPair.Key as Renderer;
+				if (pRenderer != null) ((Renderer)pPair.Value).materials = Array.ConvertAll(pRenderer.materials, m => m.copy());
 			}
 			bLoading_ = bLoading;
 			foreach (KeyValuePair<Component, Component> pPair in pPairs) added(pPair.Value);
