@@ -57,6 +57,15 @@ namespace Host
 			return b;
 		}
 
+		/// An inspector style with a blank background of its own name.
+		private static GUIStyle style(string sName)
+		{
+			GUIStyle s = new GUIStyle();
+			s.name = sName;
+			s.normal.background = art(sName);
+			return s;
+		}
+
 		private static Texture2D art(string sName)
 		{
 			Texture2D t = new Texture2D(2, 2);
@@ -107,8 +116,16 @@ namespace Host
 			add<DailyBonusManager>(child(null, "DailyBonusManager"));
 			add<FishListManager>(child(null, "FishListManager")).pRoulette_ = art("roulette");
 			add<InteractionManager>(child(null, "InteractionManager")).pTouchEffectTex_ = art("touch_effect");
-			add<MiscManager>(child(null, "MiscManager"));
-			add<DecoManager>(child(null, "DecoManager"));
+			MiscManager pMisc = add<MiscManager>(child(null, "MiscManager"));
+			pMisc.pCoin_ = style("misc_coin");
+			pMisc.pCoin1_ = style("misc_coin1");
+			pMisc.pCoin2_ = style("misc_coin2");
+			pMisc.pStar_ = style("misc_star");
+			pMisc.pStar1_ = style("misc_star1");
+			pMisc.pStar2_ = style("misc_star2");
+			pMisc.pHeart_ = style("misc_heart");
+			pMisc.pSmile_ = style("misc_smile");
+			add<DecoManager>(child(null, "DecoManager")).pCleanBubbleStyle_ = style("clean_bubble");
 
 			PlayerManager pPlayer = add<PlayerManager>(child(null, "PlayerManager"));
 			pPlayer.pFishCam_ = camera(pPlayer.gameObject, "FishCamera", new Vector3(0f, 0f, -100f));
@@ -120,9 +137,6 @@ namespace Host
 			friendManager();
 			shopManager();
 			breedingManager();
-
-			GameObject pFood = child(null, "FoodManager");
-			add<FoodManager>(pFood).pModel_ = Resources.Load<GameObject>("Host/FoodBtn");
 
 			GameObject pCrop = child(null, "ImageCropManager");
 			add<ImageCropManager>(pCrop);
@@ -137,6 +151,13 @@ namespace Host
 			FishManager pManager = add<FishManager>(pObject);
 			pManager.pSelectedFishCamera_ = camera(pObject, "SelectedFishCamera", new Vector3(0f, 0f, -100f));
 			pManager.pTargetCamera_ = camera(pObject, "TargetCamera", new Vector3(0f, 0f, -100f));
+			pManager.pFeedBubbleStyle_ = style("feed_bubble");
+			pManager.pSmileBubbleStyle_ = style("smile_bubble");
+			pManager.pCoinBubbleStyle_ = style("coin_bubble");
+			pManager.pCoinSmileBubbleStyle_ = style("coin_smile_bubble");
+			pManager.pAngryBubbleStyle_ = style("angry_bubble");
+			pManager.pFoodImage_ = style("food_image");
+			pManager.pEmpty_ = new GUIStyle();
 		}
 
 		private static void tankManager()
@@ -180,7 +201,8 @@ namespace Host
 				else if (sName.StartsWith("MenuBuyDeco") || sName.StartsWith("MenuCancelBuyDeco") || sName == "MenuSellDeco" || sName == "MenuMoveDeco") pDelegate = GameObject.Find("DecoManager");
 				float x = (int)pButtons[i, 1];
 				if (sName == "MenuFishInfo") button<FishInfoBtn>(pObject, sName, x, 565, pDelegate, (string)pButtons[i, 2]);
-				else if (sName == "MenuFood") button<UIButton>(pObject, sName, x, 565, pDelegate, (string)pButtons[i, 2]);
+				// the food menu's button is FoodManager, which keeps a food button for each food
+				else if (sName == "MenuFood") button<FoodManager>(pObject, sName, x, 565, pDelegate, (string)pButtons[i, 2]).pModel_ = Resources.Load<GameObject>("Host/FoodBtn");
 				else button<UIButton>(pObject, sName, x, 565, pDelegate, (string)pButtons[i, 2]);
 			}
 			// the extra panel that MenuOpenEtc opens

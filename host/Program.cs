@@ -22,11 +22,13 @@ namespace Host
 					case "--run": sRun = sValue; i++; break;
 					case "--data-server": sDataServer = sValue; i++; break;
 					case "--data": pServer.sDataDir_ = sValue; i++; break;
+					case "--port": pServer.iPort_ = int.Parse(sValue); i++; break;
 					case "--server-down": pServer.sDownReason_ = sValue; i++; break;
 					case "--version": pServer.sVersion_ = sValue; i++; break;
 					case "--ban": pServer.pBanned_.Add(sValue); i++; break;
+					case "--now": pServer.sNow_ = sValue; i++; break;
 					default:
-						Console.Error.WriteLine("usage: Host [--run DIR] [--data-server URL] [--data DIR] [--server-down REASON] [--version V] [--ban ID]");
+						Console.Error.WriteLine("usage: Host [--run DIR] [--data-server URL] [--data DIR] [--port N] [--server-down REASON] [--version V] [--ban ID] [--now yyyyMMddHHmmss]");
 						return 2;
 				}
 			}
@@ -45,8 +47,13 @@ namespace Host
 			{
 				pServer.sDataDir_ = pServer.sDataDir_ ?? Path.Combine(Path.GetDirectoryName(Resources.sRoot_), "..", "data");
 				pServer.sStateFile_ = Path.Combine(Application.sDataPath_, "server-state.json");
+				// the port is kept for the run's folder: requests saved on quit name it, and the
+				// next start replays them there
+				string sPortFile = Path.Combine(Application.sDataPath_, "server-port");
+				if (pServer.iPort_ == 0 && File.Exists(sPortFile)) pServer.iPort_ = int.Parse(File.ReadAllText(sPortFile));
 				pStandIn = new GameServer.Server(pServer);
 				pStandIn.start();
+				File.WriteAllText(sPortFile, pStandIn.iPort_.ToString());
 				sDataServer = pStandIn.sDataURL_;
 			}
 			// the data server is a setting; the game server's address then comes from its version file

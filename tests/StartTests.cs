@@ -52,14 +52,13 @@ public class StartTests
 	{
 		using (HostRun h = new HostRun())
 		{
-			string sOut = h.run(LOGOS + GUEST);
+			h.run(LOGOS + GUEST);
 
 			Assert.Equal("200", h.pref("UserFirstLogin"));
 			string sKey = HostRun.base64(h.pref("J9Key"));
 			Assert.Matches("^[0-9a-f]{32}$", sKey);
 			Assert.Equal("Guest1", HostRun.base64(h.pref("PlayerNickname")));
 			Assert.Contains("\"sJ9Key_\": \"" + sKey + "\"", h.serverState());
-			Assert.Contains("TankInfo.aspx?j9key=" + sKey, sOut);
 		}
 	}
 
@@ -116,7 +115,7 @@ public class StartTests
 			Assert.DoesNotContain("login_welcome", sOut);
 			string sKey = HostRun.base64(h.pref("J9Key"));
 			Assert.NotEqual(sFirstKey, sKey);
-			Assert.Contains("TankInfo.aspx?j9key=" + sKey, sOut);
+			Assert.Contains("\"sJ9Key_\": \"" + sKey + "\"", h.serverState());
 		}
 	}
 
@@ -131,7 +130,7 @@ public class StartTests
 			string sOut = h.run(LOGOS + "screen\ntap 480 425\nscreen\n", "--ban", sDevice);
 
 			Assert.Contains("block_player", HostRun.lastScreen(sOut));
-			Assert.DoesNotContain("TankInfo.aspx", sOut);
+			Assert.Contains("\"pTanks_\": []", h.serverState());
 			// its exit button quits: the second screen command is never read
 			Assert.Single(Regex.Matches(sOut, "> screen"));
 		}

@@ -38,8 +38,11 @@ namespace GameServer
 		private readonly HttpListener pListener_ = new HttpListener();
 		private readonly Dictionary<string, Func<Dictionary<string, string>, string>> pPages_ = new Dictionary<string, Func<Dictionary<string, string>, string>>();
 		private readonly object pLock_ = new object();
+		/// The page being answered.
+		private string sPage_;
 		public readonly State pState_;
 		public readonly string sURL_;
+		public readonly int iPort_;
 		public readonly List<string> pLog_ = new List<string>();
 
 		/// Where the game server's pages are.
@@ -59,6 +62,7 @@ namespace GameServer
 				iPort = ((IPEndPoint)pProbe.LocalEndpoint).Port;
 				pProbe.Stop();
 			}
+			iPort_ = iPort;
 			sURL_ = "http://127.0.0.1:" + iPort + "/";
 			pListener_.Prefixes.Add(sURL_);
 			addAccountPages();
@@ -120,6 +124,7 @@ namespace GameServer
 				lock (pLock_)
 				{
 					pLog_.Add(sPage);
+					sPage_ = sPage;
 					if (!pPages_.TryGetValue(sPage, out pHandler))
 					{
 						sReply = null;

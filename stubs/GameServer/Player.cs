@@ -37,12 +37,25 @@ namespace GameServer
 			});
 		}
 
+		/// The pages the client counts in its sequence number when it sends them (seq++); the
+		/// server counts them as they arrive, so that the two differ only by what never arrived.
+		private static readonly HashSet<string> SEQUENCED = new HashSet<string>
+		{
+			"UpdatePlayer.aspx", "UpdateTank.aspx", "AddFish.aspx", "UpdateFishWithJson.aspx", "RemoveFish.aspx",
+			"AddFood.aspx", "UpdateFoodWithJson.aspx", "UpdateFood.aspx", "AddDeco.aspx", "UpdateDeco.aspx", "RemoveDeco.aspx",
+			"AddFriendWithAccountID.aspx", "AddFriendWithEmail.aspx", "RemoveFriend.aspx", "FriendVisitWithJson.aspx",
+			"GetIconImage.aspx", "UpdateIcon.aspx",
+		};
+
 		/// Runs a page for the account whose j9key the request carries; a key that a newer login
 		/// replaced gets "Wrong J9Key".
 		private string player(Dictionary<string, string> f, Func<Account, string> page)
 		{
 			Account a = pState_.findKey(field(f, "j9key"));
-			return a == null ? reply("Wrong J9Key") : page(a);
+			if (a == null) return reply("Wrong J9Key");
+			// the queued AddTank counts (it sends breed in lower case); the Loading scene's does not
+			if (SEQUENCED.Contains(sPage_) || (sPage_ == "AddTank.aspx" && field(f, "breed") == field(f, "breed").ToLowerInvariant())) a.iSequence_++;
+			return page(a);
 		}
 
 		/// A tank as AddTank and UpdateTank send it: "breed" comes back as "breeding", and a

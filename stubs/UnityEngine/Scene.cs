@@ -202,13 +202,20 @@ namespace UnityEngine
 					else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(type);
 					else if (serializable(type))
 					{
-						value = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-							? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+						value = newSerializable(type);
 						serializeDefaults(value, iDepth + 1);
 					}
 					if (value != null) pField.SetValue(pTarget, value);
 				}
 			}
+		}
+
+		/// A new instance as Unity's serializer makes one: through its parameterless constructor
+		/// where it has one, else without a constructor.
+		private static object newSerializable(Type type)
+		{
+			return type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+				? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 		}
 
 		/// A class Unity serializes by value: [Serializable] and not an engine object, or a GUIStyle.
@@ -313,9 +320,9 @@ namespace UnityEngine
 				copy = pNew;
 				return true;
 			}
-			if ((type.Attributes & TypeAttributes.Serializable) != 0 && !(value is Delegate) && type.GetConstructor(Type.EmptyTypes) != null)
+			if (serializable(type))
 			{
-				copy = Activator.CreateInstance(type);
+				copy = newSerializable(type);
 				copyFields(value, copy, pMap);
 				return true;
 			}
