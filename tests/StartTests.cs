@@ -126,11 +126,13 @@ public class StartTests
 		{
 			h.run(LOGOS + GUEST);
 			string sDevice = Regex.Match(h.serverState(), "\"sDeviceID_\": \"([0-9a-f]+)\"").Groups[1].Value;
+			string sKey = Regex.Match(h.serverState(), "\"sJ9Key_\": \"([0-9a-f]+)\"").Groups[1].Value;
 
 			string sOut = h.run(LOGOS + "screen\ntap 480 425\nscreen\n", "--ban", sDevice);
 
 			Assert.Contains("block_player", HostRun.lastScreen(sOut));
-			Assert.Contains("\"pTanks_\": []", h.serverState());
+			// no key was given: the login went no further
+			Assert.Contains("\"sJ9Key_\": \"" + sKey + "\"", h.serverState());
 			// its exit button quits: the second screen command is never read
 			Assert.Single(Regex.Matches(sOut, "> screen"));
 		}
