@@ -30,7 +30,14 @@ namespace Host
 				sLine = sLine.Trim();
 				if (sLine.Length == 0 || sLine.StartsWith("#")) continue;
 				pOut_.WriteLine("> " + sLine);
-				if (!command(sLine) || Application.bQuit_) break;
+				try
+				{
+					if (!command(sLine) || Application.bQuit_) break;
+				}
+				catch (FormatException)
+				{
+					pOut_.WriteLine("not a number in: " + sLine);
+				}
 			}
 			quit();
 			return 0;
@@ -54,6 +61,14 @@ namespace Host
 					Engine.tap(new Vector2(number(pArgs, 0), number(pArgs, 1)));
 					settle();
 					break;
+				case "hold":
+					Engine.hold(new Vector2(number(pArgs, 0), number(pArgs, 1)), new Vector2(number(pArgs, 0), number(pArgs, 1)), number(pArgs, 2));
+					settle();
+					break;
+				case "drag":
+					Engine.hold(new Vector2(number(pArgs, 0), number(pArgs, 1)), new Vector2(number(pArgs, 2), number(pArgs, 3)), number(pArgs, 4));
+					settle();
+					break;
 				case "press":
 					press(sArgs);
 					break;
@@ -74,7 +89,7 @@ namespace Host
 				case "quit":
 					return false;
 				default:
-					pOut_.WriteLine("unknown command " + sName + " (wait S, screen, tap X Y, press NAME, type TEXT, key escape, pause, resume, quit)");
+					pOut_.WriteLine("unknown command " + sName + " (wait S, screen, tap X Y, hold X Y S, drag X1 Y1 X2 Y2 S, press NAME, type TEXT, key escape, pause, resume, quit)");
 					break;
 			}
 			return true;

@@ -11,6 +11,115 @@ public sealed class HostRun : IDisposable
 
 	public string run(string sCommands, params string[] pOptions)
 	{
+		using (Process pHost = start(pOptions))
+		{
+			pHost.StandardInput.Write(sCommands.Replace("\t", ""));
+			pHost.StandardInput.Close();
+			var pError = pHost.StandardError.ReadToEndAsync();
+			string sOut = pHost.StandardOutput.ReadToEnd();
+			if (!pHost.WaitForExit(120000)) pHost.Kill(true);
+			return sOut + pError.Result;
+		}
+	}
+
+	/// The program, driven a command at a time: what each command printed comes back before the
+	/// next one is typed, as a user at the terminal reads it.
+	public sealed class Session : IDisposable
+	{
+		private readonly Process pHost_;
+
+		internal Session(Process pHost) { pHost_ = pHost; pHost_.ErrorDataReceived += (o, e) => { }; pHost_.BeginErrorReadLine(); }
+
+		public string send(string sCommand)
+		{
+			// the echo of an empty wait marks where the command's output ends
+			pHost_.StandardInput.Write(sCommand + "\nwait 0\n");
+			pHost_.StandardInput.Flush();
+			StringBuilder b = new StringBuilder();
+			string sLine;
+			while ((sLine = pHost_.StandardOutput.ReadLine()) != null && sLine != "> wait 0") b.Append(sLine).Append('\n');
+			return b.ToString();
+		}
+
+		private static readonly System.Text.RegularExpressions.Regex RECT = new System.Text.RegularExpressions.Regex("^(\\w+)[^(]*\\((-?[\\d.]+),(-?[\\d.]+),([\\d.]+),([\\d.]+)\\)");
+
+		/// The centre of the first control on the screen whose line matches the pattern, preferring
+		/// one that no other button covers (fish swim across each other's bubbles).
+		public static string at(string sScreen, string sPattern)
+		{
+			string sFirst = null;
+			string[] pLines = sScreen.Split('\n');
+			foreach (string sLine in pLines)
+			{
+				if (!System.Text.RegularExpressions.Regex.IsMatch(sLine, sPattern)) continue;
+				float[] r = rect(sLine);
+				float x = r[0] + r[2] / 2, y = r[1] + r[3] / 2;
+				string sAt = ((int)x) + " " + ((int)y);
+				sFirst = sFirst ?? sAt;
+				int iCovering = 0;
+				foreach (string sOther in pLines)
+				{
+					float[] o = sOther.StartsWith("Button") ? rect(sOther) : null;
+					if (o != null && x >= o[0] && x < o[0] + o[2] && y >= o[1] && y < o[1] + o[3]) iCovering++;
+				}
+				// a bubble's own touch area covers it once
+				if (iCovering <= 1) return sAt;
+			}
+			return sFirst;
+		}
+
+		private static float[] rect(string sLine)
+		{
+			System.Text.RegularExpressions.Match m = RECT.Match(sLine);
+			if (!m.Success) return null;
+			return new[] { float.Parse(m.Groups[2].Value), float.Parse(m.Groups[3].Value), float.Parse(m.Groups[4].Value), float.Parse(m.Groups[5].Value) };
+		}
+
+		/// Taps the first control matching the pattern that no other button covers, waiting for
+		/// one while the fish swim; what the tap printed.
+		public string tap(string sPattern)
+		{
+			for (int i = 0; i < 20; i++)
+			{
+				string sScreen = send("screen");
+				string sAt = at(sScreen, sPattern);
+				if (sAt != null && at(sScreen, sPattern + ".*") != null && clear(sScreen, sPattern)) return send("tap " + sAt);
+				send("wait 0.3");
+			}
+			return send("tap " + at(send("screen"), sPattern));
+		}
+
+		private static bool clear(string sScreen, string sPattern)
+		{
+			string[] pLines = sScreen.Split('\n');
+			foreach (string sLine in pLines)
+			{
+				if (!System.Text.RegularExpressions.Regex.IsMatch(sLine, sPattern)) continue;
+				float[] r = rect(sLine);
+				float x = r[0] + r[2] / 2, y = r[1] + r[3] / 2;
+				int iCovering = 0;
+				foreach (string sOther in pLines)
+				{
+					float[] o = sOther.StartsWith("Button") ? rect(sOther) : null;
+					if (o != null && x >= o[0] && x < o[0] + o[2] && y >= o[1] && y < o[1] + o[3]) iCovering++;
+				}
+				if (iCovering <= 1) return true;
+			}
+			return false;
+		}
+
+		public void Dispose()
+		{
+			try { pHost_.StandardInput.Close(); } catch (IOException) { }
+			if (!pHost_.WaitForExit(60000)) pHost_.Kill(true);
+			pHost_.Dispose();
+		}
+	}
+
+	public Session session(params string[] pOptions) { return new Session(start(pOptions)); }
+
+	private Process start(string[] pOptions)
+	{
 		ProcessStartInfo p = new ProcessStartInfo("dotnet")
 		{
 			RedirectStandardInput = true,
@@ -22,15 +131,7 @@ public sealed class HostRun : IDisposable
 		p.ArgumentList.Add("--run");
 		p.ArgumentList.Add(sRun_);
 		foreach (string s in pOptions) p.ArgumentList.Add(s);
-		using (Process pHost = Process.Start(p))
-		{
-			pHost.StandardInput.Write(sCommands.Replace("\t", ""));
-			pHost.StandardInput.Close();
-			var pError = pHost.StandardError.ReadToEndAsync();
-			string sOut = pHost.StandardOutput.ReadToEnd();
-			if (!pHost.WaitForExit(120000)) pHost.Kill(true);
-			return sOut + pError.Result;
-		}
+		return Process.Start(p);
 	}
 
 	/// What the last `screen` command printed.

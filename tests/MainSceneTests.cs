@@ -6,15 +6,11 @@ using Xunit;
 /// From login to the Main scene: the tanks, the game data, the player's things, the offline queue.
 public class MainSceneTests
 {
-	private const string GUEST = "wait 7\ntap 481 543\ntap 168 500\ntap 350 566\nwait 2\n";
-	// the tutorial's three steps: next, the extra menu's button, the reward
-	private const string TUTORIAL = "tap 760 390\npress MenuOpenEtc\ntap 720 395\n";
-	private const string NOW = "20261214120000";
+	private const string GUEST = Players.GUEST;
+	private const string TUTORIAL = Players.TUTORIAL;
+	private const string NOW = Players.NOW;
 
-	private static JsonObject account(HostRun h)
-	{
-		return (JsonObject)JsonNode.Parse(h.serverState())["pAccounts_"][0];
-	}
+	private static JsonObject account(HostRun h) { return Players.account(h); }
 
 	[Fact]
 	public void aNewPlayerGetsTanksGameDataAndTheHud()
@@ -42,35 +38,22 @@ public class MainSceneTests
 	[Fact]
 	public void aReturningPlayersFishFoodAndDecorationsComeUp()
 	{
-		using (HostRun h = new HostRun())
+		using (HostRun h = Players.returning())
 		{
-			h.run(GUEST + TUTORIAL + "wait 4\n", "--now", NOW);
-			JsonNode pState = JsonNode.Parse(h.serverState());
-			JsonObject a = (JsonObject)pState["pAccounts_"][0];
-			a["pFishes_"] = JsonNode.Parse("[" + fish("f1", "clownBaby", "Nemo", "clown", 3) + "," + fish("f2", "tangBaby", "Dory", "tang", 7) + "]");
-			a["pFoods_"] = JsonNode.Parse("[{\"id\":\"food1\",\"kind\":\"NormalFood\",\"count\":\"12\"}]");
-			a["pDecorations_"] = JsonNode.Parse("[{\"id\":\"d1\",\"kind\":\"Seaweed\",\"pos\":\"5.000,-8.000,5.000\",\"tankid\":\"tank_01\",\"cleaningtime\":\"20261201000000\"}]");
-			a["pInfo_"]["defaultfood"] = "food1";
-			File.WriteAllText(Path.Combine(h.sRun_, "server-state.json"), pState.ToJsonString());
-
 			string sOut = h.run("wait 10\nscreen\npress MenuFishInfo\nwait 1\nscreen\npress MenuBack\npress MenuFood\nwait 1\nscreen\n", "--now", NOW);
 
 			string[] pScreens = Regex.Split(sOut, "> screen\n");
-			Assert.Contains("\"2\" [s_fishcount]", pScreens[1]);
+			Assert.Contains("\"3\" [s_fishcount]", pScreens[1]);
 			Assert.Equal(2, Regex.Matches(pScreens[1], "\\[coin_smile_bubble\\]").Count);
+			Assert.Single(Regex.Matches(pScreens[1], "\\[angry_bubble\\]"));
 			Assert.Contains("[clean_bubble]", pScreens[1]);
-			// the mini info's age gauges: 3 and 7 of the kind's 10 on a gauge 50 wide
+			// the mini info's age gauges: 3, 7 and 2 of the kind's 10 on a gauge 50 wide
 			Assert.Matches("Box \\(\\d+,\\d+,15,2\\) \\[s_smallbargauge\\]", pScreens[2]);
 			Assert.Matches("Box \\(\\d+,\\d+,35,2\\) \\[s_smallbargauge\\]", pScreens[2]);
-			Assert.Contains("Label (447,498,66,74) \"12\"", pScreens[3]);
+			Assert.Matches("Box \\(\\d+,\\d+,10,2\\) \\[s_smallbargauge\\]", pScreens[2]);
+			Assert.Contains("\"12\"", pScreens[3]);
+			Assert.Contains("\"5\"", pScreens[3]);
 		}
-	}
-
-	private static string fish(string sID, string sKind, string sName, string sBody, int iAge)
-	{
-		return "{\"id\":\"" + sID + "\",\"kind\":\"" + sKind + "\",\"name\":\"" + sName + "\",\"body\":\"" + sBody + "\",\"eye\":\"eye01\",\"tex\":\"" + sBody
-			+ "01\",\"currage\":\"" + iAge + "\",\"fedtime\":\"20261214100000\",\"happytime\":\"20261214100000\",\"happiness\":\"0.5\",\"tankid\":\"tank_01\","
-			+ "\"breedtankid\":\"none\",\"recentfood\":\"none\",\"mouth\":\"\",\"head\":\"\",\"glasses\":\"\",\"hungrytime\":\"20110101000000\"}";
 	}
 
 	[Fact]

@@ -68,6 +68,7 @@ namespace GameServer
 			addAccountPages();
 			addPlayerPages();
 			addSocialPages();
+			addItemPages();
 		}
 
 		public void start()

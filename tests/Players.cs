@@ -1,0 +1,56 @@
+using System.IO;
+using System.Text.Json.Nodes;
+
+/// Players the job tests start from, made through the program itself.
+public static class Players
+{
+	/// The server's clock in the tests (yyyyMMddHHmmss).
+	public const string NOW = "20261214120000";
+	public static readonly string[] CLOCK = { "--now", NOW };
+
+	public const string GUEST = "wait 7\ntap 481 543\ntap 168 500\ntap 350 566\nwait 2\n";
+	// the tutorial's three steps: next, the extra menu's button, the reward
+	public const string TUTORIAL = "tap 760 390\npress MenuOpenEtc\ntap 720 395\n";
+
+	/// A guest who has done the tutorial, with three fish (Nemo and Dory fed two hours ago, Angel fed and
+	/// hungry for three days and angry), 12 basic and 5 calming foods, and a dirty seaweed.
+	public static HostRun returning()
+	{
+		HostRun h = new HostRun();
+		h.run(GUEST + TUTORIAL + "wait 4\n", CLOCK);
+		JsonNode pState = JsonNode.Parse(h.serverState());
+		JsonObject a = (JsonObject)pState["pAccounts_"][0];
+		a["pFishes_"] = JsonNode.Parse("[" + fish("f1", "clownBaby", "Nemo", "clown", 3, "20261214100000", "20110101000000") + ","
+			+ fish("f2", "tangBaby", "Dory", "tang", 7, "20261214100000", "20110101000000") + ","
+			+ fish("f3", "angelBaby", "Angel", "angel", 2, "20261211120000", "20261211120000") + "]");
+		a["pFoods_"] = JsonNode.Parse("[{\"id\":\"food1\",\"kind\":\"NormalFood\",\"count\":\"12\"},{\"id\":\"food3\",\"kind\":\"CalmFood\",\"count\":\"5\"}]");
+		a["pDecorations_"] = JsonNode.Parse("[{\"id\":\"d1\",\"kind\":\"Seaweed\",\"pos\":\"5.000,-8.000,5.000\",\"tankid\":\"tank_01\",\"cleaningtime\":\"20261201000000\"}]");
+		a["pInfo_"]["defaultfood"] = "food1";
+		File.WriteAllText(Path.Combine(h.sRun_, "server-state.json"), pState.ToJsonString());
+		return h;
+	}
+
+	private static string fish(string sID, string sKind, string sName, string sBody, int iAge, string sFed, string sHungry)
+	{
+		return "{\"id\":\"" + sID + "\",\"kind\":\"" + sKind + "\",\"name\":\"" + sName + "\",\"body\":\"" + sBody + "\",\"eye\":\"eye01\",\"tex\":\"" + sBody
+			+ "01\",\"currage\":\"" + iAge + "\",\"fedtime\":\"" + sFed + "\",\"happytime\":\"" + sFed + "\",\"happiness\":\"0.5\",\"tankid\":\"tank_01\","
+			+ "\"breedtankid\":\"none\",\"recentfood\":\"none\",\"mouth\":\"\",\"head\":\"\",\"glasses\":\"\",\"hungrytime\":\"" + sHungry + "\"}";
+	}
+
+	/// The player's record on the server.
+	public static JsonObject account(HostRun h)
+	{
+		return (JsonObject)JsonNode.Parse(h.serverState())["pAccounts_"][0];
+	}
+
+	public static System.Collections.Generic.IEnumerable<JsonNode> fishes(HostRun h) { return (JsonArray)account(h)["pFishes_"]; }
+
+	public static JsonObject fishOf(HostRun h, string sID)
+	{
+		foreach (JsonNode f in (JsonArray)account(h)["pFishes_"])
+		{
+			if ((string)f["id"] == sID) return (JsonObject)f;
+		}
+		return null;
+	}
+}
