@@ -28,8 +28,11 @@ namespace Host
 			while ((sLine = pIn_.ReadLine()) != null)
 			{
 				sLine = sLine.Trim();
-				if (sLine.Length == 0 || sLine.StartsWith("#")) continue;
+				if (sLine.Length == 0) continue;
 				pOut_.WriteLine("> " + sLine);
+				// a comment is echoed and does nothing else
+				if (sLine.StartsWith("#")) continue;
+				if (!sLine.StartsWith("screen") && Engine.release()) settle();
 				try
 				{
 					if (!command(sLine) || Application.bQuit_) break;
@@ -62,9 +65,10 @@ namespace Host
 					settle();
 					break;
 				case "hold":
-					Engine.hold(new Vector2(number(pArgs, 0), number(pArgs, 1)), new Vector2(number(pArgs, 0), number(pArgs, 1)), number(pArgs, 2));
-					settle();
-					break;
+					// the finger stays down: the next command lifts it
+					Engine.press(new Vector2(number(pArgs, 0), number(pArgs, 1)));
+					frames((int)Math.Round(number(pArgs, 2) * FRAMES_PER_SECOND));
+					return true;
 				case "drag":
 					Engine.hold(new Vector2(number(pArgs, 0), number(pArgs, 1)), new Vector2(number(pArgs, 2), number(pArgs, 3)), number(pArgs, 4));
 					settle();
@@ -73,7 +77,8 @@ namespace Host
 					press(sArgs);
 					break;
 				case "type":
-					Engine.type(sArgs);
+					// \b is the keyboard's backspace
+					Engine.type(sArgs.Replace("\\b", "\b"));
 					settle();
 					break;
 				case "key":

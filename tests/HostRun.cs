@@ -32,12 +32,12 @@ public sealed class HostRun : IDisposable
 
 		public string send(string sCommand)
 		{
-			// the echo of an empty wait marks where the command's output ends
-			pHost_.StandardInput.Write(sCommand + "\nwait 0\n");
+			// the echo of a comment marks where the command's output ends
+			pHost_.StandardInput.Write(sCommand + "\n# end\n");
 			pHost_.StandardInput.Flush();
 			StringBuilder b = new StringBuilder();
 			string sLine;
-			while ((sLine = pHost_.StandardOutput.ReadLine()) != null && sLine != "> wait 0") b.Append(sLine).Append('\n');
+			while ((sLine = pHost_.StandardOutput.ReadLine()) != null && sLine != "> # end") b.Append(sLine).Append('\n');
 			return b.ToString();
 		}
 

@@ -12,7 +12,7 @@ public static class Players
 	// the tutorial's three steps: next, the extra menu's button, the reward
 	public const string TUTORIAL = "tap 760 390\npress MenuOpenEtc\ntap 720 395\n";
 
-	/// A guest who has done the tutorial, with three fish (Nemo and Dory fed two hours ago, Angel fed and
+	/// A guest who has done the tutorial, with three fish (Nemo and Dory fed two hours ago, Goldie fed and
 	/// hungry for three days and angry), 12 basic and 5 calming foods, and a dirty seaweed.
 	public static HostRun returning()
 	{
@@ -20,9 +20,9 @@ public static class Players
 		h.run(GUEST + TUTORIAL + "wait 4\n", CLOCK);
 		JsonNode pState = JsonNode.Parse(h.serverState());
 		JsonObject a = (JsonObject)pState["pAccounts_"][0];
-		a["pFishes_"] = JsonNode.Parse("[" + fish("f1", "clownBaby", "Nemo", "clown", 3, "20261214100000", "20110101000000") + ","
-			+ fish("f2", "tangBaby", "Dory", "tang", 7, "20261214100000", "20110101000000") + ","
-			+ fish("f3", "angelBaby", "Angel", "angel", 2, "20261211120000", "20261211120000") + "]");
+		a["pFishes_"] = JsonNode.Parse("[" + fish("f1", "clown_orange", "Nemo", "Clown", "Clown_t_01_00", 3, "20261214100000", "20110101000000") + ","
+			+ fish("f2", "tang_blue", "Dory", "Tang", "Tang_t_02_01", 7, "20261214100000", "20110101000000") + ","
+			+ fish("f3", "goldfish_gold", "Goldie", "Goldfish", "Goldfish_t_03_00", 2, "20261211120000", "20261211120000") + "]");
 		a["pFoods_"] = JsonNode.Parse("[{\"id\":\"food1\",\"kind\":\"NormalFood\",\"count\":\"12\"},{\"id\":\"food3\",\"kind\":\"CalmFood\",\"count\":\"5\"}]");
 		a["pDecorations_"] = JsonNode.Parse("[{\"id\":\"d1\",\"kind\":\"Seaweed\",\"pos\":\"5.000,-8.000,5.000\",\"tankid\":\"tank_01\",\"cleaningtime\":\"20261201000000\"}]");
 		a["pInfo_"]["defaultfood"] = "food1";
@@ -30,10 +30,10 @@ public static class Players
 		return h;
 	}
 
-	private static string fish(string sID, string sKind, string sName, string sBody, int iAge, string sFed, string sHungry)
+	public static string fish(string sID, string sKind, string sName, string sBody, string sTex, int iAge, string sFed, string sHungry)
 	{
-		return "{\"id\":\"" + sID + "\",\"kind\":\"" + sKind + "\",\"name\":\"" + sName + "\",\"body\":\"" + sBody + "\",\"eye\":\"eye01\",\"tex\":\"" + sBody
-			+ "01\",\"currage\":\"" + iAge + "\",\"fedtime\":\"" + sFed + "\",\"happytime\":\"" + sFed + "\",\"happiness\":\"0.5\",\"tankid\":\"tank_01\","
+		return "{\"id\":\"" + sID + "\",\"kind\":\"" + sKind + "\",\"name\":\"" + sName + "\",\"body\":\"" + sBody + "\",\"eye\":\"eye01\",\"tex\":\"" + sTex
+			+ "\",\"currage\":\"" + iAge + "\",\"fedtime\":\"" + sFed + "\",\"happytime\":\"" + sFed + "\",\"happiness\":\"0.5\",\"tankid\":\"tank_01\","
 			+ "\"breedtankid\":\"none\",\"recentfood\":\"none\",\"mouth\":\"\",\"head\":\"\",\"glasses\":\"\",\"hungrytime\":\"" + sHungry + "\"}";
 	}
 

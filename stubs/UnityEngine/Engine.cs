@@ -75,6 +75,28 @@ namespace UnityEngine
 			}
 		}
 
+		/// A finger left on the screen: each frame without other input sees it stationary there.
+		private static Touch? pHeld_;
+
+		/// Puts a finger down at a point of the GUI and keeps it there.
+		internal static void press(Vector2 vGUIPoint)
+		{
+			Vector2 p = new Vector2(vGUIPoint.x, Screen.height - vGUIPoint.y);
+			pTouches_.Enqueue(new Touch { position = p, phase = TouchPhase.Began, tapCount = 1 });
+			pHeld_ = new Touch { position = p, phase = TouchPhase.Stationary, tapCount = 1 };
+		}
+
+		/// Lifts a finger left on the screen; false when there is none.
+		internal static bool release()
+		{
+			if (!pHeld_.HasValue) return false;
+			Touch t = pHeld_.Value;
+			t.phase = TouchPhase.Ended;
+			pTouches_.Enqueue(t);
+			pHeld_ = null;
+			return true;
+		}
+
 		internal static void key(KeyCode eKey) { pKeys_.Enqueue(eKey); }
 
 		/// Text typed into the field that has the keyboard, in the next frame's GUI.
@@ -111,7 +133,7 @@ namespace UnityEngine
 			Input.pTouches_.Clear();
 			Input.pKeysDown_.Clear();
 			Input.bMouseDown_ = Input.bMouseUp_ = false;
-			Touch? pTouch = pTouches_.Count > 0 ? pTouches_.Dequeue() : null;
+			Touch? pTouch = pTouches_.Count > 0 ? pTouches_.Dequeue() : pHeld_;
 			if (pTouch.HasValue)
 			{
 				Input.pTouches_.Add(pTouch.Value);
