@@ -166,6 +166,8 @@ namespace Host
 				b.AppendFormat(CultureInfo.InvariantCulture, " ({0:0},{1:0},{2:0},{3:0})", c.cRect_.x, c.cRect_.y, c.cRect_.width, c.cRect_.height);
 				if (c.sText_.Length > 0) b.Append(" \"" + c.sText_.Replace("\n", "\\n") + "\"");
 				if (!string.IsNullOrEmpty(c.sLook_)) b.Append(" [" + c.sLook_ + "]");
+				// drawn greyed or faded, as the game shows what cannot be used
+				if ((c.cColor_.r + c.cColor_.g + c.cColor_.b) / 3f < 0.9f || c.cColor_.a < 0.9f) b.Append(" dim");
 				string sView = c.sKind_ == "Button" ? view(pViews, c) : null;
 				if (sView != null) b.Append(" view=" + sView);
 				pOut_.WriteLine(b.ToString());

@@ -89,6 +89,16 @@ public sealed class HostRun : IDisposable
 			return send("tap " + at(send("screen"), sPattern));
 		}
 
+		/// The point dy below the centre of the first control matching the pattern on a new screen:
+		/// where a fish is, from its bubble or its mini info.
+		public string below(string sPattern, int dy)
+		{
+			string sAt = at(send("screen"), sPattern);
+			if (sAt == null) return null;
+			string[] p = sAt.Split(' ');
+			return p[0] + " " + (int.Parse(p[1]) + dy);
+		}
+
 		private static bool clear(string sScreen, string sPattern)
 		{
 			string[] pLines = sScreen.Split('\n');

@@ -18,16 +18,18 @@ public static class Players
 	{
 		HostRun h = new HostRun();
 		h.run(GUEST + TUTORIAL + "wait 4\n", CLOCK);
-		JsonNode pState = JsonNode.Parse(h.serverState());
-		JsonObject a = (JsonObject)pState["pAccounts_"][0];
+		change(h, a => seed(a));
+		return h;
+	}
+
+	private static void seed(JsonObject a)
+	{
 		a["pFishes_"] = JsonNode.Parse("[" + fish("f1", "clown_orange", "Nemo", "Clown", "Clown_t_01_00", 3, "20261214100000", "20110101000000") + ","
 			+ fish("f2", "tang_blue", "Dory", "Tang", "Tang_t_02_01", 7, "20261214100000", "20110101000000") + ","
 			+ fish("f3", "goldfish_gold", "Goldie", "Goldfish", "Goldfish_t_03_00", 2, "20261211120000", "20261211120000") + "]");
 		a["pFoods_"] = JsonNode.Parse("[{\"id\":\"food1\",\"kind\":\"NormalFood\",\"count\":\"12\"},{\"id\":\"food3\",\"kind\":\"CalmFood\",\"count\":\"5\"}]");
 		a["pDecorations_"] = JsonNode.Parse("[{\"id\":\"d1\",\"kind\":\"Seaweed\",\"pos\":\"5.000,-8.000,5.000\",\"tankid\":\"tank_01\",\"cleaningtime\":\"20261201000000\"}]");
 		a["pInfo_"]["defaultfood"] = "food1";
-		File.WriteAllText(Path.Combine(h.sRun_, "server-state.json"), pState.ToJsonString());
-		return h;
 	}
 
 	public static string fish(string sID, string sKind, string sName, string sBody, string sTex, int iAge, string sFed, string sHungry)
@@ -35,6 +37,23 @@ public static class Players
 		return "{\"id\":\"" + sID + "\",\"kind\":\"" + sKind + "\",\"name\":\"" + sName + "\",\"body\":\"" + sBody + "\",\"eye\":\"eye01\",\"tex\":\"" + sTex
 			+ "\",\"currage\":\"" + iAge + "\",\"fedtime\":\"" + sFed + "\",\"happytime\":\"" + sFed + "\",\"happiness\":\"0.5\",\"tankid\":\"tank_01\","
 			+ "\"breedtankid\":\"none\",\"recentfood\":\"none\",\"mouth\":\"\",\"head\":\"\",\"glasses\":\"\",\"hungrytime\":\"" + sHungry + "\"}";
+	}
+
+	/// Changes the player's record on the server while the program is not running; what the
+	/// phone saved to send at its next login counts as sent before.
+	public static void change(HostRun h, System.Action<JsonObject> pChange)
+	{
+		File.Delete(Path.Combine(h.sRun_, "files", "Guest1request.xml"));
+		JsonNode pState = JsonNode.Parse(h.serverState());
+		pChange((JsonObject)pState["pAccounts_"][0]);
+		File.WriteAllText(Path.Combine(h.sRun_, "server-state.json"), pState.ToJsonString());
+	}
+
+	public static void addFish(HostRun h, string sFish) { change(h, a => a["pFishes_"].AsArray().Add(JsonNode.Parse(sFish))); }
+
+	public static void addTank(HostRun h, string sID, string sName)
+	{
+		change(h, a => a["pTanks_"].AsArray().Add(JsonNode.Parse("{\"id\":\"" + sID + "\",\"name\":\"" + sName + "\",\"level\":\"1\",\"bg\":\"Blue\",\"sand\":\"BrightSugar\",\"breeding\":\"False\",\"breedtime\":\"20000101000000\"}")));
 	}
 
 	/// The player's record on the server.

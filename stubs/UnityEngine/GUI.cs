@@ -154,6 +154,7 @@ namespace UnityEngine
 		internal int iDepth_;
 		internal int iOrder_;
 		internal int iWindowOrder_;
+		internal Color cColor_;
 
 		internal bool interactive { get { return sKind_ == "Button" || sKind_ == "TextField" || sKind_ == "PasswordField" || sKind_ == "Window"; } }
 	}
@@ -264,6 +265,7 @@ namespace UnityEngine
 			c.iWindowOrder_ = iWindowCount_;
 			c.iDepth_ = depth;
 			c.iOrder_ = pDrawing_.Count;
+			c.cColor_ = color;
 			if (pClips_.Count > 0 && !overlaps(pClips_[pClips_.Count - 1], c.cRect_)) return c;
 			pDrawing_.Add(c);
 			return c;
