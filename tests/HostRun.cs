@@ -86,7 +86,8 @@ public sealed class HostRun : IDisposable
 				if (sAt != null && at(sScreen, sPattern + ".*") != null && clear(sScreen, sPattern)) return send("tap " + sAt);
 				send("wait 0.3");
 			}
-			return send("tap " + at(send("screen"), sPattern));
+			string sLast = at(send("screen"), sPattern);
+			return sLast == null ? "" : send("tap " + sLast);
 		}
 
 		/// The point dy below the centre of the first control matching the pattern on a new screen:

@@ -48,7 +48,12 @@ public class TankJobTests
 			using (HostRun.Session s = play(h))
 			{
 				Assert.Contains("\"600\" [s_coin_text]", s.send("screen"));
-				s.tap("coin_smile_bubble");
+				// a fish swimming across the bubble may take the tap: tap again until one pays
+				for (int i = 0; i < 5 && s.send("screen").Contains("\"600\" [s_coin_text]"); i++)
+				{
+					s.tap("coin_smile_bubble");
+					s.send("wait 2");
+				}
 				s.send("wait 4");
 				Assert.DoesNotContain("\"600\" [s_coin_text]", s.send("screen"));
 			}
@@ -91,8 +96,11 @@ public class TankJobTests
 			using (HostRun.Session s = play(h))
 			{
 				// collect a bubble, so that fish is hungry, then feed it with the basic food
-				s.tap("coin_smile_bubble");
-				s.send("wait 3");
+				for (int i = 0; i < 5 && !s.send("screen").Contains("[feed_bubble]"); i++)
+				{
+					s.tap("coin_smile_bubble");
+					s.send("wait 3");
+				}
 				s.send("press MenuFood\nwait 1");
 				s.send("tap 426 535");
 				s.tap("feed_bubble");
