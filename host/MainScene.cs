@@ -247,20 +247,17 @@ namespace Host
 			GameObject pObject = child(null, "ShopManager");
 			UIButton pHome = button<UIButton>(pObject, "Home", 20, 20, pObject, "showMain");
 			UIButton pMain = button<UIButton>(pObject, "Main", 120, 20, pObject, "showMain");
-			UIButton pSpecial = button<UIButton>(pObject, "Special", 20, 100, pObject, "showSpecialSet");
-			UIButton pFish = button<UIButton>(pObject, "Fish", 20, 180, pObject, "showFishAll");
-			UIButton pDeco = button<UIButton>(pObject, "Deco", 20, 260, pObject, "showDecoPlant");
-			UIButton pFood = button<UIButton>(pObject, "Food", 20, 340, pObject, "showFoodAll");
-			UIButton pCash = button<UIButton>(pObject, "Cash", 20, 420, pObject, "showCashAll");
-			UIButton pCustomize = button<UIButton>(pObject, "Customize", 20, 500, pObject, "showCustomizeEye");
 			UIButton pInventory = button<UIButton>(pObject, "Inventory", 220, 20, pObject, "showInventory");
 			button<UIButton>(pObject, "Close", 860, 20, pObject, "hide");
-			string[] sFish = { "Coin", "Ring", "All" }, sFishAction = { "showFishCoin", "showFishCash", "showFishAll" };
-			for (int i = 0; i < 3; i++) button<UITapButton>(pFish.gameObject, sFish[i], 120 + i * 100, 100, pObject, sFishAction[i]);
-			string[] sDeco = { "Plant", "Coral", "Sand", "BG", "Etc" }, sDecoAction = { "showDecoPlant", "showDecoCoral", "showDecoSand", "showDecoBG", "showDecoEtc" };
-			for (int i = 0; i < 5; i++) button<UITapButton>(pDeco.gameObject, sDeco[i], 120 + i * 100, 100, pObject, sDecoAction[i]);
-			string[] sCustom = { "Eye", "Head", "Glasses", "Mouth" }, sCustomAction = { "showCustomizeEye", "showCustomizeHead", "showCustomizeGlasses", "showCustomizeMouth" };
-			for (int i = 0; i < 4; i++) button<UITapButton>(pCustomize.gameObject, sCustom[i], 120 + i * 100, 100, pObject, sCustomAction[i]);
+			// each shop's tabs sit in a container that turns its first tab on when it opens
+			UITapContainer pSpecial = tabs(pObject, "Special", new[] { "Set", "Discount" }, new[] { "showSpecialSet", "showSpecialDiscount" });
+			UITapContainer pFish = tabs(pObject, "Fish", new[] { "Coin", "Ring", "All" }, new[] { "showFishCoin", "showFishCash", "showFishAll" });
+			UITapContainer pDeco = tabs(pObject, "Deco", new[] { "Plant", "Coral", "Sand", "BG", "Etc" }, new[] { "showDecoPlant", "showDecoCoral", "showDecoSand", "showDecoBG", "showDecoEtc" });
+			UITapContainer pFood = tabs(pObject, "Food", new[] { "All" }, new[] { "showFoodAll" });
+			UITapContainer pCash = tabs(pObject, "Cash", new[] { "All" }, new[] { "showCashAll" });
+			UITapContainer pCustomize = tabs(pObject, "Customize", new[] { "Eye", "Head", "Glasses", "Mouth" }, new[] { "showCustomizeEye", "showCustomizeHead", "showCustomizeGlasses", "showCustomizeMouth" });
+			string[] sInventory = { "All", "Fish", "Deco" }, sInventoryAction = { "showInventoryAll", "showInventoryFish", "showInventoryDeco" };
+			for (int i = 0; i < 3; i++) button<UITapButton>(pInventory.gameObject, sInventory[i], 320 + i * 100, 20, pObject, sInventoryAction[i]);
 			ShopManager pManager = ui<ShopManager>(pObject, 0, 0, 960, 640);
 			pManager.pHome_ = pHome;
 			pManager.pMain_ = pMain;
@@ -276,6 +273,23 @@ namespace Host
 			pManager.pTapBtnNew_ = art("tab_new");
 			pManager.pTapBtnDiscount_ = art("tab_discount");
 			pManager.pItemNew_ = art("item_new");
+		}
+
+		/// A shop's tab row: a container whose first tab is turned on when it opens.
+		private static UITapContainer tabs(GameObject pShop, string sName, string[] sTabs, string[] sActions)
+		{
+			GameObject pObject = child(pShop, sName);
+			UITapButton pFirst = null;
+			for (int i = 0; i < sTabs.Length; i++)
+			{
+				UITapButton pTab = button<UITapButton>(pObject, sTabs[i], 120 + i * 100, 100, pShop, sActions[i]);
+				pTab.pOnImage_ = art(sTabs[i] + "_on");
+				pTab.pOffImage_ = art(sTabs[i] + "_off");
+				pFirst = pFirst ?? pTab;
+			}
+			UITapContainer pContainer = ui<UITapContainer>(pObject, 0, 0, 0, 0);
+			pContainer.pDefault_ = pFirst;
+			return pContainer;
 		}
 
 		private static void breedingManager()
