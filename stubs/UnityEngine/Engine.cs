@@ -160,6 +160,8 @@ namespace UnityEngine
 				{
 					GUIControl c = GUI.hit(p);
 					GUI.sHot_ = c == null || c.sKind_ == "Window" ? null : c.sKey_;
+					GUI.sHotOwner_ = GUI.sHot_ == null ? null : GUI.owner(c.sKey_);
+					GUI.cHotRect_ = c == null ? new Rect() : c.cRect_;
 					if (c == null || (c.sKind_ != "TextField" && c.sKind_ != "PasswordField")) GUI.sKeyboard_ = null;
 				}
 				guiPass(pTouch.Value.phase == TouchPhase.Began ? EventType.MouseDown : EventType.MouseUp);

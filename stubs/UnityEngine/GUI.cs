@@ -184,6 +184,10 @@ namespace UnityEngine
 		private static readonly List<Rect> pClips_ = new List<Rect>();
 
 		internal static string sHot_;
+		/// The owner and rect of the control the finger went down on: the same control when the
+		/// frame draws others before it than the frame before did.
+		internal static string sHotOwner_;
+		internal static Rect cHotRect_;
 		internal static string sKeyboard_;
 		internal static string sTyped_ = "";
 		private static string sNextControlName_;
@@ -271,6 +275,8 @@ namespace UnityEngine
 			return c;
 		}
 
+		internal static string owner(string sKey) { return sKey.Substring(0, sKey.IndexOf('/')); }
+
 		private static bool overlaps(Rect a, Rect b)
 		{
 			return a.x < b.x + b.width && b.x < a.x + a.width && a.y < b.y + b.height && b.y < a.y + a.height;
@@ -313,11 +319,15 @@ namespace UnityEngine
 		public static void BeginGroup(Rect position) { push(position, Vector2.zero); }
 		public static void EndGroup() { pop(); }
 
+		/// The scroll position comes back within what the content lets it scroll: 0 on an axis where
+		/// the content fits.
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect)
 		{
 			control("ScrollView", position, "", null, null);
-			push(position, scrollPosition);
-			return scrollPosition;
+			Vector2 vScroll = new Vector2(Mathf.Clamp(scrollPosition.x, 0f, Mathf.Max(0f, viewRect.width - position.width)),
+			                              Mathf.Clamp(scrollPosition.y, 0f, Mathf.Max(0f, viewRect.height - position.height)));
+			push(position, vScroll);
+			return vScroll;
 		}
 
 		public static void EndScrollView() { pop(); }
@@ -334,7 +344,7 @@ namespace UnityEngine
 		public static bool Button(Rect position, string text, GUIStyle style)
 		{
 			GUIControl c = control("Button", position, text, style, null);
-			if (sHot_ != c.sKey_) return false;
+			if (sHot_ != c.sKey_ && !(sHot_ != null && sHotOwner_ == owner(c.sKey_) && cHotRect_ == c.cRect_)) return false;
 			if (Event.pCurrent_.type == EventType.MouseDown) sKeyboard_ = null;
 			return Event.pCurrent_.type == EventType.MouseUp;
 		}
