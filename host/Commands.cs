@@ -126,10 +126,11 @@ namespace Host
 		/// Taps the UIButton on the named object where it is drawn.
 		private void press(string sName)
 		{
+			// of buttons with the same name, the one shown
 			UIButton pButton = null;
 			foreach (UIButton b in (UIButton[])UnityEngine.Object.FindObjectsOfType(typeof(UIButton)))
 			{
-				if (b.name == sName) { pButton = b; break; }
+				if (b.name == sName && (pButton == null || (pButton.bHidden_ && !b.bHidden_))) pButton = b;
 			}
 			if (pButton == null)
 			{

@@ -77,6 +77,7 @@ public static class GoogleIAB
 
 	public static void purchaseProduct(string sku)
 	{
+		UnityEngine.Debug.Log("Billing: purchase " + sku + (bPaid_ ? ": paid" : ": not paid, no store on this machine"));
 		if (!bPaid_)
 		{
 			GoogleIABManager.purchaseFailed("Purchase not paid: no store on this machine", RESULT_USER_CANCELED);

@@ -39,13 +39,14 @@ namespace GoogleMobileAds.Api
 		}
 	}
 
+	/// Each call is printed, so what the game asks of the banner can be read; nothing is shown.
 	public class BannerView
 	{
-		public BannerView(string adUnitId, AdSize adSize, AdPosition position) { }
+		public BannerView(string adUnitId, AdSize adSize, AdPosition position) { UnityEngine.Debug.Log("Ads: banner " + adUnitId + " at the " + position); }
 
-		public void LoadAd(AdRequest request) { }
-		public void Show() { }
-		public void Hide() { }
+		public void LoadAd(AdRequest request) { UnityEngine.Debug.Log("Ads: banner load (no ad is filled)"); }
+		public void Show() { UnityEngine.Debug.Log("Ads: banner show"); }
+		public void Hide() { UnityEngine.Debug.Log("Ads: banner hide"); }
 	}
 
 	public class InterstitialAd
