@@ -151,3 +151,54 @@ public class ShopTests
 		}
 	}
 }
+
+public class ShopOtherTests
+{
+	private static HostRun.Session play(HostRun h)
+	{
+		HostRun.Session s = h.session(Players.CLOCK);
+		s.send("wait 10");
+		return s;
+	}
+
+	[Fact]
+	public void aFishIsCustomizedWithAnAccessoryBoughtForRings()
+	{
+		using (HostRun h = Players.returning())
+		{
+			using (HostRun.Session s = play(h))
+			{
+				s.send("press MenuShop\nwait 1\ntap 185 390\nwait 2\npress Head\nwait 1\ntap 886 289\nwait 1");
+				Assert.Contains("\"왕관\" [s_nanum32WhiteMC]", s.send("screen"));
+				s.send("tap 70 250\nwait 1\ntap 369 483\nwait 4");
+			}
+			Assert.Contains(Players.fishes(h), f => (string)f["head"] == "crown");
+			Assert.Equal("7", (string)Players.account(h)["pInfo_"]["cash"]);
+		}
+	}
+
+	[Fact]
+	public void theInventoryPlacesAFishAndSellsADecoration()
+	{
+		using (HostRun h = Players.returning())
+		{
+			Players.addFish(h, Players.fish("f7", "tang_blue", "Inky", "Tang", "Tang_t_02_01", 4, "20261214115000", "20110101000000").Replace("\"tankid\":\"tank_01\"", "\"tankid\":\"none\""));
+			Players.change(h, a => a["pDecorations_"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse(
+				"{\"id\":\"d2\",\"kind\":\"Chest\",\"pos\":\"0.000,0.000,0.000\",\"tankid\":\"none\",\"cleaningtime\":\"20261214115000\"}")));
+			using (HostRun.Session s = play(h))
+			{
+				s.send("press MenuShop\nwait 1\npress Inventory\nwait 2");
+				string sList = s.send("screen");
+				Assert.Contains("\"Inky\" [s_shop_item_btn]", sList);
+				Assert.Contains("\"보물상자\" [s_shop_deco_btn]", sList);
+				// the fish goes to the tank
+				s.send("tap 186 221\nwait 1\ntap 280 497\nwait 1\ntap 204 271\ntap 783 485\nwait 1");
+				// the decoration, now first, is sold
+				s.send("tap 186 221\nwait 1\ntap 480 497\nwait 1\ntap 369 483\nwait 4");
+			}
+			Assert.Equal("tank_01", (string)Players.fishOf(h, "f7")["tankid"]);
+			Assert.DoesNotContain(Players.account(h)["pDecorations_"].AsArray(), d => (string)d["id"] == "d2");
+			Assert.Equal("675", (string)Players.account(h)["pInfo_"]["coin"]);
+		}
+	}
+}
