@@ -121,13 +121,15 @@ public class BreedingTests
 		{
 			using (HostRun.Session s = play(h))
 			{
-				s.send("press MenuTank\nwait 0.5\npress MenuTankChange\nwait 1\ntap 479 290\nwait 1");
+				s.send("press MenuTank\nwait 0.5\npress MenuTankChange\nwait 1");
+				s.send("tap " + HostRun.Session.at(s.send("screen"), "s_buytankBtn") + "\nwait 1");
 				Assert.Contains("Button (739,440,181,94) [s_btn_buytank] dim", s.send("screen"));
 			}
 			Players.change(h, a => a["pInfo_"]["cash"] = "30");
 			using (HostRun.Session s = play(h))
 			{
-				s.send("press MenuTank\nwait 0.5\npress MenuTankChange\nwait 1\ntap 479 290\nwait 1\ntap 829 487\nwait 1");
+				s.send("press MenuTank\nwait 0.5\npress MenuTankChange\nwait 1");
+				s.send("tap " + HostRun.Session.at(s.send("screen"), "s_buytankBtn") + "\nwait 1\ntap 829 487\nwait 1");
 				Assert.Contains("\"수조를 구입하시겠습니까?\"", s.send("screen"));
 				s.send("tap 366 485\nwait 2");
 				// a tank tapped twice is the one shown: its fish (none yet) load
