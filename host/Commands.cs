@@ -73,6 +73,10 @@ namespace Host
 					Engine.hold(new Vector2(number(pArgs, 0), number(pArgs, 1)), new Vector2(number(pArgs, 2), number(pArgs, 3)), number(pArgs, 4));
 					settle();
 					break;
+				case "pinch":
+					Engine.pinch(new Vector2(number(pArgs, 0), number(pArgs, 1)), number(pArgs, 2), number(pArgs, 3), number(pArgs, 4));
+					settle();
+					break;
 				case "press":
 					press(sArgs);
 					break;
@@ -94,7 +98,7 @@ namespace Host
 				case "quit":
 					return false;
 				default:
-					pOut_.WriteLine("unknown command " + sName + " (wait S, screen, tap X Y, hold X Y S, drag X1 Y1 X2 Y2 S, press NAME, type TEXT, key escape, pause, resume, quit)");
+					pOut_.WriteLine("unknown command " + sName + " (wait S, screen, tap X Y, hold X Y S, drag X1 Y1 X2 Y2 S, pinch X Y D1 D2 S, press NAME, type TEXT, key escape, pause, resume, quit)");
 					break;
 			}
 			return true;
@@ -160,6 +164,8 @@ namespace Host
 		private void screen()
 		{
 			UIView[] pViews = (UIView[])UnityEngine.Object.FindObjectsOfType(typeof(UIView));
+			// where the tank is seen from: what the camera's moves and zoom change
+			if (Camera.main != null) pOut_.WriteLine(string.Format(CultureInfo.InvariantCulture, "Camera ({0:0.0},{1:0.0},{2:0.0})", Camera.main.transform.position.x, Camera.main.transform.position.y, Camera.main.transform.position.z));
 			foreach (GUIControl c in GUI.pDrawn_)
 			{
 				StringBuilder b = new StringBuilder(c.sKind_);

@@ -178,14 +178,15 @@ namespace Host
 			GameObject pObject = child(null, "MenuManager");
 			view<UIView>(pObject, "DockWide", 0, 560, 880, 80);
 			view<UIView>(pObject, "DockNarrow", 0, 560, 300, 80);
-			view<UIView>(pObject, "EtcBG", 600, 280, 110, 280);
+			// the extra panel stands where MenuManager.cEtcRect_ says it is
+			view<UIView>(pObject, "EtcBG", 0, 67, 145, 338);
 			GameObject pAquaring = GameObject.Find("AquaringManager");
 			// the dock's buttons, in the places of the states that show them
 			object[,] pButtons =
 			{
 				{ "MenuTank", 10, "showTankSubMenus" }, { "MenuFishInfo", 110, "selectFishInfo" }, { "MenuFriend", 210, "showFriendList" },
 				{ "MenuShop", 310, "showShop" }, { "MenuFood", 410, "showFoods" }, { "MenuFishbook_mine", 510, "showMyFishbook" },
-				{ "MenuOpenEtc", 610, "openEtc" }, { "MenuBack", 710, "showStandbyMenus" },
+				{ "MenuBack", 710, "showStandbyMenus" },
 				{ "MenuTankChange", 10, "showChangeTank" }, { "MenuTankBreeding", 110, "showBreedingTank" }, { "MenuDecoEdit", 210, "showEditDeco" },
 				{ "MenuCamera", 310, "showCamera" }, { "MenuTakeAPicture", 410, "takeAPicture" }, { "MenuFishbook_s", 210, "showBreedingFishbook" },
 				{ "MenuFishbook_friend", 510, "showMyFishbook" }, { "MenuGift", 310, "showGiftItem" }, { "MenuHome", 710, "goToHome" },
@@ -206,9 +207,11 @@ namespace Host
 				else button<UIButton>(pObject, sName, x, 565, pDelegate, (string)pButtons[i, 2]);
 			}
 			// the extra panel that MenuOpenEtc opens
-			button<QuestButton>(pObject, "MenuQuest", 610, 290, pObject, "showQuest");
-			button<UIButton>(pObject, "MenuNews", 610, 380, pObject, "showHistory");
-			button<UIButton>(pObject, "MenuSetting", 610, 470, pObject, "showSetting");
+			// its button is inside it too: the touch that opens it must not close it
+			button<UIButton>(pObject, "MenuOpenEtc", 25, 320, pObject, "openEtc");
+			button<QuestButton>(pObject, "MenuQuest", 25, 80, pObject, "showQuest");
+			button<UIButton>(pObject, "MenuNews", 25, 160, pObject, "showHistory");
+			button<UIButton>(pObject, "MenuSetting", 25, 240, pObject, "showSetting");
 			MenuManager pMenu = ui<MenuManager>(pObject, 880, 560, 70, 70);
 			pMenu.pOpenImage_ = art("dock_open");
 			pMenu.pCloseImage_ = art("dock_close");

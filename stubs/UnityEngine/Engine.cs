@@ -13,6 +13,8 @@ namespace UnityEngine
 
 		/// Input that the next frames see: each entry is one frame's touch, or null for none.
 		private static readonly Queue<Touch?> pTouches_ = new Queue<Touch?>();
+		/// A second finger's touches, frame by frame beside the first's.
+		private static readonly Queue<Touch> pSecond_ = new Queue<Touch>();
 		private static readonly Queue<KeyCode> pKeys_ = new Queue<KeyCode>();
 		private static float fLastTapTime_ = -10f;
 		private static Vector2 vLastTap_;
@@ -97,6 +99,24 @@ namespace UnityEngine
 			return true;
 		}
 
+		/// Two fingers about a point of the GUI, moving from one distance apart to another over
+		/// some seconds, then lifted: a pinch.
+		internal static void pinch(Vector2 vCentre, float fFrom, float fTo, float fSeconds)
+		{
+			Vector2 c = new Vector2(vCentre.x, Screen.height - vCentre.y);
+			int n = Math.Max(2, (int)(fSeconds / Time.fDeltaTime_));
+			float fPrev = fFrom;
+			for (int i = 0; i <= n; i++)
+			{
+				float d = fFrom + (fTo - fFrom) * ((float)i / n);
+				TouchPhase ePhase = i == 0 ? TouchPhase.Began : i == n ? TouchPhase.Ended : TouchPhase.Moved;
+				Vector2 vStep = new Vector2((d - fPrev) / 2f, 0f);
+				pTouches_.Enqueue(new Touch { fingerId = 0, position = c - new Vector2(d / 2f, 0f), deltaPosition = -vStep, phase = ePhase, tapCount = 1 });
+				pSecond_.Enqueue(new Touch { fingerId = 1, position = c + new Vector2(d / 2f, 0f), deltaPosition = vStep, phase = ePhase, tapCount = 1 });
+				fPrev = d;
+			}
+		}
+
 		internal static void key(KeyCode eKey) { pKeys_.Enqueue(eKey); }
 
 		/// Text typed into the field that has the keyboard, in the next frame's GUI.
@@ -137,6 +157,7 @@ namespace UnityEngine
 			if (pTouch.HasValue)
 			{
 				Input.pTouches_.Add(pTouch.Value);
+				if (pSecond_.Count > 0) Input.pTouches_.Add(pSecond_.Dequeue());
 				Input.vMousePosition_ = pTouch.Value.position;
 				Input.bMouseDown_ = pTouch.Value.phase == TouchPhase.Began;
 				Input.bMouseUp_ = pTouch.Value.phase == TouchPhase.Ended;
