@@ -133,8 +133,8 @@ namespace Host
 
 			fishManager();
 			tankManager();
-			menuManager();
 			friendManager();
+			menuManager();
 			shopManager();
 			breedingManager();
 
@@ -199,6 +199,7 @@ namespace Host
 				string sName = (string)pButtons[i, 0];
 				GameObject pDelegate = pObject;
 				if (sName == "MenuFacebook") pDelegate = pAquaring;
+				else if (sName == "MenuRequestFriend") pDelegate = GameObject.Find("FriendManager");
 				else if (sName.StartsWith("MenuBuyDeco") || sName.StartsWith("MenuCancelBuyDeco") || sName == "MenuSellDeco" || sName == "MenuMoveDeco") pDelegate = GameObject.Find("DecoManager");
 				float x = (int)pButtons[i, 1];
 				if (sName == "MenuFishInfo") button<FishInfoBtn>(pObject, sName, x, 565, pDelegate, (string)pButtons[i, 2]);
@@ -225,12 +226,17 @@ namespace Host
 			UITextButton pTap = view<UITextButton>(pObject, "FriendTap", 10, 450, 150, 100);
 			view<UIView>(pTap.gameObject, "FriendPhoto", 20, 460, 80, 80);
 			button<UIButton>(pObject, "prevBtn", 170, 460, pObject, "prevFriends");
-			button<UIButton>(pObject, "nextBtn", 780, 460, pObject, "nextFriends");
+			button<UIButton>(pObject, "nextBtn", 880, 460, pObject, "nextFriends");
 			button<UIButton>(pObject, "UserImage", 10, 360, pObject, "showSelectImage");
 			button<UIButton>(pObject, "EditButton", 110, 360, pObject, "showSelectImage");
 			view<FriendUILabel>(pObject, "UserInfo", 10, 300, 300, 50);
 			FriendBtn[] pFriends = new FriendBtn[6];
-			for (int i = 0; i < 6; i++) pFriends[i] = button<FriendBtn>(pObject, "Friend" + i, 270 + i * 85, 460, null, null);
+			// a friend's button holds the photo, the name and the two levels below it
+			for (int i = 0; i < 6; i++)
+			{
+				pFriends[i] = button<FriendBtn>(pObject, "Friend" + i, 0, 0, null, null);
+				pFriends[i].cShownRect_ = pFriends[i].cHiddenRect_ = pFriends[i].cShownRect2_ = pFriends[i].cHiddenRect2_ = pFriends[i].cShownRect3_ = pFriends[i].cHiddenRect3_ = new Rect(265 + i * 102, 445, 102, 110);
+			}
 			FriendBtn pAdd = button<FriendBtn>(pObject, "AddFriend", 780, 380, null, null);
 			FriendManager pManager = ui<FriendManager>(pObject, 0, 440, 880, 120);
 			pManager.pFriends_ = pFriends;

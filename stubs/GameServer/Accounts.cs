@@ -13,25 +13,21 @@ namespace GameServer
 			{
 				string sDevice = secret(f, "deviceid");
 				if (pState_.findDevice(sDevice) != null) return reply("Device already exist");
-				Account a = new Account();
-				a.sMemberNo_ = sDevice;
+				Account a = pState_.add(sDevice);
 				a.sDeviceID_ = sDevice;
-				a.sNick_ = "Guest" + (pState_.pAccounts_.Count + 1);
-				pState_.pAccounts_.Add(a);
+				a.sNick_ = "Guest" + pState_.pAccounts_.Count;
 				return reply("OK");
 			};
 			pPages_["CreateAccount.aspx"] = f =>
 			{
 				string sEmail = secret(f, "acctid");
 				if (pState_.findEmail(sEmail) != null) return reply("Account already exist");
-				Account a = new Account();
-				a.sMemberNo_ = sEmail;
+				Account a = pState_.add(sEmail);
 				a.sEmail_ = sEmail;
 				a.sPassword_ = secret(f, "pwd");
 				a.sNick_ = secret(f, "usernick");
 				a.sGender_ = secret(f, "gender");
 				a.sDeviceID_ = secret(f, "deviceid");
-				pState_.pAccounts_.Add(a);
 				return reply("OK");
 			};
 			pPages_["J9AquaDeviceLogin.aspx"] = f =>

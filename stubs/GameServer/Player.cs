@@ -44,6 +44,7 @@ namespace GameServer
 			"UpdatePlayer.aspx", "UpdateTank.aspx", "AddFish.aspx", "UpdateFishWithJson.aspx", "RemoveFish.aspx",
 			"AddFood.aspx", "UpdateFoodWithJson.aspx", "UpdateFood.aspx", "AddDeco.aspx", "UpdateDeco.aspx", "RemoveDeco.aspx",
 			"AddFriendWithAccountID.aspx", "AddFriendWithEmail.aspx", "RemoveFriend.aspx", "FriendVisitWithJson.aspx",
+			"UpdateVisitorInfo.aspx", "UpdateVisitorInfoWithJson.aspx",
 			"GetIconImage.aspx", "UpdateIcon.aspx",
 		};
 

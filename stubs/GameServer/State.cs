@@ -19,6 +19,10 @@ namespace GameServer
 		[JsonInclude] public string sJ9Key_ = "";
 		[JsonInclude] public string sIconImageHash_ = "";
 		[JsonInclude] public int iSequence_ = 100000;
+		/// The member number that friends, visits and gifts name the player by.
+		[JsonInclude] public int iID_;
+		/// The member numbers of the players this one has added as friends.
+		[JsonInclude] public List<int> pFriends_ = new List<int>();
 
 		/// PlayerInfo's attributes, as UpdatePlayer sends them.
 		[JsonInclude] public Dictionary<string, string> pInfo_ = new Dictionary<string, string>
@@ -38,6 +42,9 @@ namespace GameServer
 	public sealed class State
 	{
 		[JsonInclude] public List<Account> pAccounts_ = new List<Account>();
+		/// Gifts and thank-you cards, each a Gift element's attributes.
+		[JsonInclude] public List<Dictionary<string, string>> pGifts_ = new List<Dictionary<string, string>>();
+		[JsonInclude] public int iLastGift_;
 		private string sFile_;
 
 		public static State load(string sFile)
@@ -58,5 +65,16 @@ namespace GameServer
 		public Account findDevice(string sDevice) { return pAccounts_.Find(a => a.sEmail_ == "" && a.sDeviceID_ == sDevice); }
 		public Account findEmail(string sEmail) { return pAccounts_.Find(a => a.sEmail_ != "" && a.sEmail_ == sEmail); }
 		public Account findKey(string sKey) { return pAccounts_.Find(a => a.sJ9Key_ == sKey); }
+		public Account findID(string sID) { return pAccounts_.Find(a => a.iID_.ToString() == sID); }
+
+		/// A new account, with the next member number.
+		public Account add(string sMemberNo)
+		{
+			Account a = new Account();
+			a.sMemberNo_ = sMemberNo;
+			a.iID_ = 1000101 + pAccounts_.Count;
+			pAccounts_.Add(a);
+			return a;
+		}
 	}
 }
