@@ -21,6 +21,7 @@ namespace Host
 			if (sPath == "Food/FoodObj") return food();
 			if (sPath == "Breed/kiss_particle") return new GameObject("kiss_particle");
 			if (sPath == "Host/FoodBtn") return foodButton();
+			if (sPath == "Friend Main Object") return social();
 			return null;
 		}
 
@@ -104,6 +105,17 @@ namespace Host
 			b.pStyle_ = new GUIStyle();
 			b.iAnchor_ = Anchor.eUL;
 			return pButton;
+		}
+
+		/// The social screen: its scene, its friend list and the requests they make.
+		private static GameObject social()
+		{
+			GameObject pSocial = new GameObject("Friend Main Object");
+			pSocial.AddComponent<Social_RequestManager>();
+			pSocial.AddComponent<SocialScene>();
+			pSocial.AddComponent<FriendListUI>();
+			pSocial.AddComponent<KakaoPlugin>();
+			return pSocial;
 		}
 	}
 }

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -11,7 +12,10 @@ public class SocialTests
 		public readonly HostRun pFirst_ = Players.returning();
 		public readonly HostRun pSecond_ = new HostRun();
 
-		public Pair(bool bFriends)
+		public Pair(bool bFriends) : this(bFriends, null) { }
+
+		/// pChange may change the first player's and the second's records further.
+		public Pair(bool bFriends, System.Action<JsonObject, JsonObject> pChange)
 		{
 			pSecond_.withServerOf(pFirst_).run(Players.GUEST + Players.TUTORIAL + "wait 4\n", Players.CLOCK);
 			JsonNode pState = JsonNode.Parse(pSecond_.serverState());
@@ -21,6 +25,7 @@ public class SocialTests
 			for (int i = 1; i <= 3; i++) pDecos.Add(JsonNode.Parse("{\"id\":\"d" + i + "\",\"kind\":\"Seaweed\",\"pos\":\"" + (i * 6 - 12) + ".000,-8.000,5.000\",\"tankid\":\"tank_01\",\"cleaningtime\":\"20261201000000\"}"));
 			b["pDecorations_"] = pDecos;
 			if (bFriends) a["pFriends_"] = new JsonArray((int)b["iID_"]);
+			if (pChange != null) pChange(a, b);
 			File.WriteAllText(Path.Combine(pFirst_.sRun_, "server-state.json"), pState.ToJsonString());
 		}
 
@@ -136,6 +141,77 @@ public class SocialTests
 				Assert.Contains("\"5 +15\" [s_heart_text]", s.send("screen"));
 				Assert.Empty((JsonArray)JsonNode.Parse(p.pSecond_.serverState())["pGifts_"]);
 			}
+		}
+	}
+
+	private static HostRun.Session social(HostRun h)
+	{
+		HostRun.Session s = play(h);
+		s.send("press MenuFriend\nwait 2");
+		s.tap("\\[add_friend\\]");
+		s.send("wait 3");
+		return s;
+	}
+
+	private static int[] friends(HostRun h, int i) { return ((JsonArray)JsonNode.Parse(h.serverState())["pAccounts_"][i]["pFriends_"]).Select(n => (int)n).ToArray(); }
+
+	[Fact]
+	public void theSocialScreenFindsAFriendByNicknameInvitesByKakaoAndRemovesAFriend()
+	{
+		using (Pair p = new Pair(false))
+		using (HostRun.Session s = social(p.pFirst_))
+		{
+			int iSecond = (int)p.account(p.pFirst_, 1)["iID_"];
+			Assert.Contains("\"친구 목록\"", s.send("screen"));
+			s.send("tap 452 42\nwait 2");
+			Assert.Contains("KakaoLinkActivity.sendMsg(Guest1", s.send("tap 400 172\nwait 1"));
+
+			s.send("tap 400 312\nwait 1\ntap 400 140\ntype Guest2\ntap 832 140\nwait 2");
+			string sFound = s.send("screen");
+			Assert.Contains("\"Guest2\" [white]", sFound);
+			Assert.Contains("\"추가\" [button_friends_add_112x86]", sFound);
+			s.send("tap 843 246\nwait 2");
+			Assert.Contains("Guest2님을 친구로 추가할까요?", s.send("screen"));
+			s.send("tap 345 417\nwait 2");
+			Assert.Equal(new[] { iSecond }, friends(p.pFirst_, 0));
+			Assert.Contains("\"친구\" [button_friends_friend_112x86]", s.send("screen"));
+
+			s.send("tap 177 42\nwait 2\ntap 51 216\nwait 1");
+			Assert.Contains("Guest2님을 친구에서 삭제할까요?", s.send("screen"));
+			s.send("tap 345 417\nwait 2");
+			Assert.Empty(friends(p.pFirst_, 0));
+			Assert.DoesNotContain("\"Guest2\"", s.send("screen"));
+		}
+	}
+
+	[Fact]
+	public void aFollowerIsAcceptedAndAddingByEmailRefusesAnUnknownAddressAndAFriendTwice()
+	{
+		using (Pair p = new Pair(false, (a, b) =>
+		{
+			b["sEmail_"] = "guest2@example.com";
+			b["pFriends_"] = new JsonArray((int)a["iID_"]);
+		}))
+		using (HostRun.Session s = social(p.pFirst_))
+		{
+			int iSecond = (int)p.account(p.pFirst_, 1)["iID_"];
+			s.send("tap 720 112\nwait 2");
+			Assert.Contains("\"Guest2\" [white]", s.send("screen"));
+			s.send("tap 843 246\nwait 2\ntap 345 417\nwait 2");
+			Assert.Equal(new[] { iSecond }, friends(p.pFirst_, 0));
+
+			s.send("tap 452 42\nwait 2\ntap 400 452\nwait 1\ntap 480 330");
+			foreach (string[] c in new[]
+			{
+				new[] { "guest2@example.com", "이미 친구예요." },
+				new[] { "nobody@example.com", "없는 이메일이에요." },
+			})
+			{
+				s.send("type " + string.Concat(Enumerable.Repeat("\\b", 20)) + c[0] + "\ntap 345 417\nwait 2");
+				Assert.Contains(c[1], s.send("screen"));
+				s.send("tap 480 417\nwait 1\ntap 480 330");
+			}
+			Assert.Equal(new[] { iSecond }, friends(p.pFirst_, 0));
 		}
 	}
 }
