@@ -107,7 +107,8 @@ public class Request : LoginRequest
 	/// <summary>
 	/// Return types: 0 the text, 1 the texture, 2 an ArrayList of id and text, 3 of id and texture,
 	/// each to the delegate's action. The others have no delegate of their own, or need their reply
-	/// read first: the gift lists (4, 7) fill HistoryManager's lists, the icons (10, 11) are decoded
+	/// read first: the gift lists (4, 7) fill HistoryManager's lists, a claimed gift (5) and a sent
+	/// thank-you card (6) show their popups, the icons (10, 11) are decoded
 	/// from the reply, and a T store receipt (100) that the server accepts grants the item.
 	/// </summary>
 	private void deliver()
@@ -119,6 +120,16 @@ public class Request : LoginRequest
 		else if (this.iReturnType_ == Cons.CHECK_GIFT_POST_LIST_RETURN_TYPE)
 		{
 			HistoryManager.pSendGiftRequest_ = Request.parseGiftItems(this.pWWW_.text);
+		}
+		else if (this.iReturnType_ == Cons.REMOVE_GIFT_ITEM_RETURN_TYPE)
+		{
+			// The claimed gift: its popup fetches the gift list again.
+			Plugin.RemoveIndicatorView();
+			PlayerManager.shared.showGetGiftCompletePopupDetail();
+		}
+		else if (this.iReturnType_ == 6)
+		{
+			PlayerManager.shared.showThankMessageWindow(true);
 		}
 		else if (this.iReturnType_ == Cons.IMAGE_CROP_RETURN_TYPE)
 		{

@@ -138,8 +138,18 @@ public class SocialTests
 				s.send("tap 300 200\nwait 1");
 				Assert.Contains("Hello friend", s.send("screen"));
 				s.send("tap 700 355\nwait 3");
-				Assert.Contains("\"5 +15\" [s_heart_text]", s.send("screen"));
-				Assert.Empty((JsonArray)JsonNode.Parse(p.pSecond_.serverState())["pGifts_"]);
+				string sClaimed = s.send("screen");
+				Assert.Contains("\"5 +15\" [s_heart_text]", sClaimed);
+				Assert.Contains("선물을 받았어요.", sClaimed);
+
+				// the claimed gift is thanked for: the card goes to the sender, the gift away
+				s.send("tap 466 483\nwait 2\ntap 760 320\nwait 2\ntap 300 200\nwait 1\ntap 660 275\nwait 1");
+				Assert.Contains("감사 메시지를 입력하세요", s.send("screen"));
+				s.send("tap 300 150\ntype Thank you\ntap 580 497\nwait 2\ntap 461 483\nwait 3");
+				JsonObject c = (JsonObject)((JsonArray)JsonNode.Parse(p.pSecond_.serverState())["pGifts_"]).Single();
+				Assert.Equal("1", (string)c["thanks"]);
+				Assert.Equal("Thank you", (string)c["message"]);
+				Assert.Equal("Guest2", (string)c["sendername"]);
 			}
 		}
 	}
@@ -212,6 +222,26 @@ public class SocialTests
 				s.send("tap 480 417\nwait 1\ntap 480 330");
 			}
 			Assert.Equal(new[] { iSecond }, friends(p.pFirst_, 0));
+		}
+	}
+
+	[Fact]
+	public void aClaimedGiftIsDeleted()
+	{
+		using (Pair p = new Pair(true))
+		{
+			p.handOver();
+			JsonNode pState = JsonNode.Parse(p.pSecond_.serverState());
+			pState["pGifts_"] = JsonNode.Parse("[{\"instanceid\":\"1\",\"data\":\"20261214120000\",\"sender\":\"" + p.account(p.pSecond_, 0)["iID_"] + "\",\"recipient\":\""
+				+ p.account(p.pSecond_, 1)["iID_"] + "\",\"itemid\":\"103\",\"message\":\"For you\",\"thanks\":\"0\",\"checked\":\"1\",\"checkeddate\":\"20261214120000\",\"sendername\":\"Guest1\"}]");
+			File.WriteAllText(Path.Combine(p.pSecond_.sRun_, "server-state.json"), pState.ToJsonString());
+			using (HostRun.Session s = play(p.pSecond_))
+			{
+				s.send("press MenuOpenEtc\nwait 1\npress MenuNews\nwait 3\ntap 760 320\nwait 2\ntap 300 200\nwait 1");
+				Assert.Contains("'라벤더 향초' 선물", s.send("screen"));
+				s.send("tap 800 275\nwait 1\ntap 369 483\nwait 3");
+				Assert.Empty((JsonArray)JsonNode.Parse(p.pSecond_.serverState())["pGifts_"]);
+			}
 		}
 	}
 }

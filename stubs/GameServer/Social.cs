@@ -107,8 +107,8 @@ namespace GameServer
 			a.pVisitors_.RemoveAll(r => r["visitorid"] == sVisitor && r["objid"] == sObject);
 		}
 
-		/// GiftItem: 0 the gifts the player sent, 1 those sent to the player, 2 sends one, 3 takes one
-		/// received, 4 sends a thank-you card, 5 and 6–8 delete a card or a post.
+		/// GiftItem: 0 the gifts the player sent, 1 those sent to the player, 2 sends one, 3 marks one
+		/// received as taken, 4 sends a thank-you card, 5 and 6–8 delete a card or a post.
 		private string gift(Dictionary<string, string> f)
 		{
 			Hashtable j = JSON.JsonDecode(field(f, "sjsontoken")) as Hashtable ?? new Hashtable();
@@ -131,6 +131,14 @@ namespace GameServer
 						{ "recipient", b.iID_.ToString() }, { "itemid", bThanks ? "0" : Convert.ToString(j["giftid"]) }, { "message", Convert.ToString(j["message"]) },
 						{ "thanks", bThanks ? "1" : "0" }, { "checked", "0" }, { "checkeddate", "" }, { "sendername", a.sNick_ },
 					});
+					return reply("OK");
+				case 3:
+					// a claimed gift stays in the list, to be thanked for or deleted
+					foreach (Dictionary<string, string> g in pState_.pGifts_.Where(g => g["instanceid"] == Convert.ToString(j["instanceid"]) && g["recipient"] == sMe))
+					{
+						g["checked"] = "1";
+						g["checkeddate"] = now().ToString("yyyyMMddHHmmss");
+					}
 					return reply("OK");
 				default:
 					string sID = Convert.ToString(j["instanceid"]);
