@@ -25,6 +25,8 @@ public class SocialTests
 			for (int i = 1; i <= 3; i++) pDecos.Add(JsonNode.Parse("{\"id\":\"d" + i + "\",\"kind\":\"Seaweed\",\"pos\":\"" + (i * 6 - 12) + ".000,-8.000,5.000\",\"tankid\":\"tank_01\",\"cleaningtime\":\"20261201000000\"}"));
 			b["pDecorations_"] = pDecos;
 			if (bFriends) a["pFriends_"] = new JsonArray((int)b["iID_"]);
+			// the second player chose the third of the preset icons
+			b["sIconImageHash_"] = "3";
 			if (pChange != null) pChange(a, b);
 			File.WriteAllText(Path.Combine(pFirst_.sRun_, "server-state.json"), pState.ToJsonString());
 		}
@@ -56,7 +58,7 @@ public class SocialTests
 			{
 				s.send("press MenuFriend\nwait 2");
 				string sBar = s.send("screen");
-				Assert.Contains("\"Guest2\" [s_friendname]", sBar);
+				Assert.Matches("\\[s_select_image_03\\]\nLabel [^\n]*\"Guest2\" \\[s_friendname\\]", sBar);
 				Assert.Contains("\"HarborTeam\" [s_friendname]", sBar);
 
 				s.tap("\"Guest2\" \\[s_friendname\\]");

@@ -64,7 +64,18 @@ namespace GameServer
 			});
 			pPages_["NotifyRequest.aspx"] = f => player(f, a => reply("OK"));
 			pPages_["GiftItem.aspx"] = gift;
-			pPages_["GetIconImage.aspx"] = f => player(f, a => reply("OK", element("IconInfo", "iconimage", "")));
+			pPages_["UpdateIcon.aspx"] = f => player(f, a =>
+			{
+				a.sIconImageHash_ = field(f, "imagehash");
+				a.sIconImage_ = field(f, "image");
+				return reply("OK");
+			});
+			// a picture is found by its hash; the presets' hashes (1-6) have none
+			pPages_["GetIconImage.aspx"] = f => player(f, a =>
+			{
+				Account b = pState_.pAccounts_.Find(o => o.sIconImageHash_ == field(f, "imagehash") && o.sIconImageHash_.Length > 1);
+				return reply("OK", element("IconInfo", "iconimage", b == null ? "" : b.sIconImage_));
+			});
 		}
 
 		/// The Friends list of FriendInfo and FollowerInfo.

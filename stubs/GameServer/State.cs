@@ -18,6 +18,8 @@ namespace GameServer
 		[JsonInclude] public string sGender_ = "0";
 		[JsonInclude] public string sJ9Key_ = "";
 		[JsonInclude] public string sIconImageHash_ = "";
+		/// The picture UpdateIcon sent with its hash (Base64).
+		[JsonInclude] public string sIconImage_ = "";
 		[JsonInclude] public int iSequence_ = 100000;
 		/// The member number that friends, visits and gifts name the player by.
 		[JsonInclude] public int iID_;
