@@ -246,4 +246,30 @@ public class SocialTests
 			}
 		}
 	}
+
+	[Fact]
+	public void aBabyBredWithAFriendsFishIsGivenToTheFriend()
+	{
+		using (Pair p = new Pair(true, (a, b) =>
+		{
+			a["pFishes_"] = JsonNode.Parse("[" + Players.fish("f5", "clown_orange", "Mama", "Clown", "Clown_t_01_00", 10, "20261214115000", "20110101000000") + "]");
+			b["pFishes_"] = JsonNode.Parse("[" + Players.fish("g6", "tang_blue", "Papa", "Tang", "Tang_t_02_01", 10, "20261214115000", "20110101000000") + "]");
+			a["pInfo_"]["heart"] = "60";
+		}))
+		using (HostRun.Session s = play(p.pFirst_))
+		{
+			s.send("press MenuFriend\nwait 2");
+			s.tap("\"Guest2\" \\[s_friendname\\]");
+			s.send("wait 4\npress MenuFishInfo\nwait 1");
+			for (int i = 0; i < 5 && !s.send("screen").Contains("view=Mate"); i++) s.send("hold " + s.below("s_smallfull", 70) + " 0\nwait 0.5");
+			s.send("press Mate\nwait 1\ntap 875 180\nwait 1");
+			Assert.Contains("\"Papa(블루탱)\"", s.send("screen"));
+			// breeding starts for hearts and completes for rings
+			s.send("tap 369 483\nwait 4\ntap 300 110\nwait 1\ntap 369 483\nwait 12");
+			JsonObject b = p.account(p.pFirst_, 1);
+			JsonNode pBaby = ((JsonArray)b["pFishes_"]).Single(f => (string)f["id"] != "g6");
+			Assert.Equal("none", (string)pBaby["tankid"]);
+			Assert.Contains((JsonArray)b["pVisitors_"], v => (string)v["amount"] == "4" && (string)v["objid"] == (string)pBaby["id"]);
+		}
+	}
 }
