@@ -27,8 +27,9 @@ namespace Host
 					case "--version": pServer.sVersion_ = sValue; i++; break;
 					case "--ban": pServer.pBanned_.Add(sValue); i++; break;
 					case "--now": pServer.sNow_ = sValue; i++; break;
+					case "--seed": UnityEngine.Random.pRandom_ = new System.Random(int.Parse(sValue)); i++; break;
 					default:
-						Console.Error.WriteLine("usage: Host [--run DIR] [--data-server URL] [--data DIR] [--port N] [--server-down REASON] [--version V] [--ban ID] [--now yyyyMMddHHmmss]");
+						Console.Error.WriteLine("usage: Host [--run DIR] [--data-server URL] [--data DIR] [--port N] [--server-down REASON] [--version V] [--ban ID] [--now yyyyMMddHHmmss] [--seed N]");
 						return 2;
 				}
 			}

@@ -141,6 +141,9 @@ public sealed class HostRun : IDisposable
 		p.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
 		p.ArgumentList.Add("--run");
 		p.ArgumentList.Add(sRun_);
+		// the same random numbers each run: the fish swim the same way
+		p.ArgumentList.Add("--seed");
+		p.ArgumentList.Add("1");
 		foreach (string s in pOptions) p.ArgumentList.Add(s);
 		return Process.Start(p);
 	}
