@@ -34,7 +34,9 @@ namespace Host
 			add<LoginManager>("LoginManager");
 			pManager.eProgressManager = add<ProgressManager>("ProgressManager");
 			add<PluginManager>("PluginManager");
-			add<J9LogManager>("J9LogManager");
+			// the play log goes to the host of the data server, which is a setting, not to the
+			// address the code names
+			add<J9LogManager>("J9LogManager").sLogURL_ = new Uri(new Uri(LoadingManager.sDataServerURL_), "/j9adpop/procAppLog.aspx").ToString();
 			add<DataManager>("DataManager");
 			add<XMLManager>("XMLManager");
 			add<AdManager>("AdManager");

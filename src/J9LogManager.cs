@@ -123,6 +123,8 @@ using UnityEngine;
                 form.AddField("sval2", sVal2);
             if(!String.IsNullOrEmpty(sVal3))
                 form.AddField("sval3", sVal3);
+
+            pRequests_.Add(new WWW(sLogURL_, form));
         }
 
         public void setPlayerID(string sID) {

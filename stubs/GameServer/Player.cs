@@ -1,5 +1,6 @@
 // Stand-in for the game's server: the player's own data (TankInfo, AddTank, PlayerInfo2,
-// getserverdate, UpdatePlayer), kept per account and returned as the client reads it.
+// getserverdate, UpdatePlayer), kept per account and returned as the client reads it; and the play
+// log (procAppLog).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -27,6 +28,8 @@ namespace GameServer
 				return reply("OK");
 			});
 			pPages_["PlayerInfo2.aspx"] = f => player(f, playerInfo);
+			// the play log (J9LogManager), kept as it comes
+			pPages_["procAppLog.aspx"] = f => { pState_.pLogs_.Add(f); return "OK"; };
 			pPages_["UpdatePlayer.aspx"] = f => player(f, a =>
 			{
 				foreach (string k in new List<string>(a.pInfo_.Keys))

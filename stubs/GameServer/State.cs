@@ -47,6 +47,8 @@ namespace GameServer
 		/// Gifts and thank-you cards, each a Gift element's attributes.
 		[JsonInclude] public List<Dictionary<string, string>> pGifts_ = new List<Dictionary<string, string>>();
 		[JsonInclude] public int iLastGift_;
+		/// The play log's entries, each the fields of one procAppLog request.
+		[JsonInclude] public List<Dictionary<string, string>> pLogs_ = new List<Dictionary<string, string>>();
 		private string sFile_;
 
 		public static State load(string sFile)
