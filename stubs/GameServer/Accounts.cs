@@ -1,5 +1,6 @@
 // Stand-in for the game's server: accounts and login (CreateDeviceAccount, CreateAccount,
-// J9AquaDeviceLogin, J9AquaLogin). A login gives a new j9key of 32 characters.
+// J9AquaDeviceLogin, J9AquaLogin, ChangeUsernick, ChangeAccountType). A login gives a new j9key of
+// 32 characters.
 using System;
 using System.Collections.Generic;
 
@@ -35,6 +36,27 @@ namespace GameServer
 				Account a = pState_.findDevice(secret(f, "deviceid"));
 				return a == null ? reply("Cannot find the device") : login(a);
 			};
+			pPages_["ChangeUsernick.aspx"] = f =>
+			{
+				Account a = keyed(f);
+				if (a == null) return reply("Wrong J9Key");
+				a.sNick_ = secret(f, "newusernick");
+				return reply("OK");
+			};
+			// a guest becomes an e-mail account, which logs in by its e-mail from then on
+			pPages_["ChangeAccountType.aspx"] = f =>
+			{
+				Account a = keyed(f);
+				if (a == null) return reply("Wrong J9Key");
+				string sEmail = secret(f, "id");
+				if (pState_.findEmail(sEmail) != null) return reply("Account already exist");
+				a.sMemberNo_ = sEmail;
+				a.sEmail_ = sEmail;
+				a.sPassword_ = secret(f, "pwd");
+				a.sNick_ = secret(f, "usernick");
+				a.sGender_ = secret(f, "gender");
+				return reply("OK");
+			};
 			pPages_["J9AquaLogin.aspx"] = f =>
 			{
 				Account a = pState_.findEmail(secret(f, "acctid"));
@@ -43,6 +65,9 @@ namespace GameServer
 				return login(a);
 			};
 		}
+
+		/// The account whose key a page sent encrypted.
+		private Account keyed(Dictionary<string, string> f) { return pState_.findKey(secret(f, "j9key")); }
 
 		/// A banned player's reply passes the client's first check (it holds "OK") and stops it at
 		/// the second, which looks for "Banned Player" first.

@@ -1,0 +1,89 @@
+using System.Text.Json.Nodes;
+using Xunit;
+
+/// The settings window and the account, driven through the host.
+public class SettingsTests
+{
+	private const string SETTINGS = "press MenuOpenEtc\nwait 0.5\npress MenuSetting\nwait 1";
+
+	private static HostRun.Session play(HostRun h)
+	{
+		HostRun.Session s = h.session(Players.CLOCK);
+		s.send("wait 10");
+		return s;
+	}
+
+	[Fact]
+	public void soundQualityAndAlarmChoicesHoldAtTheNextStart()
+	{
+		using (HostRun h = Players.returning())
+		{
+			using (HostRun.Session s = play(h))
+			{
+				s.send(SETTINGS);
+				Assert.Contains("[setting_gsbBGMOn_]", s.send("screen"));
+				s.send("tap 380 170\ntap 510 170\ntap 556 269\ntap 167 482\nwait 1");
+			}
+			using (HostRun.Session s = play(h))
+			{
+				s.send(SETTINGS);
+				string sSettings = s.send("screen");
+				Assert.Contains("[setting_gsbBGMOff_]", sSettings);
+				Assert.Contains("[setting_gsbSFXOff_]", sSettings);
+				Assert.Contains("Button (534,247,44,44) [setting_gsbQualityBtn_]", sSettings);
+				Assert.Contains("[s_alarmL_off]", sSettings);
+			}
+		}
+	}
+
+	[Fact]
+	public void theLanguageTurnsToEnglishAndStaysSo()
+	{
+		using (HostRun h = Players.returning())
+		{
+			using (HostRun.Session s = play(h))
+			{
+				s.send(SETTINGS + "\ntap 603 493\nwait 1");
+				Assert.Contains("[setting_gsbLanguageEn_]", s.send("screen"));
+			}
+			using (HostRun.Session s = play(h))
+			{
+				s.send("press MenuFriend\nwait 2");
+				Assert.Contains("\"Random visit\" [s_friendname]", s.send("screen"));
+			}
+		}
+	}
+
+	[Fact]
+	public void aGuestBecomesAnEmailPlayerWhoChangesTheNicknameAndLogsOut()
+	{
+		using (HostRun h = Players.returning())
+		{
+			using (HostRun.Session s = play(h))
+			{
+				s.send(SETTINGS + "\ntap 180 266\nwait 1\ntap 359 425\nwait 1");
+				s.send("tap 500 206\ntype fishlover@example.com\ntap 500 298\ntype secret12\ntap 500 390\ntype Fishy\ntap 356 461\ntap 350 566\nwait 2");
+				Assert.Contains("이메일 계정으로 전환되었습니다.", s.send("screen"));
+				s.send("tap 479 418\nwait 1");
+			}
+			JsonObject a = Players.account(h);
+			Assert.Equal("fishlover@example.com", (string)a["sEmail_"]);
+			Assert.Equal("Fishy", (string)a["sNick_"]);
+
+			using (HostRun.Session s = play(h))
+			{
+				// the next start logs in by e-mail
+				Assert.Contains("\"Fishy\" [s_playerinfo]", s.send("screen"));
+				s.send(SETTINGS + "\ntap 180 266\nwait 1\ntap 359 425\nwait 1");
+				Assert.Contains("새 닉네임을 입력하세요.", s.send("screen"));
+				s.send("tap 476 339\ntype Bubbles\ntap 359 425\nwait 2");
+				Assert.Contains("닉네임이 변경되었습니다.", s.send("screen"));
+				Assert.Equal("Bubbles", (string)Players.account(h)["sNick_"]);
+
+				// the settings come back; log out from there
+				s.send("tap 499 425\nwait 1\ntap 180 172\nwait 1\ntap 359 425\nwait 9");
+				Assert.Contains("[login_welcome_704x464]", s.send("screen"));
+			}
+		}
+	}
+}
