@@ -86,4 +86,65 @@ public class SettingsTests
 			}
 		}
 	}
+
+	[Fact]
+	public void helpShowsAPagePerSpotAndTheFaqListsAndOpensTheGameDatasQuestions()
+	{
+		using (HostRun h = Players.returning())
+		using (HostRun.Session s = play(h))
+		{
+			s.send(SETTINGS + "\ntap 750 150\nwait 1");
+			Assert.Contains("[help_intro]", s.send("screen"));
+			s.send("tap 90 25\nwait 1");
+			Assert.Contains("[help_txt_coin]", s.send("screen"));
+			// closing goes back to the settings
+			s.send("tap 411 300\nwait 1");
+			string sBack = s.send("screen");
+			Assert.DoesNotContain("[help_", sBack);
+			Assert.Contains("[setting_gsbFAQ_]", sBack);
+
+			s.send("tap 750 220\nwait 1");
+			string sFaq = s.send("screen");
+			Assert.Contains("\"먹이는 어떻게 주나요?\" [faq_gslML20_]", sFaq);
+			Assert.Contains("\"번식은 어떻게 하나요?\" [faq_gslML20_]", sFaq);
+			s.send("tap 335 223\nwait 1");
+			string sOpen = s.send("screen");
+			Assert.Contains("[faq_texWindowSubURect_]", sOpen);
+			Assert.DoesNotContain("번식은 어떻게 하나요?", sOpen);
+			s.send("tap 70 180\nwait 1");
+			Assert.Contains("[setting_gsbHelp_]", s.send("screen"));
+		}
+	}
+
+	[Fact]
+	public void anEmailAnotherAccountHoldsIsRefused()
+	{
+		using (HostRun h = Players.returning())
+		{
+			JsonNode pState = JsonNode.Parse(h.serverState());
+			pState["pAccounts_"].AsArray().Add(JsonNode.Parse("{\"sMemberNo_\":\"taken@example.com\",\"sEmail_\":\"taken@example.com\",\"iID_\":1000199,\"sNick_\":\"Taken\"}"));
+			System.IO.File.WriteAllText(System.IO.Path.Combine(h.sRun_, "server-state.json"), pState.ToJsonString());
+			using (HostRun.Session s = play(h))
+			{
+				s.send(SETTINGS + "\ntap 180 266\nwait 1\ntap 359 425\nwait 1");
+				s.send("tap 500 206\ntype taken@example.com\ntap 500 298\ntype secret12\ntap 500 390\ntype Fishy\ntap 356 461\ntap 350 566\nwait 2");
+				Assert.Contains("이미 가입된 이메일입니다.", s.send("screen"));
+			}
+			Assert.Equal("", (string)Players.account(h)["sEmail_"]);
+		}
+	}
+
+	[Fact]
+	public void aPresetPictureIsChosenAndKeptByTheServer()
+	{
+		using (HostRun h = Players.returning())
+		using (HostRun.Session s = play(h))
+		{
+			s.send("press MenuFriend\nwait 2\npress EditButton\nwait 1");
+			Assert.Contains("[s_select_image_06]", s.send("screen"));
+			s.send("tap 430 276\ntap 380 512\nwait 2");
+			Assert.Contains("Box (230,106,25,25) [s_select_image_03]", s.send("screen"));
+			Assert.Equal("3", (string)Players.account(h)["sIconImageHash_"]);
+		}
+	}
 }
