@@ -95,10 +95,15 @@ namespace Host
 					Engine.broadcast("OnApplicationPause", sName == "pause");
 					settle();
 					break;
+				case "pick":
+					// the phone's gallery hands the crop activity's caller the picture chosen
+					GameObject.Find("ImageCropManager").SendMessage("OnImage", System.IO.Path.GetFullPath(sArgs));
+					settle();
+					break;
 				case "quit":
 					return false;
 				default:
-					pOut_.WriteLine("unknown command " + sName + " (wait S, screen, tap X Y, hold X Y S, drag X1 Y1 X2 Y2 S, pinch X Y D1 D2 S, press NAME, type TEXT, key escape, pause, resume, quit)");
+					pOut_.WriteLine("unknown command " + sName + " (wait S, screen, tap X Y, hold X Y S, drag X1 Y1 X2 Y2 S, pinch X Y D1 D2 S, press NAME, type TEXT, key escape, pause, resume, pick FILE, quit)");
 					break;
 			}
 			return true;

@@ -147,4 +147,22 @@ public class SettingsTests
 			Assert.Equal("3", (string)Players.account(h)["sIconImageHash_"]);
 		}
 	}
+
+	[Fact]
+	public void aPictureFromTheGalleryIsUploaded()
+	{
+		using (HostRun h = Players.returning())
+		using (HostRun.Session s = play(h))
+		{
+			// a picture of one pixel
+			string sPicture = System.IO.Path.Combine(h.sRun_, "picture.png");
+			System.IO.File.WriteAllBytes(sPicture, System.Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8DwHwAFBQIAX8jx0gAAAABJRU5ErkJggg=="));
+			s.send("press MenuFriend\nwait 2\npress EditButton\nwait 1");
+			Assert.Contains("CropActivity.CropFromAlbum()", s.send("tap 480 400\nwait 1"));
+			s.send("pick " + sPicture + "\nwait 2");
+			JsonObject a = Players.account(h);
+			Assert.Equal("Guest1_" + Players.NOW, (string)a["sIconImageHash_"]);
+			Assert.StartsWith("iVBORw0KGgo", (string)a["sIconImage_"]);
+		}
+	}
 }

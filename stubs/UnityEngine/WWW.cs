@@ -43,6 +43,13 @@ namespace UnityEngine
 		public WWW(string url, WWWForm form)
 		{
 			sURL_ = url;
+			if (url.StartsWith("file://"))
+			{
+				// a file of the phone, such as a picture the gallery handed on
+				try { pBytes_ = System.IO.File.ReadAllBytes(url.Substring(7)); }
+				catch (System.IO.IOException e) { sError_ = e.Message; }
+				return;
+			}
 			try
 			{
 				HttpResponseMessage pResponse = form == null ? pClient_.GetAsync(url).Result : pClient_.PostAsync(url, form.content()).Result;
