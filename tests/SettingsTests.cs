@@ -76,6 +76,10 @@ public class SettingsTests
 				Assert.Contains("\"Fishy\" [s_playerinfo]", s.send("screen"));
 				s.send(SETTINGS + "\ntap 180 266\nwait 1\ntap 359 425\nwait 1");
 				Assert.Contains("새 닉네임을 입력하세요.", s.send("screen"));
+				// an empty name is refused before it is sent
+				s.send("tap 359 425\nwait 1");
+				Assert.Contains("닉네임을 변경하지 못했습니다.", s.send("screen"));
+				Assert.Equal("Fishy", (string)Players.account(h)["sNick_"]);
 				s.send("tap 476 339\ntype Bubbles\ntap 359 425\nwait 2");
 				Assert.Contains("닉네임이 변경되었습니다.", s.send("screen"));
 				Assert.Equal("Bubbles", (string)Players.account(h)["sNick_"]);
