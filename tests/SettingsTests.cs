@@ -23,6 +23,11 @@ public class SettingsTests
 				s.send(SETTINGS);
 				Assert.Contains("[setting_gsbBGMOn_]", s.send("screen"));
 				s.send("tap 380 170\ntap 510 170\ntap 556 269\ntap 167 482\nwait 1");
+				// the credits show until a tap brings the settings back
+				s.send("tap 750 360\nwait 1");
+				Assert.Contains("[setting_gsbCreditImage_]", s.send("screen"));
+				s.send("tap 480 320\nwait 1");
+				Assert.Contains("[setting_texWindowBG_]", s.send("screen"));
 			}
 			using (HostRun.Session s = play(h))
 			{
