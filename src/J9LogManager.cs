@@ -88,6 +88,7 @@ using UnityEngine;
                         pRequests_.Remove(w);
                     }
                 }
+                pRemoves_.Clear();
             }
         }
 
