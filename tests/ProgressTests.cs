@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -92,6 +93,32 @@ public class ProgressTests
 			using (HostRun.Session s = play(h, "--now", "20261215130000"))
 			{
 				Assert.DoesNotContain("[daily_", s.send("screen"));
+			}
+		}
+	}
+
+	[Fact]
+	public void theHistoryListsTheVisitorsRemovesOneOnTheServerAndShowsTheNews()
+	{
+		using (HostRun h = Players.returning())
+		{
+			Players.change(h, a => a["pVisitors_"] = JsonNode.Parse("["
+				+ "{\"visitorid\":\"1000102\",\"visitornick\":\"Guest2\",\"nick\":\"Guest2\",\"visittime\":\"20261214110000\",\"objtype\":\"1\",\"objid\":\"f1\",\"amount\":\"1\",\"iconimagehash\":\"\"},"
+				+ "{\"visitorid\":\"1000102\",\"visitornick\":\"Guest2\",\"nick\":\"Guest2\",\"visittime\":\"20261214110000\",\"objtype\":\"1\",\"objid\":\"f2\",\"amount\":\"3\",\"iconimagehash\":\"\"}]"));
+			using (HostRun.Session s = play(h))
+			{
+				s.send("press MenuOpenEtc\nwait 1\npress MenuNews\nwait 3");
+				Assert.Contains("\"Guest2님이 방문했어요.\"", s.send("screen"));
+				s.send("tap 600 170\nwait 5");
+				Assert.Contains("[s_social_non_act]", s.send("screen"));
+				JsonArray pLeft = (JsonArray)Players.account(h)["pVisitors_"];
+				Assert.Equal("3", (string)pLeft.Single()["amount"]);
+
+				s.send("tap 760 180\nwait 1");
+				Assert.Contains("\"Guest2번식 상대\"", s.send("screen"));
+				// the notices show the news picture the version file names (8 by 4 pixels)
+				Assert.Contains("got texture", s.send("tap 900 320\nwait 2"));
+				Assert.Contains("Texture (48,126,8,4)", s.send("screen"));
 			}
 		}
 	}
