@@ -10,8 +10,8 @@ public class BreedingTests
 		HostRun h = Players.returning();
 		Players.change(h, a =>
 		{
-			a["pFishes_"] = System.Text.Json.Nodes.JsonNode.Parse("[" + Players.fish("f5", "clown_orange", "Mama", "Clown", "Clown_t_01_00", 10, "20261214115000", "20110101000000")
-				+ "," + Players.fish("f6", "tang_blue", "Papa", "Tang", "Tang_t_02_01", 10, "20261214115000", "20110101000000") + "]");
+			a["pFishes_"] = System.Text.Json.Nodes.JsonNode.Parse("[" + Players.fish("f5", "ClownWhite", "Mama", "Clown", "Clown_t_01_00", 10, "20261214115000", "20110101000000")
+				+ "," + Players.fish("f6", "TangGreenFrill", "Papa", "Tang", "Tang_t_02_01", 10, "20261214115000", "20110101000000") + "]");
 			a["pInfo_"]["heart"] = sHearts;
 			a["pInfo_"]["cash"] = sRings;
 			a["pInfo_"]["coin"] = sCoins;

@@ -122,4 +122,34 @@ public class ProgressTests
 			}
 		}
 	}
+
+	[Fact]
+	public void anOwnedKindsChestInTheFishbookGivesOneOfItsTreasures()
+	{
+		using (HostRun h = Players.returning())
+		{
+			// the player has had a guppy (the stat fish_get_004), a kind whose treasure is a chest
+			Players.change(h, a =>
+			{
+				string[] pStats = ((string)a["pInfo_"]["stats"]).Split(',');
+				pStats[243] = "1";
+				a["pInfo_"]["stats"] = string.Join(",", pStats);
+			});
+			using (HostRun.Session s = play(h))
+			{
+				s.send("press MenuFishbook_mine\nwait 2");
+				Assert.Contains("Button (825,220,100,60) [s_btn_right]", s.send("screen"));
+				// the second page holds the guppies
+				s.send("tap 875 250\nwait 1");
+				Assert.Contains("[roulette]", s.send("screen"));
+				s.send("tap 788 442\nwait 1");
+				Assert.Contains("[s_tresure_05]", s.send("screen"));
+				Assert.Matches("selected e(Coin|Ring|Exp)", s.send("tap 172 322\nwait 1"));
+				s.send("wait 4");
+			}
+			JsonObject pInfo = (JsonObject)Players.account(h)["pInfo_"];
+			Assert.Contains("1", (string)pInfo["fishtreasure"]);
+			Assert.True((string)pInfo["coin"] != "600" || (string)pInfo["cash"] != "10" || (string)pInfo["exp"] != "10");
+		}
+	}
 }

@@ -63,7 +63,7 @@ public class ShopTests
 				s.send("tap 480 120\ntype \\b\\b\\b\\b\\b\\b\\b\\bNemo2\ntap 723 249\nwait 0.5\ntap 379 497\nwait 4");
 				Assert.Contains("\"500\" [s_coin_text]", s.send("screen"));
 			}
-			Assert.Contains(Players.fishes(h), f => (string)f["name"] == "Nemo2" && (string)f["kind"] == "clown_orange" && (string)f["tankid"] == "tank_01");
+			Assert.Contains(Players.fishes(h), f => (string)f["name"] == "Nemo2" && (string)f["kind"] == "ClownWhite" && (string)f["tankid"] == "tank_01");
 			Assert.Equal("500", (string)Players.account(h)["pInfo_"]["coin"]);
 
 			// without the coins the item only plays its refusal: no window opens
@@ -182,7 +182,7 @@ public class ShopOtherTests
 	{
 		using (HostRun h = Players.returning())
 		{
-			Players.addFish(h, Players.fish("f7", "tang_blue", "Inky", "Tang", "Tang_t_02_01", 4, "20261214115000", "20110101000000").Replace("\"tankid\":\"tank_01\"", "\"tankid\":\"none\""));
+			Players.addFish(h, Players.fish("f7", "TangGreenFrill", "Inky", "Tang", "Tang_t_02_01", 4, "20261214115000", "20110101000000").Replace("\"tankid\":\"tank_01\"", "\"tankid\":\"none\""));
 			Players.change(h, a => a["pDecorations_"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse(
 				"{\"id\":\"d2\",\"kind\":\"Chest\",\"pos\":\"0.000,0.000,0.000\",\"tankid\":\"none\",\"cleaningtime\":\"20261214115000\"}")));
 			using (HostRun.Session s = play(h))

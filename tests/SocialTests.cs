@@ -252,8 +252,8 @@ public class SocialTests
 	{
 		using (Pair p = new Pair(true, (a, b) =>
 		{
-			a["pFishes_"] = JsonNode.Parse("[" + Players.fish("f5", "clown_orange", "Mama", "Clown", "Clown_t_01_00", 10, "20261214115000", "20110101000000") + "]");
-			b["pFishes_"] = JsonNode.Parse("[" + Players.fish("g6", "tang_blue", "Papa", "Tang", "Tang_t_02_01", 10, "20261214115000", "20110101000000") + "]");
+			a["pFishes_"] = JsonNode.Parse("[" + Players.fish("f5", "ClownWhite", "Mama", "Clown", "Clown_t_01_00", 10, "20261214115000", "20110101000000") + "]");
+			b["pFishes_"] = JsonNode.Parse("[" + Players.fish("g6", "TangGreenFrill", "Papa", "Tang", "Tang_t_02_01", 10, "20261214115000", "20110101000000") + "]");
 			a["pInfo_"]["heart"] = "60";
 		}))
 		using (HostRun.Session s = play(p.pFirst_))

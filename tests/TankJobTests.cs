@@ -290,7 +290,7 @@ public class FishJobTests
 	{
 		using (HostRun h = Players.returning())
 		{
-			Players.addFish(h, Players.fish("f4", "clownBaby", "Tiny", "Clown", "Clown_t_00_00", 1, "20261214100000", "20110101000000"));
+			Players.addFish(h, Players.fish("f4", "ClownBaby", "Tiny", "Clown", "Clown_t_00_00", 1, "20261214100000", "20110101000000"));
 			Players.addTank(h, "tank_02", "둘째 수족관");
 			using (HostRun.Session s = play(h))
 			{

@@ -229,8 +229,9 @@ namespace UnityEngine
 
 		/// The topmost control of the last repaint under the screen point: windows above the rest,
 		/// the later window above the earlier; beneath them a lower depth above a higher one, then the
-		/// later drawn above the earlier. A button over the whole screen is beneath the rest of its
-		/// window: one drawn last catches the touches that miss the window's other controls.
+		/// later drawn above the earlier. A button over the whole screen, or one with neither text nor
+		/// look, is beneath the rest of its window, as the earlier control of a window takes the touch
+		/// first: such a button drawn last catches the touches that miss the others.
 		internal static GUIControl hit(Vector2 point)
 		{
 			GUIControl pBest = null;
@@ -248,11 +249,15 @@ namespace UnityEngine
 			if (aw != bw) return aw;
 			if (aw && a.iWindowOrder_ != b.iWindowOrder_) return a.iWindowOrder_ > b.iWindowOrder_;
 			if (aw && whole(a) != whole(b)) return whole(b);
+			if (aw && blank(a) != blank(b)) return blank(b);
 			if (!aw && a.iDepth_ != b.iDepth_) return a.iDepth_ < b.iDepth_;
 			return a.iOrder_ > b.iOrder_;
 		}
 
 		private static bool whole(GUIControl c) { return c.cRect_.width >= Screen.width && c.cRect_.height >= Screen.height; }
+
+		/// A button with neither text nor look: a touch area laid over a window's pictures.
+		private static bool blank(GUIControl c) { return c.sText_ == "" && c.sLook_ == ""; }
 
 		/// Records a control and tells whether it has the current event.
 		private static GUIControl control(string kind, Rect position, string text, GUIStyle style, Texture image)
