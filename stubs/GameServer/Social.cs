@@ -32,7 +32,7 @@ namespace GameServer
 				List<Account> pOthers = pState_.pAccounts_.Where(b => b != a && !a.pFriends_.Contains(b.iID_)).ToList();
 				return pOthers.Count == 0 ? reply("No other player") : tankOf(pOthers[new Random().Next(pOthers.Count)]);
 			});
-			pPages_["FriendTankInfo.aspx"] = f => player(f, a => tankOf(pState_.findID(field(f, "friendid"))));
+			pPages_["FriendTankInfo.aspx"] = f => player(f, a => tankOf(field(f, "friendid") == HARBOR ? harbor() : pState_.findID(field(f, "friendid"))));
 			pPages_["UserTankInfo.aspx"] = f => player(f, a => tankOf(pState_.findID(field(f, "userid"))));
 			pPages_["FriendVisitWithJson.aspx"] = f => player(f, a =>
 			{
@@ -76,6 +76,18 @@ namespace GameServer
 				Account b = pState_.pAccounts_.Find(o => o.sIconImageHash_ == field(f, "imagehash") && o.sIconImageHash_.Length > 1);
 				return reply("OK", element("IconInfo", "iconimage", b == null ? "" : b.sIconImage_));
 			});
+		}
+
+		/// The team's member number, which every player has as a friend (FriendManager).
+		private const string HARBOR = "1000014";
+
+		/// The team's tank: a blue tank with white sand, and nothing in it.
+		private static Account harbor()
+		{
+			Account a = new Account { iID_ = int.Parse(HARBOR), sNick_ = "HarborTeam" };
+			a.pInfo_["defaulttank"] = "tank_01";
+			a.pTanks_.Add(new Dictionary<string, string> { { "id", "tank_01" }, { "name", "HarborTeam" }, { "level", "1" }, { "bg", "Blue" }, { "sand", "BrightSugar" }, { "breeding", "False" }, { "breedtime", NO_BREEDTIME } });
+			return a;
 		}
 
 		/// The Friends list of FriendInfo and FollowerInfo.
