@@ -47,9 +47,9 @@ namespace Host
 			return v;
 		}
 
-		internal static T button<T>(GameObject pParent, string sName, float x, float y, GameObject pDelegate, string sAction) where T : UIButton
+		internal static T button<T>(GameObject pParent, string sName, float x, float y, GameObject pDelegate, string sAction, float w = 90, float h = 70) where T : UIButton
 		{
-			T b = view<T>(pParent, sName, x, y, 90, 70);
+			T b = view<T>(pParent, sName, x, y, w, h);
 			b.pDelegate_ = pDelegate;
 			b.pAction_ = sAction;
 			b.sButtonName_ = sName;
@@ -232,11 +232,7 @@ namespace Host
 			view<FriendUILabel>(pObject, "UserInfo", 10, 300, 300, 50);
 			FriendBtn[] pFriends = new FriendBtn[6];
 			// a friend's button holds the photo, the name and the two levels below it
-			for (int i = 0; i < 6; i++)
-			{
-				pFriends[i] = button<FriendBtn>(pObject, "Friend" + i, 0, 0, null, null);
-				pFriends[i].cShownRect_ = pFriends[i].cHiddenRect_ = pFriends[i].cShownRect2_ = pFriends[i].cHiddenRect2_ = pFriends[i].cShownRect3_ = pFriends[i].cHiddenRect3_ = new Rect(265 + i * 102, 445, 102, 110);
-			}
+			for (int i = 0; i < 6; i++) pFriends[i] = button<FriendBtn>(pObject, "Friend" + i, 265 + i * 102, 445, null, null, 102, 110);
 			FriendBtn pAdd = button<FriendBtn>(pObject, "AddFriend", 780, 380, null, null);
 			FriendManager pManager = ui<FriendManager>(pObject, 0, 440, 880, 120);
 			pManager.pFriends_ = pFriends;

@@ -7,18 +7,11 @@ using Xunit;
 /// the play log, driven through the host.
 public class AroundPlayTests
 {
-	private static HostRun.Session play(HostRun h)
-	{
-		HostRun.Session s = h.session(Players.CLOCK);
-		s.send("wait 10");
-		return s;
-	}
-
 	[Fact]
 	public void pendingUpdatesAreSentOnPauseAndWhatIsPendingIsSavedEncrypted()
 	{
 		using (HostRun h = Players.returning())
-		using (HostRun.Session s = play(h))
+		using (HostRun.Session s = Players.play(h))
 		{
 			s.send("press MenuFood\nwait 1\ntap 535 535");
 			s.tap("angry_bubble");
@@ -35,7 +28,7 @@ public class AroundPlayTests
 	public void aPauseSchedulesTheComeBackNotificationAndResumingCancelsIt()
 	{
 		using (HostRun h = Players.returning())
-		using (HostRun.Session s = play(h))
+		using (HostRun.Session s = Players.play(h))
 		{
 			// 46 hours from the pause
 			Assert.Matches("SendNotificationActivity.SetLocalNotification\\(1000, [^,]+, [^,]+, 165600, 0\\)", s.send("pause"));
@@ -47,7 +40,7 @@ public class AroundPlayTests
 	public void theBackKeyAsksWhetherToQuit()
 	{
 		using (HostRun h = Players.returning())
-		using (HostRun.Session s = play(h))
+		using (HostRun.Session s = Players.play(h))
 		{
 			Assert.Contains("IndicatorDialogActivity.showPopupDialog(게임을 종료하시겠습니까?)", s.send("key escape"));
 		}
@@ -57,7 +50,7 @@ public class AroundPlayTests
 	public void aLoginOnAnotherDeviceStopsThisOne()
 	{
 		using (HostRun h = Players.returning())
-		using (HostRun.Session s = play(h))
+		using (HostRun.Session s = Players.play(h))
 		{
 			// the same account logs in again, which gives it a new key
 			HostRun pOther = new HostRun();
@@ -80,7 +73,7 @@ public class AroundPlayTests
 	{
 		using (HostRun h = Players.returning())
 		{
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				s.send("press MenuFishInfo\nwait 1");
 				for (int i = 0; i < 5 && !s.send("screen").Contains("[s_fishinfo_bg]"); i++) s.send("hold " + s.below("s_smallbargauge", 60) + " 0\nwait 0.5");

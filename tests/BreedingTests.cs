@@ -19,13 +19,6 @@ public class BreedingTests
 		return h;
 	}
 
-	private static HostRun.Session play(HostRun h)
-	{
-		HostRun.Session s = h.session(Players.CLOCK);
-		s.send("wait 10");
-		return s;
-	}
-
 	/// From a grown fish's info window, Mate and the mating window's breed button.
 	private static string mate(HostRun.Session s)
 	{
@@ -40,12 +33,12 @@ public class BreedingTests
 	{
 		using (HostRun h = adults("10", "10", "600"))
 		{
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				Assert.Contains("\"번식에 하트가 더 필요해요.\"", mate(s));
 			}
 			Players.change(h, a => a["pInfo_"]["heart"] = "30");
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				Assert.Contains("\"하트 16개로 번식을 시작할까요?\"", mate(s));
 				s.send("tap 369 483\nwait 4");
@@ -68,7 +61,7 @@ public class BreedingTests
 	{
 		using (HostRun h = adults("60", "10", "600"))
 		{
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				mate(s);
 				s.send("tap 369 483\nwait 2");
@@ -98,7 +91,7 @@ public class BreedingTests
 	{
 		using (HostRun h = adults("10", "10", "5000"))
 		{
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				s.send("press MenuTank\nwait 0.5\npress MenuTankBreeding\nwait 1");
 				// the first tank's upgrade for coins
@@ -119,14 +112,14 @@ public class BreedingTests
 	{
 		using (HostRun h = adults("10", "10", "600"))
 		{
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				s.send("press MenuTank\nwait 0.5\npress MenuTankChange\nwait 1");
 				s.send("tap " + HostRun.Session.at(s.send("screen"), "s_buytankBtn") + "\nwait 1");
 				Assert.Contains("Button (739,440,181,94) [s_btn_buytank] dim", s.send("screen"));
 			}
 			Players.change(h, a => a["pInfo_"]["cash"] = "30");
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				s.send("press MenuTank\nwait 0.5\npress MenuTankChange\nwait 1");
 				s.send("tap " + HostRun.Session.at(s.send("screen"), "s_buytankBtn") + "\nwait 1\ntap 829 487\nwait 1");
@@ -148,7 +141,7 @@ public class BreedingTests
 	{
 		using (HostRun h = adults("10", "10", "600"))
 		{
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				s.send("press MenuTank\nwait 0.5\npress MenuTankChange\nwait 1");
 				Assert.Contains("[UpgradeL] dim", s.send("screen"));
@@ -159,7 +152,7 @@ public class BreedingTests
 		}
 		using (HostRun h = adults("10", "10", "5000"))
 		{
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				s.send("press MenuTank\nwait 0.5\npress MenuTankChange\nwait 1");
 				Assert.Contains("[UpgradeL] view=UpgradeL", s.send("screen"));

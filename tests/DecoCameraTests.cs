@@ -4,13 +4,6 @@ using Xunit;
 /// Decorating, the camera and sharing, driven through the host a command at a time.
 public class DecoCameraTests
 {
-	private static HostRun.Session play(HostRun h)
-	{
-		HostRun.Session s = h.session(Players.CLOCK);
-		s.send("wait 10");
-		return s;
-	}
-
 	// the dirty seaweed of Players.returning: its bubble, and the decoration under it
 	private const string BUBBLE = "559 383", SEAWEED = "559 430";
 
@@ -32,7 +25,7 @@ public class DecoCameraTests
 	{
 		using (HostRun h = Players.returning())
 		{
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				s.send("press MenuTank\nwait 0.5\npress MenuDecoEdit\nwait 1");
 				Assert.Contains("view=MenuSellDeco", s.send("screen"));
@@ -47,7 +40,7 @@ public class DecoCameraTests
 	{
 		using (HostRun h = Players.returning())
 		{
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				s.send("press MenuTank\nwait 0.5\npress MenuDecoEdit\nwait 1\ntap " + SEAWEED + "\nwait 0.5\npress MenuMoveDeco\nwait 1");
 				Assert.Contains("[s_tank_inventory]", s.send("screen"));
@@ -56,7 +49,7 @@ public class DecoCameraTests
 			Assert.Equal("none", decos(h).of("d1", "tankid"));
 
 			Players.change(h, a => a["pDecorations_"][0]["tankid"] = "tank_01");
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				s.send("press MenuTank\nwait 0.5\npress MenuDecoEdit\nwait 1\ntap " + SEAWEED + "\nwait 0.5\npress MenuSellDeco\nwait 1\ntap 369 483\nwait 4");
 				Assert.Contains("\"625\" [s_coin_text]", s.send("screen"));
@@ -71,7 +64,7 @@ public class DecoCameraTests
 	{
 		using (HostRun h = Players.returning())
 		{
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				Assert.Contains("Box (529,347,60,72) [clean_bubble]", s.send("screen"));
 				s.send("tap " + BUBBLE + "\nwait 4");
@@ -94,7 +87,7 @@ public class DecoCameraTests
 	public void theCameraFollowsAFishMovesZoomsAndTakesAPicture()
 	{
 		using (HostRun h = Players.returning())
-		using (HostRun.Session s = play(h))
+		using (HostRun.Session s = Players.play(h))
 		{
 			s.send("press MenuTank\nwait 0.5");
 			string sFish = s.below("coin_smile_bubble", 54);
@@ -117,7 +110,7 @@ public class DecoCameraTests
 	public void facebookRefusesToPostOrLogIn()
 	{
 		using (HostRun h = Players.returning())
-		using (HostRun.Session s = play(h))
+		using (HostRun.Session s = Players.play(h))
 		{
 			s.send("press MenuTank\nwait 0.5\npress MenuCamera\nwait 1\npress MenuTakeAPicture\nwait 2");
 			Assert.Contains("Facebook sign-in is not available here", s.send("press MenuFacebook\nwait 1"));

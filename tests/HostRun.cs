@@ -47,15 +47,19 @@ public sealed class HostRun : IDisposable
 		/// one that no other button covers (fish swim across each other's bubbles).
 		public static string at(string sScreen, string sPattern)
 		{
-			string sFirst = null;
+			return find(sScreen, sPattern, true) ?? find(sScreen, sPattern, false);
+		}
+
+		/// The centre of the first control whose line matches the pattern, or of the first that no
+		/// other button covers; null when there is none.
+		private static string find(string sScreen, string sPattern, bool bUncovered)
+		{
 			string[] pLines = sScreen.Split('\n');
 			foreach (string sLine in pLines)
 			{
 				if (!System.Text.RegularExpressions.Regex.IsMatch(sLine, sPattern)) continue;
 				float[] r = rect(sLine);
 				float x = r[0] + r[2] / 2, y = r[1] + r[3] / 2;
-				string sAt = ((int)x) + " " + ((int)y);
-				sFirst = sFirst ?? sAt;
 				int iCovering = 0;
 				foreach (string sOther in pLines)
 				{
@@ -63,9 +67,9 @@ public sealed class HostRun : IDisposable
 					if (o != null && x >= o[0] && x < o[0] + o[2] && y >= o[1] && y < o[1] + o[3]) iCovering++;
 				}
 				// a bubble's own touch area covers it once
-				if (iCovering <= 1) return sAt;
+				if (!bUncovered || iCovering <= 1) return ((int)x) + " " + ((int)y);
 			}
-			return sFirst;
+			return null;
 		}
 
 		private static float[] rect(string sLine)
@@ -81,9 +85,8 @@ public sealed class HostRun : IDisposable
 		{
 			for (int i = 0; i < 20; i++)
 			{
-				string sScreen = send("screen");
-				string sAt = at(sScreen, sPattern);
-				if (sAt != null && at(sScreen, sPattern + ".*") != null && clear(sScreen, sPattern)) return send("tap " + sAt);
+				string sAt = find(send("screen"), sPattern, true);
+				if (sAt != null) return send("tap " + sAt);
 				send("wait 0.3");
 			}
 			string sLast = at(send("screen"), sPattern);
@@ -98,25 +101,6 @@ public sealed class HostRun : IDisposable
 			if (sAt == null) return null;
 			string[] p = sAt.Split(' ');
 			return p[0] + " " + (int.Parse(p[1]) + dy);
-		}
-
-		private static bool clear(string sScreen, string sPattern)
-		{
-			string[] pLines = sScreen.Split('\n');
-			foreach (string sLine in pLines)
-			{
-				if (!System.Text.RegularExpressions.Regex.IsMatch(sLine, sPattern)) continue;
-				float[] r = rect(sLine);
-				float x = r[0] + r[2] / 2, y = r[1] + r[3] / 2;
-				int iCovering = 0;
-				foreach (string sOther in pLines)
-				{
-					float[] o = sOther.StartsWith("Button") ? rect(sOther) : null;
-					if (o != null && x >= o[0] && x < o[0] + o[2] && y >= o[1] && y < o[1] + o[3]) iCovering++;
-				}
-				if (iCovering <= 1) return true;
-			}
-			return false;
 		}
 
 		public void Dispose()

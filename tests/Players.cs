@@ -43,10 +43,35 @@ public static class Players
 	/// phone saved to send at its next login counts as sent before.
 	public static void change(HostRun h, System.Action<JsonObject> pChange)
 	{
+		changeState(h, pState => pChange((JsonObject)pState["pAccounts_"][0]));
+	}
+
+	/// Changes the server's whole state (every account, the gifts) in the same way.
+	public static void changeState(HostRun h, System.Action<JsonObject> pChange)
+	{
 		File.Delete(Path.Combine(h.sRun_, "files", "Guest1request.xml"));
-		JsonNode pState = JsonNode.Parse(h.serverState());
-		pChange((JsonObject)pState["pAccounts_"][0]);
+		JsonObject pState = (JsonObject)JsonNode.Parse(h.serverState());
+		pChange(pState);
 		File.WriteAllText(Path.Combine(h.sRun_, "server-state.json"), pState.ToJsonString());
+	}
+
+	/// Sets the player's stat at its place in the game data's list of stats.
+	public static void setStat(HostRun h, int iIndex, string sValue)
+	{
+		change(h, a =>
+		{
+			string[] pStats = ((string)a["pInfo_"]["stats"]).Split(',');
+			pStats[iIndex] = sValue;
+			a["pInfo_"]["stats"] = string.Join(",", pStats);
+		});
+	}
+
+	/// The program started for the player, the Main scene up.
+	public static HostRun.Session play(HostRun h, params string[] pOptions)
+	{
+		HostRun.Session s = h.session(pOptions.Length > 0 ? pOptions : CLOCK);
+		s.send("wait 10");
+		return s;
 	}
 
 	public static void addFish(HostRun h, string sFish) { change(h, a => a["pFishes_"].AsArray().Add(JsonNode.Parse(sFish))); }
@@ -56,10 +81,10 @@ public static class Players
 		change(h, a => a["pTanks_"].AsArray().Add(JsonNode.Parse("{\"id\":\"" + sID + "\",\"name\":\"" + sName + "\",\"level\":\"1\",\"bg\":\"Blue\",\"sand\":\"BrightSugar\",\"breeding\":\"False\",\"breedtime\":\"20000101000000\"}")));
 	}
 
-	/// The player's record on the server.
-	public static JsonObject account(HostRun h)
+	/// The player's record on the server (or the record of the i-th player on it).
+	public static JsonObject account(HostRun h, int i = 0)
 	{
-		return (JsonObject)JsonNode.Parse(h.serverState())["pAccounts_"][0];
+		return (JsonObject)JsonNode.Parse(h.serverState())["pAccounts_"][i];
 	}
 
 	public static System.Collections.Generic.IEnumerable<JsonNode> fishes(HostRun h) { return (JsonArray)account(h)["pFishes_"]; }

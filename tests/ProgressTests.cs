@@ -5,13 +5,6 @@ using Xunit;
 /// The player's progress: the tutorial, quests, the daily bonus and level-up, driven through the host.
 public class ProgressTests
 {
-	private static HostRun.Session play(HostRun h, params string[] pOptions)
-	{
-		HostRun.Session s = h.session(pOptions.Length > 0 ? pOptions : Players.CLOCK);
-		s.send("wait 10");
-		return s;
-	}
-
 	[Fact]
 	public void theTutorialLetsOnlyItsStepActAndIsNotShownAgain()
 	{
@@ -33,7 +26,7 @@ public class ProgressTests
 				Assert.DoesNotContain("[quest_gslTutoHead_]", s.send("screen"));
 			}
 			Assert.EndsWith(",1", (string)Players.account(h)["pInfo_"]["stats"]);
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				Assert.DoesNotContain("[quest_gslTutoHead_]", s.send("screen"));
 			}
@@ -45,7 +38,7 @@ public class ProgressTests
 	{
 		using (HostRun h = Players.returning())
 		{
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				s.send("press MenuOpenEtc\nwait 0.5\npress MenuQuest\nwait 1");
 				string sOpen = s.send("screen");
@@ -56,13 +49,8 @@ public class ProgressTests
 			Assert.Equal("600", (string)Players.account(h)["pInfo_"]["coin"]);
 
 			// three feedings done: the quest is finished
-			Players.change(h, a =>
-			{
-				string[] pStats = ((string)a["pInfo_"]["stats"]).Split(',');
-				pStats[9] = "3";
-				a["pInfo_"]["stats"] = string.Join(",", pStats);
-			});
-			using (HostRun.Session s = play(h))
+			Players.setStat(h, 9, "3");
+			using (HostRun.Session s = Players.play(h))
 			{
 				s.send("press MenuOpenEtc\nwait 0.5\npress MenuQuest\nwait 1");
 				Assert.Contains("\"퀘스트3/3완료\"", s.send("screen"));
@@ -80,7 +68,7 @@ public class ProgressTests
 	{
 		using (HostRun h = Players.returning())
 		{
-			using (HostRun.Session s = play(h, "--now", "20261215120000"))
+			using (HostRun.Session s = Players.play(h, "--now", "20261215120000"))
 			{
 				string sBonus = s.send("screen");
 				Assert.Contains("Box (339,143,87,86) [daily_texBubbleOn_]", sBonus);
@@ -90,7 +78,7 @@ public class ProgressTests
 			}
 			Assert.Equal("2", (string)Players.account(h)["pInfo_"]["level"]);
 			Assert.Equal("210", (string)Players.account(h)["pInfo_"]["exp"]);
-			using (HostRun.Session s = play(h, "--now", "20261215130000"))
+			using (HostRun.Session s = Players.play(h, "--now", "20261215130000"))
 			{
 				Assert.DoesNotContain("[daily_", s.send("screen"));
 			}
@@ -105,7 +93,7 @@ public class ProgressTests
 			Players.change(h, a => a["pVisitors_"] = JsonNode.Parse("["
 				+ "{\"visitorid\":\"1000102\",\"visitornick\":\"Guest2\",\"nick\":\"Guest2\",\"visittime\":\"20261214110000\",\"objtype\":\"1\",\"objid\":\"f1\",\"amount\":\"1\",\"iconimagehash\":\"\"},"
 				+ "{\"visitorid\":\"1000102\",\"visitornick\":\"Guest2\",\"nick\":\"Guest2\",\"visittime\":\"20261214110000\",\"objtype\":\"1\",\"objid\":\"f2\",\"amount\":\"3\",\"iconimagehash\":\"\"}]"));
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				s.send("press MenuOpenEtc\nwait 1\npress MenuNews\nwait 3");
 				Assert.Contains("\"Guest2님이 방문했어요.\"", s.send("screen"));
@@ -129,13 +117,8 @@ public class ProgressTests
 		using (HostRun h = Players.returning())
 		{
 			// the player has had a guppy (the stat fish_get_004), a kind whose treasure is a chest
-			Players.change(h, a =>
-			{
-				string[] pStats = ((string)a["pInfo_"]["stats"]).Split(',');
-				pStats[243] = "1";
-				a["pInfo_"]["stats"] = string.Join(",", pStats);
-			});
-			using (HostRun.Session s = play(h))
+			Players.setStat(h, 243, "1");
+			using (HostRun.Session s = Players.play(h))
 			{
 				s.send("press MenuFishbook_mine\nwait 2");
 				Assert.Contains("Button (825,220,100,60) [s_btn_right]", s.send("screen"));

@@ -6,19 +6,12 @@ public class SettingsTests
 {
 	private const string SETTINGS = "press MenuOpenEtc\nwait 0.5\npress MenuSetting\nwait 1";
 
-	private static HostRun.Session play(HostRun h)
-	{
-		HostRun.Session s = h.session(Players.CLOCK);
-		s.send("wait 10");
-		return s;
-	}
-
 	[Fact]
 	public void soundQualityAndAlarmChoicesHoldAtTheNextStart()
 	{
 		using (HostRun h = Players.returning())
 		{
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				s.send(SETTINGS);
 				Assert.Contains("[setting_gsbBGMOn_]", s.send("screen"));
@@ -29,7 +22,7 @@ public class SettingsTests
 				s.send("tap 480 320\nwait 1");
 				Assert.Contains("[setting_texWindowBG_]", s.send("screen"));
 			}
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				s.send(SETTINGS);
 				string sSettings = s.send("screen");
@@ -46,12 +39,12 @@ public class SettingsTests
 	{
 		using (HostRun h = Players.returning())
 		{
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				s.send(SETTINGS + "\ntap 603 493\nwait 1");
 				Assert.Contains("[setting_gsbLanguageEn_]", s.send("screen"));
 			}
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				s.send("press MenuFriend\nwait 2");
 				Assert.Contains("\"Random visit\" [s_friendname]", s.send("screen"));
@@ -64,7 +57,7 @@ public class SettingsTests
 	{
 		using (HostRun h = Players.returning())
 		{
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				s.send(SETTINGS + "\ntap 180 266\nwait 1\ntap 359 425\nwait 1");
 				s.send("tap 500 206\ntype fishlover@example.com\ntap 500 298\ntype secret12\ntap 500 390\ntype Fishy\ntap 356 461\ntap 350 566\nwait 2");
@@ -75,7 +68,7 @@ public class SettingsTests
 			Assert.Equal("fishlover@example.com", (string)a["sEmail_"]);
 			Assert.Equal("Fishy", (string)a["sNick_"]);
 
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				// the next start logs in by e-mail
 				Assert.Contains("\"Fishy\" [s_playerinfo]", s.send("screen"));
@@ -100,7 +93,7 @@ public class SettingsTests
 	public void helpShowsAPagePerSpotAndTheFaqListsAndOpensTheGameDatasQuestions()
 	{
 		using (HostRun h = Players.returning())
-		using (HostRun.Session s = play(h))
+		using (HostRun.Session s = Players.play(h))
 		{
 			s.send(SETTINGS + "\ntap 750 150\nwait 1");
 			Assert.Contains("[help_intro]", s.send("screen"));
@@ -130,10 +123,8 @@ public class SettingsTests
 	{
 		using (HostRun h = Players.returning())
 		{
-			JsonNode pState = JsonNode.Parse(h.serverState());
-			pState["pAccounts_"].AsArray().Add(JsonNode.Parse("{\"sMemberNo_\":\"taken@example.com\",\"sEmail_\":\"taken@example.com\",\"iID_\":1000199,\"sNick_\":\"Taken\"}"));
-			System.IO.File.WriteAllText(System.IO.Path.Combine(h.sRun_, "server-state.json"), pState.ToJsonString());
-			using (HostRun.Session s = play(h))
+			Players.changeState(h, pState => pState["pAccounts_"].AsArray().Add(JsonNode.Parse("{\"sMemberNo_\":\"taken@example.com\",\"sEmail_\":\"taken@example.com\",\"iID_\":1000199,\"sNick_\":\"Taken\"}")));
+			using (HostRun.Session s = Players.play(h))
 			{
 				s.send(SETTINGS + "\ntap 180 266\nwait 1\ntap 359 425\nwait 1");
 				s.send("tap 500 206\ntype taken@example.com\ntap 500 298\ntype secret12\ntap 500 390\ntype Fishy\ntap 356 461\ntap 350 566\nwait 2");
@@ -147,7 +138,7 @@ public class SettingsTests
 	public void aPresetPictureIsChosenAndKeptByTheServer()
 	{
 		using (HostRun h = Players.returning())
-		using (HostRun.Session s = play(h))
+		using (HostRun.Session s = Players.play(h))
 		{
 			s.send("press MenuFriend\nwait 2\npress EditButton\nwait 1");
 			Assert.Contains("[s_select_image_06]", s.send("screen"));
@@ -161,7 +152,7 @@ public class SettingsTests
 	public void aPictureFromTheGalleryIsUploaded()
 	{
 		using (HostRun h = Players.returning())
-		using (HostRun.Session s = play(h))
+		using (HostRun.Session s = Players.play(h))
 		{
 			// a picture of one pixel
 			string sPicture = System.IO.Path.Combine(h.sRun_, "picture.png");

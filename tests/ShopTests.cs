@@ -4,13 +4,6 @@ using Xunit;
 /// The shop, driven through the host a command at a time.
 public class ShopTests
 {
-	private static HostRun.Session play(HostRun h)
-	{
-		HostRun.Session s = h.session(Players.CLOCK);
-		s.send("wait 10");
-		return s;
-	}
-
 	/// Opens the shop on a category of its home page (the buttons' centres) and waits for its items.
 	private static string open(HostRun.Session s, string sCategory)
 	{
@@ -26,7 +19,7 @@ public class ShopTests
 	public void theShopsHomeAndTabsOpenAndCloseWithTheBanner()
 	{
 		using (HostRun h = Players.returning())
-		using (HostRun.Session s = play(h))
+		using (HostRun.Session s = Players.play(h))
 		{
 			string sOpened = s.send("press MenuShop\nwait 1");
 			Assert.Contains("Ads: banner show", sOpened);
@@ -55,7 +48,7 @@ public class ShopTests
 	{
 		using (HostRun h = Players.returning())
 		{
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				open(s, FISH);
 				s.send("tap " + SECOND + "\nwait 1");
@@ -68,7 +61,7 @@ public class ShopTests
 
 			// without the coins the item only plays its refusal: no window opens
 			Players.change(h, a => a["pInfo_"]["coin"] = "50");
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				open(s, FISH);
 				s.send("tap " + SECOND + "\nwait 1");
@@ -82,7 +75,7 @@ public class ShopTests
 	{
 		using (HostRun h = Players.returning())
 		{
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				open(s, DECO);
 				s.send("tap " + FIRST + "\nwait 1\ntap 379 497\nwait 1");
@@ -105,7 +98,7 @@ public class ShopTests
 		using (HostRun h = Players.returning())
 		{
 			Players.change(h, a => a["pInfo_"]["cash"] = "10");
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				open(s, DECO);
 				s.send("press BG\nwait 2\ntap " + SECOND + "\nwait 1\ntap 379 497\nwait 1\npress MenuBuyDeco\nwait 2");
@@ -122,7 +115,7 @@ public class ShopTests
 		using (HostRun h = Players.returning())
 		{
 			Players.change(h, a => a["pInfo_"]["cash"] = "10");
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				open(s, FOOD);
 				s.send("tap " + FIRST + "\nwait 1");
@@ -140,7 +133,7 @@ public class ShopTests
 	{
 		using (HostRun h = Players.returning())
 		{
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				open(s, CASH);
 				string sBought = s.send("tap " + SECOND + "\nwait 4");
@@ -154,19 +147,12 @@ public class ShopTests
 
 public class ShopOtherTests
 {
-	private static HostRun.Session play(HostRun h)
-	{
-		HostRun.Session s = h.session(Players.CLOCK);
-		s.send("wait 10");
-		return s;
-	}
-
 	[Fact]
 	public void aFishIsCustomizedWithAnAccessoryBoughtForRings()
 	{
 		using (HostRun h = Players.returning())
 		{
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				s.send("press MenuShop\nwait 1\ntap 185 390\nwait 2\npress Head\nwait 1\ntap 886 289\nwait 1");
 				Assert.Contains("\"왕관\" [s_nanum32WhiteMC]", s.send("screen"));
@@ -185,7 +171,7 @@ public class ShopOtherTests
 			Players.addFish(h, Players.fish("f7", "TangGreenFrill", "Inky", "Tang", "Tang_t_02_01", 4, "20261214115000", "20110101000000").Replace("\"tankid\":\"tank_01\"", "\"tankid\":\"none\""));
 			Players.change(h, a => a["pDecorations_"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse(
 				"{\"id\":\"d2\",\"kind\":\"Chest\",\"pos\":\"0.000,0.000,0.000\",\"tankid\":\"none\",\"cleaningtime\":\"20261214115000\"}")));
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				s.send("press MenuShop\nwait 1\npress Inventory\nwait 2");
 				string sList = s.send("screen");

@@ -18,17 +18,20 @@ public class SocialTests
 		public Pair(bool bFriends, System.Action<JsonObject, JsonObject> pChange)
 		{
 			pSecond_.withServerOf(pFirst_).run(Players.GUEST + Players.TUTORIAL + "wait 4\n", Players.CLOCK);
-			JsonNode pState = JsonNode.Parse(pSecond_.serverState());
-			JsonObject a = (JsonObject)pState["pAccounts_"][0], b = (JsonObject)pState["pAccounts_"][1];
-			b["pFishes_"] = a["pFishes_"].DeepClone();
-			JsonArray pDecos = new JsonArray();
-			for (int i = 1; i <= 3; i++) pDecos.Add(JsonNode.Parse("{\"id\":\"d" + i + "\",\"kind\":\"Seaweed\",\"pos\":\"" + (i * 6 - 12) + ".000,-8.000,5.000\",\"tankid\":\"tank_01\",\"cleaningtime\":\"20261201000000\"}"));
-			b["pDecorations_"] = pDecos;
-			if (bFriends) a["pFriends_"] = new JsonArray((int)b["iID_"]);
-			// the second player chose the third of the preset icons
-			b["sIconImageHash_"] = "3";
-			if (pChange != null) pChange(a, b);
-			File.WriteAllText(Path.Combine(pFirst_.sRun_, "server-state.json"), pState.ToJsonString());
+			// the first phone's server takes the state that now holds both players
+			File.Copy(Path.Combine(pSecond_.sRun_, "server-state.json"), Path.Combine(pFirst_.sRun_, "server-state.json"), true);
+			Players.changeState(pFirst_, pState =>
+			{
+				JsonObject a = (JsonObject)pState["pAccounts_"][0], b = (JsonObject)pState["pAccounts_"][1];
+				b["pFishes_"] = a["pFishes_"].DeepClone();
+				JsonArray pDecos = new JsonArray();
+				for (int i = 1; i <= 3; i++) pDecos.Add(JsonNode.Parse("{\"id\":\"d" + i + "\",\"kind\":\"Seaweed\",\"pos\":\"" + (i * 6 - 12) + ".000,-8.000,5.000\",\"tankid\":\"tank_01\",\"cleaningtime\":\"20261201000000\"}"));
+				b["pDecorations_"] = pDecos;
+				if (bFriends) a["pFriends_"] = new JsonArray((int)b["iID_"]);
+				// the second player chose the third of the preset icons
+				b["sIconImageHash_"] = "3";
+				if (pChange != null) pChange(a, b);
+			});
 		}
 
 		/// The second phone's server now knows what the first one's did.
@@ -37,16 +40,8 @@ public class SocialTests
 			File.Copy(Path.Combine(pFirst_.sRun_, "server-state.json"), Path.Combine(pSecond_.sRun_, "server-state.json"), true);
 		}
 
-		public JsonObject account(HostRun h, int i) { return (JsonObject)JsonNode.Parse(h.serverState())["pAccounts_"][i]; }
 
 		public void Dispose() { pFirst_.Dispose(); pSecond_.Dispose(); }
-	}
-
-	private static HostRun.Session play(HostRun h)
-	{
-		HostRun.Session s = h.session(Players.CLOCK);
-		s.send("wait 10");
-		return s;
 	}
 
 	[Fact]
@@ -54,7 +49,7 @@ public class SocialTests
 	{
 		using (Pair p = new Pair(true))
 		{
-			using (HostRun.Session s = play(p.pFirst_))
+			using (HostRun.Session s = Players.play(p.pFirst_))
 			{
 				s.send("press MenuFriend\nwait 2");
 				string sBar = s.send("screen");
@@ -76,7 +71,7 @@ public class SocialTests
 				Assert.Contains("[vbonus_", s.send("screen"));
 				s.send("wait 5");
 				// each fish's tap is a coin and a happiness check; each decoration a cleaning
-				Assert.Equal(7, ((JsonArray)p.account(p.pFirst_, 1)["pVisitors_"]).Count);
+				Assert.Equal(7, ((JsonArray)Players.account(p.pFirst_, 1)["pVisitors_"]).Count);
 
 				s.send("tap " + HostRun.Session.at(s.send("screen"), "vbonus_gsbVisitBonusOK_") + "\nwait 1");
 				Assert.DoesNotContain("[vbonus_", s.send("screen"));
@@ -86,7 +81,7 @@ public class SocialTests
 				Assert.Contains("\"Guest1\" [s_playerinfo]", sHome);
 			}
 			p.handOver();
-			using (HostRun.Session s = play(p.pSecond_))
+			using (HostRun.Session s = Players.play(p.pSecond_))
 			{
 				s.send("press MenuOpenEtc\nwait 1\npress MenuNews\nwait 3");
 				Assert.Contains("Guest1님이 방문했어요.", s.send("screen"));
@@ -98,7 +93,7 @@ public class SocialTests
 	public void aStrangerMetOnARandomVisitIsAddedAsAFriend()
 	{
 		using (Pair p = new Pair(false))
-		using (HostRun.Session s = play(p.pFirst_))
+		using (HostRun.Session s = Players.play(p.pFirst_))
 		{
 			s.send("press MenuFriend\nwait 2");
 			s.tap("\\[random_friend\\]");
@@ -108,7 +103,7 @@ public class SocialTests
 			Assert.Contains("view=MenuRequestFriend", sVisit);
 
 			s.send("press MenuRequestFriend\nwait 2");
-			Assert.Equal((int)p.account(p.pFirst_, 1)["iID_"], (int)p.account(p.pFirst_, 0)["pFriends_"][0]);
+			Assert.Equal((int)Players.account(p.pFirst_, 1)["iID_"], (int)Players.account(p.pFirst_, 0)["pFriends_"][0]);
 			Assert.DoesNotContain("view=MenuRequestFriend", s.send("screen"));
 		}
 	}
@@ -118,7 +113,7 @@ public class SocialTests
 	{
 		using (Pair p = new Pair(true))
 		{
-			using (HostRun.Session s = play(p.pFirst_))
+			using (HostRun.Session s = Players.play(p.pFirst_))
 			{
 				s.send("press MenuFriend\nwait 2");
 				s.tap("\"Guest2\" \\[s_friendname\\]");
@@ -130,10 +125,10 @@ public class SocialTests
 				JsonObject g = (JsonObject)JsonNode.Parse(p.pFirst_.serverState())["pGifts_"][0];
 				Assert.Equal("101", (string)g["itemid"]);
 				Assert.Equal("Hello friend", (string)g["message"]);
-				Assert.Equal((string)p.account(p.pFirst_, 1)["iID_"].ToString(), (string)g["recipient"]);
+				Assert.Equal((string)Players.account(p.pFirst_, 1)["iID_"].ToString(), (string)g["recipient"]);
 			}
 			p.handOver();
-			using (HostRun.Session s = play(p.pSecond_))
+			using (HostRun.Session s = Players.play(p.pSecond_))
 			{
 				s.send("press MenuOpenEtc\nwait 1\npress MenuNews\nwait 3\ntap 760 320\nwait 2");
 				Assert.Contains("'Guest1' 선물이", s.send("screen"));
@@ -158,7 +153,7 @@ public class SocialTests
 
 	private static HostRun.Session social(HostRun h)
 	{
-		HostRun.Session s = play(h);
+		HostRun.Session s = Players.play(h);
 		s.send("press MenuFriend\nwait 2");
 		s.tap("\\[add_friend\\]");
 		s.send("wait 3");
@@ -173,7 +168,7 @@ public class SocialTests
 		using (Pair p = new Pair(false))
 		using (HostRun.Session s = social(p.pFirst_))
 		{
-			int iSecond = (int)p.account(p.pFirst_, 1)["iID_"];
+			int iSecond = (int)Players.account(p.pFirst_, 1)["iID_"];
 			Assert.Contains("\"친구 목록\"", s.send("screen"));
 			s.send("tap 452 42\nwait 2");
 			Assert.Contains("KakaoLinkActivity.sendMsg(Guest1", s.send("tap 400 172\nwait 1"));
@@ -206,7 +201,7 @@ public class SocialTests
 		}))
 		using (HostRun.Session s = social(p.pFirst_))
 		{
-			int iSecond = (int)p.account(p.pFirst_, 1)["iID_"];
+			int iSecond = (int)Players.account(p.pFirst_, 1)["iID_"];
 			s.send("tap 720 112\nwait 2");
 			Assert.Contains("\"Guest2\" [white]", s.send("screen"));
 			s.send("tap 843 246\nwait 2\ntap 345 417\nwait 2");
@@ -233,11 +228,10 @@ public class SocialTests
 		using (Pair p = new Pair(true))
 		{
 			p.handOver();
-			JsonNode pState = JsonNode.Parse(p.pSecond_.serverState());
-			pState["pGifts_"] = JsonNode.Parse("[{\"instanceid\":\"1\",\"data\":\"20261214120000\",\"sender\":\"" + p.account(p.pSecond_, 0)["iID_"] + "\",\"recipient\":\""
-				+ p.account(p.pSecond_, 1)["iID_"] + "\",\"itemid\":\"103\",\"message\":\"For you\",\"thanks\":\"0\",\"checked\":\"1\",\"checkeddate\":\"20261214120000\",\"sendername\":\"Guest1\"}]");
-			File.WriteAllText(Path.Combine(p.pSecond_.sRun_, "server-state.json"), pState.ToJsonString());
-			using (HostRun.Session s = play(p.pSecond_))
+			Players.changeState(p.pSecond_, pState => pState["pGifts_"] = JsonNode.Parse("[{\"instanceid\":\"1\",\"data\":\"20261214120000\",\"sender\":\""
+				+ pState["pAccounts_"][0]["iID_"] + "\",\"recipient\":\"" + pState["pAccounts_"][1]["iID_"]
+				+ "\",\"itemid\":\"103\",\"message\":\"For you\",\"thanks\":\"0\",\"checked\":\"1\",\"checkeddate\":\"20261214120000\",\"sendername\":\"Guest1\"}]"));
+			using (HostRun.Session s = Players.play(p.pSecond_))
 			{
 				s.send("press MenuOpenEtc\nwait 1\npress MenuNews\nwait 3\ntap 760 320\nwait 2\ntap 300 200\nwait 1");
 				Assert.Contains("'라벤더 향초' 선물", s.send("screen"));
@@ -256,7 +250,7 @@ public class SocialTests
 			b["pFishes_"] = JsonNode.Parse("[" + Players.fish("g6", "TangGreenFrill", "Papa", "Tang", "Tang_t_02_01", 10, "20261214115000", "20110101000000") + "]");
 			a["pInfo_"]["heart"] = "60";
 		}))
-		using (HostRun.Session s = play(p.pFirst_))
+		using (HostRun.Session s = Players.play(p.pFirst_))
 		{
 			s.send("press MenuFriend\nwait 2");
 			s.tap("\"Guest2\" \\[s_friendname\\]");
@@ -266,7 +260,7 @@ public class SocialTests
 			Assert.Contains("\"Papa(블루탱)\"", s.send("screen"));
 			// breeding starts for hearts and completes for rings
 			s.send("tap 369 483\nwait 4\ntap 300 110\nwait 1\ntap 369 483\nwait 12");
-			JsonObject b = p.account(p.pFirst_, 1);
+			JsonObject b = Players.account(p.pFirst_, 1);
 			JsonNode pBaby = ((JsonArray)b["pFishes_"]).Single(f => (string)f["id"] != "g6");
 			Assert.Equal("none", (string)pBaby["tankid"]);
 			Assert.Contains((JsonArray)b["pVisitors_"], v => (string)v["amount"] == "4" && (string)v["objid"] == (string)pBaby["id"]);

@@ -4,20 +4,13 @@ using Xunit;
 /// The everyday jobs in the tank, driven through the host a command at a time.
 public class TankJobTests
 {
-	private static HostRun.Session play(HostRun h)
-	{
-		HostRun.Session s = h.session(Players.CLOCK);
-		s.send("wait 10");
-		return s;
-	}
-
 	private static int count(string sScreen, string sLook) { return Regex.Matches(sScreen, "\\[" + sLook + "\\]").Count; }
 
 	[Fact]
 	public void theDockOpensClosesAndShowsItsSubMenus()
 	{
 		using (HostRun h = Players.returning())
-		using (HostRun.Session s = play(h))
+		using (HostRun.Session s = Players.play(h))
 		{
 			// the dock hides by itself after a while untouched: a tap brings it back
 			if (!s.send("screen").Contains("view=MenuShop")) s.send("tap 915 595");
@@ -45,7 +38,7 @@ public class TankJobTests
 	{
 		using (HostRun h = Players.returning())
 		{
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				Assert.Contains("\"600\" [s_coin_text]", s.send("screen"));
 				// a fish swimming across the bubble may take the tap: tap again until one pays
@@ -68,7 +61,7 @@ public class TankJobTests
 	public void aFoodIsChosenFromTheFoodMenuOrTheShopWhenThereIsNone()
 	{
 		using (HostRun h = Players.returning())
-		using (HostRun.Session s = play(h))
+		using (HostRun.Session s = Players.play(h))
 		{
 			s.send("press MenuFood\nwait 1");
 			string sFoods = s.send("screen");
@@ -93,7 +86,7 @@ public class TankJobTests
 	{
 		using (HostRun h = Players.returning())
 		{
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				// collect a bubble, so that fish is hungry, then feed it with the basic food
 				for (int i = 0; i < 5 && !s.send("screen").Contains("[feed_bubble]"); i++)
@@ -125,13 +118,6 @@ public class TankJobTests
 /// following.
 public class FishJobTests
 {
-	private static HostRun.Session play(HostRun h)
-	{
-		HostRun.Session s = h.session(Players.CLOCK);
-		s.send("wait 10");
-		return s;
-	}
-
 	/// The mean distance of the fish's bubbles from a point of the screen.
 	private static double spread(string sScreen, double x, double y)
 	{
@@ -157,7 +143,7 @@ public class FishJobTests
 	public void aTapADoubleTapAndAHoldOnTheWaterHerdTheFish()
 	{
 		using (HostRun h = Players.returning())
-		using (HostRun.Session s = play(h))
+		using (HostRun.Session s = Players.play(h))
 		{
 			double fBefore = spread(s.send("screen"), 150, 150);
 			s.send("tap 150 150\ntap 150 150\nwait 2");
@@ -180,7 +166,7 @@ public class FishJobTests
 	public void aLongPressOnAFishShowsItsQuickInfoUntilTheFingerLifts()
 	{
 		using (HostRun h = Players.returning())
-		using (HostRun.Session s = play(h))
+		using (HostRun.Session s = Players.play(h))
 		{
 			s.send("hold " + s.below("coin_smile_bubble", 54) + " 1");
 			Assert.Matches("Box \\(\\d+,\\d+,164,125\\) \"(Nemo|Dory)\" \\[s_fastpopup", s.send("screen"));
@@ -194,7 +180,7 @@ public class FishJobTests
 	{
 		using (HostRun h = Players.returning())
 		{
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				openInfo(s, "s_smallbargauge", 60);
 				string sFirst = Regex.Match(s.send("screen"), "TextField \\(\\d+,\\d+,\\d+,\\d+\\) \"(\\w+)\"").Groups[1].Value;
@@ -218,7 +204,7 @@ public class FishJobTests
 	{
 		using (HostRun h = Players.returning())
 		{
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				openInfo(s, "s_smallbargauge", 60);
 				string sAge = Regex.Match(s.send("screen"), "\"(\\d+) / 10\"").Groups[1].Value;
@@ -232,7 +218,7 @@ public class FishJobTests
 
 			// without rings the prices are greyed and a tap grows nothing
 			Players.change(h, a => a["pInfo_"]["cash"] = "0");
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				openInfo(s, "s_smallbargauge", 60);
 				string sAge = Regex.Match(s.send("screen"), "\"(\\d+) / 10\"").Groups[1].Value;
@@ -249,7 +235,7 @@ public class FishJobTests
 	{
 		using (HostRun h = Players.returning())
 		{
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				openInfo(s, "s_smallbargauge", 60);
 				s.send("press Sell\nwait 0.5\ntap 369 483\nwait 4");
@@ -268,7 +254,7 @@ public class FishJobTests
 		using (HostRun h = Players.returning())
 		{
 			Players.addTank(h, "tank_02", "둘째 수족관");
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				openInfo(s, "s_smallbargauge", 60);
 				s.send("press Move\nwait 0.5");
@@ -292,7 +278,7 @@ public class FishJobTests
 		{
 			Players.addFish(h, Players.fish("f4", "ClownBaby", "Tiny", "Clown", "Clown_t_00_00", 1, "20261214100000", "20110101000000"));
 			Players.addTank(h, "tank_02", "둘째 수족관");
-			using (HostRun.Session s = play(h))
+			using (HostRun.Session s = Players.play(h))
 			{
 				openInfo(s, "s_smallfull", 70);
 				s.send("press Follow\nwait 1\ntap 645 180\nwait 4");

@@ -23,11 +23,7 @@ namespace GameServer
 			{
 				string sEmail = secret(f, "acctid");
 				if (pState_.findEmail(sEmail) != null) return reply("Account already exist");
-				Account a = pState_.add(sEmail);
-				a.sEmail_ = sEmail;
-				a.sPassword_ = secret(f, "pwd");
-				a.sNick_ = secret(f, "usernick");
-				a.sGender_ = secret(f, "gender");
+				Account a = signUp(pState_.add(sEmail), sEmail, f);
 				a.sDeviceID_ = secret(f, "deviceid");
 				return reply("OK");
 			};
@@ -36,27 +32,19 @@ namespace GameServer
 				Account a = pState_.findDevice(secret(f, "deviceid"));
 				return a == null ? reply("Cannot find the device") : login(a);
 			};
-			pPages_["ChangeUsernick.aspx"] = f =>
+			pPages_["ChangeUsernick.aspx"] = f => player(keyOf(secret(f, "j9key")), a =>
 			{
-				Account a = keyed(f);
-				if (a == null) return reply("Wrong J9Key");
 				a.sNick_ = secret(f, "newusernick");
 				return reply("OK");
-			};
+			});
 			// a guest becomes an e-mail account, which logs in by its e-mail from then on
-			pPages_["ChangeAccountType.aspx"] = f =>
+			pPages_["ChangeAccountType.aspx"] = f => player(keyOf(secret(f, "j9key")), a =>
 			{
-				Account a = keyed(f);
-				if (a == null) return reply("Wrong J9Key");
 				string sEmail = secret(f, "id");
 				if (pState_.findEmail(sEmail) != null) return reply("Account already exist");
-				a.sMemberNo_ = sEmail;
-				a.sEmail_ = sEmail;
-				a.sPassword_ = secret(f, "pwd");
-				a.sNick_ = secret(f, "usernick");
-				a.sGender_ = secret(f, "gender");
+				signUp(a, sEmail, f);
 				return reply("OK");
-			};
+			});
 			pPages_["J9AquaLogin.aspx"] = f =>
 			{
 				Account a = pState_.findEmail(secret(f, "acctid"));
@@ -66,8 +54,16 @@ namespace GameServer
 			};
 		}
 
-		/// The account whose key a page sent encrypted.
-		private Account keyed(Dictionary<string, string> f) { return pState_.findKey(secret(f, "j9key")); }
+		/// The account made an e-mail account with the sign-up form's fields.
+		private static Account signUp(Account a, string sEmail, Dictionary<string, string> f)
+		{
+			a.sMemberNo_ = sEmail;
+			a.sEmail_ = sEmail;
+			a.sPassword_ = secret(f, "pwd");
+			a.sNick_ = secret(f, "usernick");
+			a.sGender_ = secret(f, "gender");
+			return a;
+		}
 
 		/// A banned player's reply passes the client's first check (it holds "OK") and stops it at
 		/// the second, which looks for "Banned Player" first.

@@ -47,7 +47,7 @@ namespace GameServer
 			"UpdatePlayer.aspx", "UpdateTank.aspx", "AddFish.aspx", "UpdateFishWithJson.aspx", "RemoveFish.aspx",
 			"AddFood.aspx", "UpdateFoodWithJson.aspx", "UpdateFood.aspx", "AddDeco.aspx", "UpdateDeco.aspx", "RemoveDeco.aspx",
 			"AddFriendWithAccountID.aspx", "AddFriendWithEmail.aspx", "RemoveFriend.aspx", "FriendVisitWithJson.aspx",
-			"UpdateVisitorInfo.aspx", "UpdateVisitorInfoWithJson.aspx",
+			"UpdateVisitorInfo.aspx", "UpdateVisitorInfoWithJson.aspx", "GiftItem.aspx",
 			"GetIconImage.aspx", "UpdateIcon.aspx",
 		};
 
@@ -61,6 +61,9 @@ namespace GameServer
 			if (SEQUENCED.Contains(sPage_) || (sPage_ == "AddTank.aspx" && field(f, "breed") == field(f, "breed").ToLowerInvariant())) a.iSequence_++;
 			return page(a);
 		}
+
+		/// The fields of a page that sends its key elsewhere than in "j9key", for player().
+		private static Dictionary<string, string> keyOf(string sKey) { return new Dictionary<string, string> { { "j9key", sKey } }; }
 
 		/// A tank as AddTank and UpdateTank send it: "breed" comes back as "breeding", and a
 		/// breedtime of "0" as the "none" value.

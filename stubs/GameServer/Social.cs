@@ -12,7 +12,7 @@ namespace GameServer
 	{
 		private void addSocialPages()
 		{
-			pPages_["FriendInfo.aspx"] = f => player(f.ContainsKey("J9Key") ? new Dictionary<string, string> { { "j9key", f["J9Key"] } } : f,
+			pPages_["FriendInfo.aspx"] = f => player(f.ContainsKey("J9Key") ? keyOf(f["J9Key"]) : f,
 				a => reply("OK", people(a.pFriends_.Select(i => pState_.findID(i.ToString())))));
 			pPages_["FollowerInfo.aspx"] = f => player(f, a => reply("OK", people(pState_.pAccounts_.Where(b => b.pFriends_.Contains(a.iID_) && !a.pFriends_.Contains(b.iID_)))));
 			pPages_["SearchFriendWithUsernick.aspx"] = f => player(f, a =>
@@ -135,9 +135,11 @@ namespace GameServer
 		private string gift(Dictionary<string, string> f)
 		{
 			Hashtable j = JSON.JsonDecode(field(f, "sjsontoken")) as Hashtable ?? new Hashtable();
-			Account a = pState_.findKey(Convert.ToString(j["sJ9Key"]));
-			if (a == null) return reply("Wrong J9Key");
-			a.iSequence_++;
+			return player(keyOf(Convert.ToString(j["sJ9Key"])), a => gift(a, j));
+		}
+
+		private string gift(Account a, Hashtable j)
+		{
 			string sMe = a.iID_.ToString();
 			switch (Convert.ToInt32(j["iSubProtocol"]))
 			{
