@@ -174,7 +174,7 @@ namespace Host
 			foreach (GUIControl c in GUI.pDrawn_)
 			{
 				StringBuilder b = new StringBuilder(c.sKind_);
-				if (c.iWindow_ >= 0 && c.sKind_ == "Window") b.Append(" " + c.iWindow_);
+				if (c.sKind_ == "Window") b.Append(" " + c.iWindow_);
 				b.AppendFormat(CultureInfo.InvariantCulture, " ({0:0},{1:0},{2:0},{3:0})", c.cRect_.x, c.cRect_.y, c.cRect_.width, c.cRect_.height);
 				if (c.sText_.Length > 0) b.Append(" \"" + c.sText_.Replace("\n", "\\n") + "\"");
 				if (!string.IsNullOrEmpty(c.sLook_)) b.Append(" [" + c.sLook_ + "]");

@@ -181,7 +181,7 @@ namespace Host
 			// the extra panel stands where MenuManager.cEtcRect_ says it is
 			view<UIView>(pObject, "EtcBG", 0, 67, 145, 338);
 			GameObject pAquaring = GameObject.Find("AquaringManager");
-			// the dock's buttons, in the places of the states that show them
+			// the dock's buttons, in the places of the states that show them; Focus has no action
 			object[,] pButtons =
 			{
 				{ "MenuTank", 10, "showTankSubMenus" }, { "MenuFishInfo", 110, "selectFishInfo" }, { "MenuFriend", 210, "showFriendList" },
@@ -190,7 +190,7 @@ namespace Host
 				{ "MenuTankChange", 10, "showChangeTank" }, { "MenuTankBreeding", 110, "showBreedingTank" }, { "MenuDecoEdit", 210, "showEditDeco" },
 				{ "MenuCamera", 310, "showCamera" }, { "MenuTakeAPicture", 410, "takeAPicture" }, { "MenuFishbook_s", 210, "showBreedingFishbook" },
 				{ "MenuFishbook_friend", 510, "showMyFishbook" }, { "MenuGift", 310, "showGiftItem" }, { "MenuHome", 710, "goToHome" },
-				{ "MenuRequestFriend", 410, "addFriendRequest" }, { "Focus", 510, "" }, { "MenuFacebook", 510, "startFacebook" },
+				{ "MenuRequestFriend", 410, "addFriendRequest" }, { "Focus", 510, null }, { "MenuFacebook", 510, "startFacebook" },
 				{ "MenuBuyDeco", 10, "buyDecoBtn" }, { "MenuCancelBuyDeco", 110, "cancelBuyDecoBtn" }, { "MenuSellDeco", 210, "showSellDecoWindow" },
 				{ "MenuMoveDeco", 310, "moveDeco" },
 			};

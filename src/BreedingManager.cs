@@ -3195,7 +3195,7 @@ public class BreedingManager : MonoBehaviour
                     QuestManager.shared.hideQuestMainWindow();
                 }
 
-                if (iPhase_ != BreedingWindowPhase.eNone)
+                if (iPhase_ == BreedingWindowPhase.eNone)
                 {
                     MenuManager.shared.showBreedingTank();
                 }

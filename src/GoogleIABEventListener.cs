@@ -109,6 +109,7 @@ public class GoogleIABEventListener : MonoBehaviour
 
     void purchaseFailedEvent(string error, int response)
     {
+        IAPManager.shared.bPurchasing_ = false;
     }
 
     void consumePurchaseSucceededEvent(GooglePurchase purchase)

@@ -134,8 +134,8 @@ public class LoadingManager : MonoBehaviour
         GUI.depth = 0;
         if (bBannedPlayer_)
         {
-            GUI.Label(GUIManager.GetRectAResize(269.0f, 235.0f, 422.0f, 253.0f, Anchor.eUL), GUIManager.GetText("block_player"), pWindowStyle_);
-            if (GUI.Button(GUIManager.GetRectAResize(405.0f, 400.0f, 150.0f, 50.0f, Anchor.eUL), GUIManager.GetText("aqua_exit"), pButtonStyle_))
+            GUI.Label(GUIManager.GetRectAResize(269.0f, 235.0f, 422.0f, 253.0f, Anchor.eUL), ProgressManager.sharde.GetText("block_player"), pWindowStyle_);
+            if (GUI.Button(GUIManager.GetRectAResize(405.0f, 400.0f, 150.0f, 50.0f, Anchor.eUL), ProgressManager.sharde.GetText("aqua_exit"), pButtonStyle_))
             {
                 Plugin.Quit();
             }
@@ -143,8 +143,8 @@ public class LoadingManager : MonoBehaviour
 
         if (bNotReachable_ && (fNetCheckTimer_ > 3.0f))
         {
-             GUI.Box (GUIManager.GetRectAResize(269.0f, 235.0f, 422.0f, 253.0f, Anchor.eUL), GUIManager.GetText("network_access_fail"), pWindowStyle_) ;
-             if (GUI.Button(GUIManager.GetRectAResize(380.0f, 400.0f, 200.0f, 50.0f, Anchor.eUL), GUIManager.GetText("popup_reload"), pButtonStyle_))
+             GUI.Box (GUIManager.GetRectAResize(269.0f, 235.0f, 422.0f, 253.0f, Anchor.eUL), ProgressManager.sharde.GetText("network_access_fail"), pWindowStyle_) ;
+             if (GUI.Button(GUIManager.GetRectAResize(380.0f, 400.0f, 200.0f, 50.0f, Anchor.eUL), ProgressManager.sharde.GetText("popup_reload"), pButtonStyle_))
              {
                  fNetCheckTimer_ = 0.0f;
              }

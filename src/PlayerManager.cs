@@ -2678,7 +2678,7 @@ public class PlayerManager : MonoBehaviour
 		
 		// for Google Market
 		GoogleIABEventListener.shared.finishPurchaseIAP(z_pCD.sProductID_);
-		IAPManager.shared.bPurchasing_ = true;
+		IAPManager.shared.bPurchasing_ = false;
 	}
 
 	public void IAPBuySuccessWithValue(string sID, string sValue1, string sValue2, string sValue3)

@@ -118,7 +118,7 @@ public class SubQuest
 		else if( iCondition_ == Condition.eGET )
 		{
 			if( !Stat.IsNull( pStat_ ) )
-				updateValue( pStat_.iValue_ );
+				setValue( pStat_.iValue_ );
 			else
 				updateValue( iValue );
 		}

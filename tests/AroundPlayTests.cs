@@ -62,7 +62,7 @@ public class AroundPlayTests
 				pOther.run(Players.GUEST + "wait 4\n", "--data-server", "http://127.0.0.1:" + sPort + "/MLF/");
 				string sOut = s.send("press MenuFood\nwait 1\ntap 455 590\nwait 4");
 				Assert.Contains("logged in on other device, quit aquaring", sOut);
-				Assert.Contains("Window (0,0,960,640) [s_background]", s.send("screen"));
+				Assert.Contains("Window -4 (0,0,960,640) [s_background]", s.send("screen"));
 			}
 			finally { pOther.Dispose(); }
 		}

@@ -47,6 +47,15 @@ public class BreedingTests
 			Assert.Equal("14", (string)Players.account(h)["pInfo_"]["heart"]);
 			Assert.Equal(Players.NOW, (string)Players.account(h)["pTanks_"][1]["breedtime"]);
 			Assert.All(Players.fishes(h), f => Assert.Equal("breedtank_01", (string)f["breedtankid"]));
+			// two hours on, the breeding is done: the notice's Open shows the breeding window
+			using (HostRun.Session s = Players.play(h, "--now", "20261214140000"))
+			{
+				Assert.Contains("[breed_gsbNotificationOpen_]", s.send("screen"));
+				s.send("tap 766 165\nwait 1");
+				string sOpened = s.send("screen");
+				Assert.DoesNotContain("[breed_gsbNotificationOpen_]", sOpened);
+				Assert.Contains("[breed_texBabyFish_]", sOpened);
+			}
 		}
 	}
 

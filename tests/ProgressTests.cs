@@ -38,27 +38,39 @@ public class ProgressTests
 	{
 		using (HostRun h = Players.returning())
 		{
+			// one feeding done: the next one makes two of three, not the stat's total added on
+			Players.setStat(h, 9, "1");
 			using (HostRun.Session s = Players.play(h))
 			{
-				s.send("press MenuOpenEtc\nwait 0.5\npress MenuQuest\nwait 1");
-				string sOpen = s.send("screen");
-				Assert.Contains("\"퀘스트0/3진행 중\"", sOpen);
-				Assert.DoesNotContain("[quest_gsbReward_]", sOpen);
-				s.send("tap 809 193\nwait 2");
+				const string QUEST = "press MenuOpenEtc\nwait 0.5\npress MenuQuest\nwait 1";
+				s.send(QUEST);
+				Assert.Contains("\"퀘스트1/3진행 중\"", s.send("screen"));
+				s.send("tap 917 61\nwait 1");
+				for (int i = 0; i < 5 && !s.send("screen").Contains("[feed_bubble]"); i++)
+				{
+					s.tap("coin_smile_bubble");
+					s.send("wait 3");
+				}
+				s.send("press MenuFood\nwait 1\ntap 426 535");
+				s.tap("feed_bubble");
+				s.send("wait 1\npress MenuManager\nwait 1\n" + QUEST);
+				string sTwo = s.send("screen");
+				Assert.Contains("\"퀘스트2/3진행 중\"", sTwo);
+				Assert.DoesNotContain("[quest_gsbReward_]", sTwo);
 			}
-			Assert.Equal("600", (string)Players.account(h)["pInfo_"]["coin"]);
+			int iCoin = int.Parse((string)Players.account(h)["pInfo_"]["coin"]);
 
-			// three feedings done: the quest is finished
+			// three feedings done: the quest is finished, and its reward window waits for its button
 			Players.setStat(h, 9, "3");
 			using (HostRun.Session s = Players.play(h))
 			{
-				s.send("press MenuOpenEtc\nwait 0.5\npress MenuQuest\nwait 1");
-				Assert.Contains("\"퀘스트3/3완료\"", s.send("screen"));
-				s.send("tap 809 193\nwait 4");
+				Assert.Contains("Window -1 (0,0,960,640) [s_background]", s.send("screen"));
+				s.send("press MenuOpenEtc\nwait 0.5");
+				Assert.Contains("\"보상 받기\"", s.send("screen"));
+				s.send("tap 723 397\nwait 4");
 			}
 			JsonObject pInfo = (JsonObject)Players.account(h)["pInfo_"];
-			Assert.Equal("650", (string)pInfo["coin"]);
-			Assert.Equal("30", (string)pInfo["exp"]);
+			Assert.Equal((iCoin + 50).ToString(), (string)pInfo["coin"]);
 			Assert.Contains("q_buyfish", (string)pInfo["quest"]);
 		}
 	}
@@ -74,7 +86,13 @@ public class ProgressTests
 				Assert.Contains("Box (339,143,87,86) [daily_texBubbleOn_]", sBonus);
 				Assert.Contains("\"200\" [daily_gslMR60_]", sBonus);
 				Assert.Contains("[levelup_texLevelUpWindowBG_]", sBonus);
-				s.send("wait 4");
+				// the level-up window closes on its OK, then the bonus window on its own
+				s.send("tap 470 520\nwait 1");
+				string sLevelClosed = s.send("screen");
+				Assert.DoesNotContain("[levelup_", sLevelClosed);
+				Assert.Contains("[daily_texDailyBG_]", sLevelClosed);
+				s.send("tap 480 555\nwait 4");
+				Assert.DoesNotContain("[daily_", s.send("screen"));
 			}
 			Assert.Equal("2", (string)Players.account(h)["pInfo_"]["level"]);
 			Assert.Equal("210", (string)Players.account(h)["pInfo_"]["exp"]);

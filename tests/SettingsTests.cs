@@ -21,6 +21,9 @@ public class SettingsTests
 				Assert.Contains("[setting_gsbCreditImage_]", s.send("screen"));
 				s.send("tap 480 320\nwait 1");
 				Assert.Contains("[setting_texWindowBG_]", s.send("screen"));
+				// its X, drawn after the window outside it, closes it
+				s.send("tap 500 230\nwait 1");
+				Assert.DoesNotContain("[setting_texWindowBG_]", s.send("screen"));
 			}
 			using (HostRun.Session s = Players.play(h))
 			{

@@ -139,6 +139,8 @@ public class ShopTests
 				string sBought = s.send("tap " + SECOND + "\nwait 4");
 				Assert.Contains("Billing: purchase com.example.aquarium.ring10: not paid", sBought);
 				Assert.Contains("\"10\" [s_cash_text]", s.send("screen"));
+				// the refused purchase is over: a pause saves and schedules again
+				Assert.Contains("SetLocalNotification(1000", s.send("pause"));
 			}
 			Assert.Equal("10", (string)Players.account(h)["pInfo_"]["cash"]);
 		}

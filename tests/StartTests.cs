@@ -130,7 +130,9 @@ public class StartTests
 
 			string sOut = h.run(LOGOS + "screen\ntap 480 425\nscreen\n", "--ban", sDevice);
 
-			Assert.Contains("block_player", HostRun.lastScreen(sOut));
+			string sBlock = HostRun.lastScreen(sOut);
+			Assert.Contains("\"이용이 정지된 계정입니다.\"", sBlock);
+			Assert.Contains("Button (405,400,150,50) \"종료\"", sBlock);
 			// no key was given: the login went no further
 			Assert.Contains("\"sJ9Key_\": \"" + sKey + "\"", h.serverState());
 			// its exit button quits: the second screen command is never read

@@ -212,6 +212,11 @@ public class FishJobTests
 				string sGrown = s.send("screen");
 				Assert.Contains("\"" + (int.Parse(sAge) + 1) + " / 10\"", sGrown);
 				Assert.DoesNotContain("\"10\" [s_cash_text]", sGrown);
+				// full growth shows the congratulations, which a tap closes
+				s.send("press Grow\nwait 0.5\ntap 567 396\nwait 1");
+				Assert.Contains("[fishinfo_texCongratulationBG_]", s.send("screen"));
+				s.send("tap 480 300\nwait 1");
+				Assert.DoesNotContain("[fishinfo_texCongratulationBG_]", s.send("screen"));
 				s.send("press Close\nwait 4");
 			}
 			Assert.True(int.Parse((string)Players.account(h)["pInfo_"]["cash"]) < 10);

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: the player loop that the host drives. A frame runs Start for new
 // behaviours, Update, the coroutines, LateUpdate, the GUI passes, the end-of-frame coroutines,
 // then destroys what Destroy was given and loads a scene that Application.LoadLevel asked for.
+// What Update or LateUpdate made gets its Start before the frame's next step, as in Unity.
 using System;
 using System.Collections.Generic;
 
@@ -38,6 +39,8 @@ namespace UnityEngine
 				Scene.bLoading_ = false;
 			}
 			wake();
+			// what destroyed itself in Awake is gone before the scene's first frame
+			Scene.flushDestroyed();
 		}
 
 		/// Wakes what a scene's build or a prefab's added: their fields as Unity's serializer
@@ -164,14 +167,12 @@ namespace UnityEngine
 			}
 			if (pKeys_.Count > 0) Input.pKeysDown_.Add(pKeys_.Dequeue());
 
-			foreach (MonoBehaviour b in Scene.pToStart_.ToArray())
-			{
-				Scene.pToStart_.Remove(b);
-				if (!b.bDestroyed_) Scene.call(b, "Start");
-			}
+			start();
 			foreach (MonoBehaviour b in behaviours()) Scene.call(b, "Update");
+			start();
 			stepCoroutines(false);
 			foreach (MonoBehaviour b in behaviours()) Scene.call(b, "LateUpdate");
+			start();
 			Scene.flushDestroyed();
 
 			if (pTouch.HasValue && pTouch.Value.phase != TouchPhase.Moved && pTouch.Value.phase != TouchPhase.Stationary)
@@ -199,6 +200,16 @@ namespace UnityEngine
 				string sLevel = Application.sLevelToLoad_;
 				Application.sLevelToLoad_ = null;
 				pSceneBuilder_(sLevel);
+			}
+		}
+
+		/// Start for each behaviour woken since the last call.
+		private static void start()
+		{
+			foreach (MonoBehaviour b in Scene.pToStart_.ToArray())
+			{
+				Scene.pToStart_.Remove(b);
+				if (!b.bDestroyed_) Scene.call(b, "Start");
 			}
 		}
 

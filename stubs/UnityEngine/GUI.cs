@@ -150,7 +150,9 @@ namespace UnityEngine
 		internal string sText_;
 		internal string sLook_;
 		internal string sKey_;
-		internal int iWindow_ = -1;
+		/// The id of the window it is drawn in; ids may be negative, so outside any window it is NONE.
+		internal int iWindow_ = NONE;
+		internal const int NONE = int.MinValue;
 		internal int iDepth_;
 		internal int iOrder_;
 		internal int iWindowOrder_;
@@ -177,7 +179,7 @@ namespace UnityEngine
 		internal static List<GUIControl> pDrawn_ = new List<GUIControl>();
 		private static List<GUIControl> pDrawing_ = new List<GUIControl>();
 		internal static object pOwner_;
-		private static int iWindow_ = -1;
+		private static int iWindow_ = GUIControl.NONE;
 		private static int iWindowCount_;
 		private static readonly Dictionary<string, int> pCounts_ = new Dictionary<string, int>();
 		private static readonly List<Vector2> pOffsets_ = new List<Vector2>();
@@ -224,14 +226,16 @@ namespace UnityEngine
 			pClips_.Clear();
 			mMatrix_ = Matrix4x4.identity;
 			color = Color.white;
-			iWindow_ = -1;
+			iWindow_ = GUIControl.NONE;
 		}
 
 		/// The topmost control of the last repaint under the screen point: windows above the rest,
 		/// the later window above the earlier; beneath them a lower depth above a higher one, then the
 		/// later drawn above the earlier. A button over the whole screen, or one with neither text nor
 		/// look, is beneath the rest of its window, as the earlier control of a window takes the touch
-		/// first: such a button drawn last catches the touches that miss the others.
+		/// first: such a button drawn last catches the touches that miss the others. The window itself
+		/// is beneath all that is drawn in it, and beneath what its own OnGUI draws after it outside
+		/// any window: it takes only the touches that no such control takes.
 		internal static GUIControl hit(Vector2 point)
 		{
 			GUIControl pBest = null;
@@ -245,7 +249,9 @@ namespace UnityEngine
 
 		private static bool above(GUIControl a, GUIControl b)
 		{
-			bool aw = a.iWindow_ >= 0, bw = b.iWindow_ >= 0;
+			bool aw = a.iWindow_ != GUIControl.NONE, bw = b.iWindow_ != GUIControl.NONE;
+			if (a.sKind_ == "Window" && (aw == bw ? a.iWindowOrder_ == b.iWindowOrder_ : after(b, a))) return false;
+			if (b.sKind_ == "Window" && (aw == bw ? a.iWindowOrder_ == b.iWindowOrder_ : after(a, b))) return true;
 			if (aw != bw) return aw;
 			if (aw && a.iWindowOrder_ != b.iWindowOrder_) return a.iWindowOrder_ > b.iWindowOrder_;
 			if (aw && whole(a) != whole(b)) return whole(b);
@@ -253,6 +259,9 @@ namespace UnityEngine
 			if (!aw && a.iDepth_ != b.iDepth_) return a.iDepth_ < b.iDepth_;
 			return a.iOrder_ > b.iOrder_;
 		}
+
+		/// Drawn by the window's own OnGUI after the window, outside any window.
+		private static bool after(GUIControl c, GUIControl pWindow) { return owner(c.sKey_) == owner(pWindow.sKey_) && c.iOrder_ > pWindow.iOrder_; }
 
 		private static bool whole(GUIControl c) { return c.cRect_.width >= Screen.width && c.cRect_.height >= Screen.height; }
 

@@ -148,6 +148,7 @@ namespace UnityEngine
 		public void SetActive(bool value)
 		{
 			if (bActiveSelf_ == value) return;
+			if (!value) Scene.deactivating(this);
 			bActiveSelf_ = value;
 			if (value) Scene.activated(this);
 		}

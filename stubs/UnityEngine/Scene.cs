@@ -82,6 +82,7 @@ namespace UnityEngine
 				foreach (Transform pChild in pGameObject.transform) destroyNow(pChild.gameObject);
 				foreach (Component pComponent in pGameObject.components())
 				{
+					if (pComponent is MonoBehaviour) disable((MonoBehaviour)pComponent);
 					pComponent.bDestroyed_ = true;
 					if (pComponent is MonoBehaviour) call((MonoBehaviour)pComponent, "OnDestroy");
 				}
@@ -91,6 +92,7 @@ namespace UnityEngine
 			}
 			else if (pObject is Component)
 			{
+				if (pObject is MonoBehaviour) disable((MonoBehaviour)pObject);
 				((Component)pObject).gameObject.removeComponent((Component)pObject);
 				if (pObject is MonoBehaviour) call((MonoBehaviour)pObject, "OnDestroy");
 			}
@@ -110,8 +112,14 @@ namespace UnityEngine
 			awake(pBehaviour);
 		}
 
+		/// An object was set active: what it holds that was awake and enabled gets OnEnable, and
+		/// what waited for it wakes.
 		internal static void activated(GameObject pObject)
 		{
+			foreach (MonoBehaviour pBehaviour in pObject.GetComponentsInChildren<MonoBehaviour>())
+			{
+				if (live(pBehaviour)) call(pBehaviour, "OnEnable");
+			}
 			foreach (MonoBehaviour pBehaviour in pToAwake_.ToArray())
 			{
 				if (pBehaviour.gameObject.activeInHierarchy && !bLoading_)
@@ -121,11 +129,31 @@ namespace UnityEngine
 			}
 		}
 
+		/// An object is about to be set inactive: what it holds that is awake, enabled and active
+		/// gets OnDisable.
+		internal static void deactivating(GameObject pObject)
+		{
+			foreach (MonoBehaviour pBehaviour in pObject.GetComponentsInChildren<MonoBehaviour>()) disable(pBehaviour);
+		}
+
+		private static void disable(MonoBehaviour pBehaviour)
+		{
+			if (live(pBehaviour)) call(pBehaviour, "OnDisable");
+		}
+
+		/// Awake, enabled and active in the scene.
+		private static bool live(MonoBehaviour pBehaviour)
+		{
+			return !pBehaviour.bDestroyed_ && pBehaviour.enabled && !pToAwake_.Contains(pBehaviour) && pBehaviour.gameObject.activeInHierarchy && pObjects_.Contains(pBehaviour.gameObject);
+		}
+
+		/// Awake, then OnEnable when the behaviour is enabled.
 		internal static void awake(MonoBehaviour pBehaviour)
 		{
 			pToAwake_.Remove(pBehaviour);
 			pToStart_.Add(pBehaviour);
 			call(pBehaviour, "Awake");
+			if (pBehaviour.enabled && !pBehaviour.bDestroyed_) call(pBehaviour, "OnEnable");
 		}
 
 		/// Calls a message method by name if the behaviour has one with no parameters.
