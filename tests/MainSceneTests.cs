@@ -66,11 +66,15 @@ public class MainSceneTests
 			Assert.Equal("1000", (string)account(h)["pInfo_"]["coin"]);
 			Assert.StartsWith("j9encrypted\n", File.ReadAllText(Path.Combine(h.sRun_, "files", "Guest1request.xml")));
 
-			string sOut = h.run("wait 7\nwait 2\n", "--now", NOW);
+			// the next session replays it, then buys food for 10 coins and quits before the coins are sent
+			string sOut = h.run("wait 10\npress MenuShop\nwait 1\ntap 530 390\nwait 2\ntap 186 221\nwait 1\ntap 369 483\nquit\n", "--now", NOW);
 
 			Assert.Contains("curr state : eRequestUpLoad", sOut);
 			Assert.Equal("600", (string)account(h)["pInfo_"]["coin"]);
 			Assert.EndsWith(",1", (string)account(h)["pInfo_"]["stats"]);
+			// the replay did not count: the third session still sends what the second saved
+			h.run("wait 10\n", "--now", NOW);
+			Assert.Equal("590", (string)account(h)["pInfo_"]["coin"]);
 		}
 	}
 }

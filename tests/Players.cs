@@ -26,7 +26,7 @@ public static class Players
 	{
 		a["pFishes_"] = JsonNode.Parse("[" + fish("f1", "ClownWhite", "Nemo", "Clown", "Clown_t_01_00", 3, "20261214100000", "20110101000000") + ","
 			+ fish("f2", "TangGreenFrill", "Dory", "Tang", "Tang_t_02_01", 7, "20261214100000", "20110101000000") + ","
-			+ fish("f3", "GoldfishBlack", "Goldie", "Goldfish", "Goldfish_t_03_00", 2, "20261211120000", "20261211120000") + "]");
+			+ fish("f3", "GoldfishBlack", "Goldie", "GoldFish", "GoldFish_t_03_00", 2, "20261211120000", "20261211120000") + "]");
 		a["pFoods_"] = JsonNode.Parse("[{\"id\":\"food1\",\"kind\":\"NormalFood\",\"count\":\"12\"},{\"id\":\"food3\",\"kind\":\"CalmFood\",\"count\":\"5\"}]");
 		a["pDecorations_"] = JsonNode.Parse("[{\"id\":\"d1\",\"kind\":\"Seaweed\",\"pos\":\"5.000,-8.000,5.000\",\"tankid\":\"tank_01\",\"cleaningtime\":\"20261201000000\"}]");
 		a["pInfo_"]["defaultfood"] = "food1";

@@ -134,12 +134,16 @@ public class ProgressTests
 	{
 		using (HostRun h = Players.returning())
 		{
-			// the player has had a guppy (the stat fish_get_004), a kind whose treasure is a chest
+			// the player has had a guppy (the stat fish_get_004), a kind whose treasure is a chest,
+			// and a goldfish (fish_get_003), which the first page shows
 			Players.setStat(h, 243, "1");
+			Players.setStat(h, 242, "1");
 			using (HostRun.Session s = Players.play(h))
 			{
 				s.send("press MenuFishbook_mine\nwait 2");
-				Assert.Contains("Button (825,220,100,60) [s_btn_right]", s.send("screen"));
+				string sFirst = s.send("screen");
+				Assert.Contains("Button (825,220,100,60) [s_btn_right]", sFirst);
+				Assert.Contains("Texture (591,199,120,76) [fish_goldfish]", sFirst);
 				// the second page holds the guppies
 				s.send("tap 875 250\nwait 1");
 				Assert.Contains("[roulette]", s.send("screen"));

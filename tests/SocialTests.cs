@@ -130,7 +130,13 @@ public class SocialTests
 			p.handOver();
 			using (HostRun.Session s = Players.play(p.pSecond_))
 			{
-				s.send("press MenuOpenEtc\nwait 1\npress MenuNews\nwait 3\ntap 760 320\nwait 2");
+				// the social screen's list (open, closed and opened again once the gifts are in)
+				// shows the gift with its date; its button takes it to the history's gifts
+				s.send("tap 925 30\nwait 3\ntap 915 40\nwait 2\ntap 925 30\nwait 3");
+				string sList = s.send("screen");
+				Assert.Contains("\"날짜 : 12/14/2026\"", sList);
+				Assert.Contains("Button (786,190,86,70) \"받기\"", sList);
+				s.send("tap 829 225\nwait 2");
 				Assert.Contains("'Guest1' 선물이", s.send("screen"));
 				s.send("tap 300 200\nwait 1");
 				Assert.Contains("Hello friend", s.send("screen"));

@@ -71,6 +71,7 @@ namespace GameServer
 		{
 			if (pOptions_.pBanned_.Contains(a.sMemberNo_)) return reply("OK", element("Status", "text", "Banned Player"));
 			a.sJ9Key_ = Guid.NewGuid().ToString("N");
+			a.bReplaying_ = true;
 			return reply("OK", element("Login", "j9key", a.sJ9Key_, "usernick", a.sNick_, "iconimagehash", a.sIconImageHash_, "sequence", a.iSequence_));
 		}
 	}

@@ -19,7 +19,7 @@ namespace GameServer
 		private void addPlayerPages()
 		{
 			pPages_["getserverdate.aspx"] = f => "<J9Aqua>" + element("ServerDate", "DBDate", now().ToString("yyyyMMddHHmmss")).OuterXml + "</J9Aqua>";
-			pPages_["TankInfo.aspx"] = f => player(f, a => "<J9Aqua>" + list("Tanks", "Tank", a.pTanks_).OuterXml + "</J9Aqua>");
+			pPages_["TankInfo.aspx"] = f => player(f, a => { a.bReplaying_ = false; return "<J9Aqua>" + list("Tanks", "Tank", a.pTanks_).OuterXml + "</J9Aqua>"; });
 			pPages_["AddTank.aspx"] = f => player(f, a =>
 			{
 				Dictionary<string, string> t = tank(f);
@@ -41,7 +41,8 @@ namespace GameServer
 		}
 
 		/// The pages the client counts in its sequence number when it sends them (seq++); the
-		/// server counts them as they arrive, so that the two differ only by what never arrived.
+		/// server counts them as they arrive, but not in a replay, so that the two differ only by
+		/// what never arrived.
 		private static readonly HashSet<string> SEQUENCED = new HashSet<string>
 		{
 			"UpdatePlayer.aspx", "UpdateTank.aspx", "AddFish.aspx", "UpdateFishWithJson.aspx", "RemoveFish.aspx",
@@ -58,7 +59,8 @@ namespace GameServer
 			Account a = pState_.findKey(field(f, "j9key"));
 			if (a == null) return reply("Wrong J9Key");
 			// the queued AddTank counts (it sends breed in lower case); the Loading scene's does not
-			if (SEQUENCED.Contains(sPage_) || (sPage_ == "AddTank.aspx" && field(f, "breed") == field(f, "breed").ToLowerInvariant())) a.iSequence_++;
+			bool bCounted = SEQUENCED.Contains(sPage_) || (sPage_ == "AddTank.aspx" && field(f, "breed") == field(f, "breed").ToLowerInvariant());
+			if (bCounted && !a.bReplaying_) a.iSequence_++;
 			return page(a);
 		}
 

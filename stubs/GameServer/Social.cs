@@ -152,7 +152,7 @@ namespace GameServer
 					if (b == null) return reply("No such player");
 					pState_.pGifts_.Add(new Dictionary<string, string>
 					{
-						{ "instanceid", (++pState_.iLastGift_).ToString() }, { "data", now().ToString("yyyyMMddHHmmss") }, { "sender", sMe },
+						{ "instanceid", (++pState_.iLastGift_).ToString() }, { "data", now().ToString("yyyy-MM-dd HH:mm:ss") }, { "sender", sMe },
 						{ "recipient", b.iID_.ToString() }, { "itemid", bThanks ? "0" : Convert.ToString(j["giftid"]) }, { "message", Convert.ToString(j["message"]) },
 						{ "thanks", bThanks ? "1" : "0" }, { "checked", "0" }, { "checkeddate", "" }, { "sendername", a.sNick_ },
 					});

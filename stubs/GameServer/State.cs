@@ -21,6 +21,9 @@ namespace GameServer
 		/// The picture UpdateIcon sent with its hash (Base64).
 		[JsonInclude] public string sIconImage_ = "";
 		[JsonInclude] public int iSequence_ = 100000;
+		/// From a login to the next TankInfo.aspx the client replays what it saved, which the
+		/// sequence does not count again: the client takes the login's sequence after a replay.
+		public bool bReplaying_;
 		/// The member number that friends, visits and gifts name the player by.
 		[JsonInclude] public int iID_;
 		/// The member numbers of the players this one has added as friends.
