@@ -231,7 +231,8 @@ namespace UnityEngine
 
 		/// The topmost control of the last repaint under the screen point: windows above the rest,
 		/// the later window above the earlier; beneath them a lower depth above a higher one, then the
-		/// later drawn above the earlier. A button over the whole screen, or one with neither text nor
+		/// later drawn above the earlier, but of one OnGUI's controls the earlier, as it takes the
+		/// touch first. A button over the whole screen, or one with neither text nor
 		/// look, is beneath the rest of its window, as the earlier control of a window takes the touch
 		/// first: such a button drawn last catches the touches that miss the others. The window itself
 		/// is beneath all that is drawn in it, and beneath what its own OnGUI draws after it outside
@@ -257,7 +258,7 @@ namespace UnityEngine
 			if (aw && whole(a) != whole(b)) return whole(b);
 			if (aw && blank(a) != blank(b)) return blank(b);
 			if (!aw && a.iDepth_ != b.iDepth_) return a.iDepth_ < b.iDepth_;
-			return a.iOrder_ > b.iOrder_;
+			return owner(a.sKey_) == owner(b.sKey_) ? a.iOrder_ < b.iOrder_ : a.iOrder_ > b.iOrder_;
 		}
 
 		/// Drawn by the window's own OnGUI after the window, outside any window.
