@@ -130,13 +130,15 @@ public class SocialTests
 			p.handOver();
 			using (HostRun.Session s = Players.play(p.pSecond_))
 			{
-				// the social screen's list (open, closed and opened again once the gifts are in)
-				// shows the gift with its date; its button takes it to the history's gifts
-				s.send("tap 925 30\nwait 3\ntap 915 40\nwait 2\ntap 925 30\nwait 3");
+				// the social screen's list shows the gift with its date; its close button closes it,
+				// and the gift's button takes it to the history's gifts
+				s.send("tap 925 30\nwait 3");
 				string sList = s.send("screen");
 				Assert.Contains("\"날짜 : 12/14/2026\"", sList);
 				Assert.Contains("Button (786,190,86,70) \"받기\"", sList);
-				s.send("tap 829 225\nwait 2");
+				s.send("tap 915 40\nwait 2");
+				Assert.DoesNotContain("[friends_window_list", s.send("screen"));
+				s.send("tap 925 30\nwait 3\ntap 829 225\nwait 2");
 				Assert.Contains("'Guest1' 선물이", s.send("screen"));
 				s.send("tap 300 200\nwait 1");
 				Assert.Contains("Hello friend", s.send("screen"));
