@@ -74,6 +74,18 @@ public static class Players
 		return s;
 	}
 
+	/// Collects coin bubbles until a fish is hungry, then feeds it the basic food from the food menu.
+	public static void feedAHungryFish(HostRun.Session s)
+	{
+		for (int i = 0; i < 5 && !s.send("screen").Contains("[feed_bubble]"); i++)
+		{
+			s.tap("coin_smile_bubble");
+			s.send("wait 3");
+		}
+		s.send("press MenuFood\nwait 1\ntap 426 535");
+		s.tap("feed_bubble");
+	}
+
 	public static void addFish(HostRun h, string sFish) { change(h, a => a["pFishes_"].AsArray().Add(JsonNode.Parse(sFish))); }
 
 	public static void addTank(HostRun h, string sID, string sName)

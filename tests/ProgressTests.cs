@@ -46,19 +46,13 @@ public class ProgressTests
 				s.send(QUEST);
 				Assert.Contains("\"퀘스트1/3진행 중\"", s.send("screen"));
 				s.send("tap 917 61\nwait 1");
-				for (int i = 0; i < 5 && !s.send("screen").Contains("[feed_bubble]"); i++)
-				{
-					s.tap("coin_smile_bubble");
-					s.send("wait 3");
-				}
-				s.send("press MenuFood\nwait 1\ntap 426 535");
-				s.tap("feed_bubble");
+				Players.feedAHungryFish(s);
 				s.send("wait 1\npress MenuManager\nwait 1\n" + QUEST);
 				string sTwo = s.send("screen");
 				Assert.Contains("\"퀘스트2/3진행 중\"", sTwo);
 				Assert.DoesNotContain("[quest_gsbReward_]", sTwo);
 			}
-			int iCoin = int.Parse((string)Players.account(h)["pInfo_"]["coin"]);
+			int iCoin = int.Parse((string)Players.account(h)["pInfo_"]["coin"]), iExp = int.Parse((string)Players.account(h)["pInfo_"]["exp"]);
 
 			// three feedings done: the quest is finished, and its reward window waits for its button
 			Players.setStat(h, 9, "3");
@@ -71,6 +65,7 @@ public class ProgressTests
 			}
 			JsonObject pInfo = (JsonObject)Players.account(h)["pInfo_"];
 			Assert.Equal((iCoin + 50).ToString(), (string)pInfo["coin"]);
+			Assert.Equal((iExp + 20).ToString(), (string)pInfo["exp"]);
 			Assert.Contains("q_buyfish", (string)pInfo["quest"]);
 		}
 	}

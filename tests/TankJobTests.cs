@@ -89,14 +89,7 @@ public class TankJobTests
 			using (HostRun.Session s = Players.play(h))
 			{
 				// collect a bubble, so that fish is hungry, then feed it with the basic food
-				for (int i = 0; i < 5 && !s.send("screen").Contains("[feed_bubble]"); i++)
-				{
-					s.tap("coin_smile_bubble");
-					s.send("wait 3");
-				}
-				s.send("press MenuFood\nwait 1");
-				s.send("tap 426 535");
-				s.tap("feed_bubble");
+				Players.feedAHungryFish(s);
 				s.send("wait 1");
 				Assert.Contains("Label (410,565,90,70) \"11\"", s.send("screen"));
 

@@ -251,8 +251,8 @@ namespace UnityEngine
 		private static bool above(GUIControl a, GUIControl b)
 		{
 			bool aw = a.iWindow_ != GUIControl.NONE, bw = b.iWindow_ != GUIControl.NONE;
-			if (a.sKind_ == "Window" && (aw == bw ? a.iWindowOrder_ == b.iWindowOrder_ : after(b, a))) return false;
-			if (b.sKind_ == "Window" && (aw == bw ? a.iWindowOrder_ == b.iWindowOrder_ : after(a, b))) return true;
+			if (a.sKind_ == "Window" && after(b, a)) return false;
+			if (b.sKind_ == "Window" && after(a, b)) return true;
 			if (aw != bw) return aw;
 			if (aw && a.iWindowOrder_ != b.iWindowOrder_) return a.iWindowOrder_ > b.iWindowOrder_;
 			if (aw && whole(a) != whole(b)) return whole(b);
@@ -261,7 +261,7 @@ namespace UnityEngine
 			return owner(a.sKey_) == owner(b.sKey_) ? a.iOrder_ < b.iOrder_ : a.iOrder_ > b.iOrder_;
 		}
 
-		/// Drawn by the window's own OnGUI after the window, outside any window.
+		/// Drawn by the window's own OnGUI after the window: in it, in a later window or outside.
 		private static bool after(GUIControl c, GUIControl pWindow) { return owner(c.sKey_) == owner(pWindow.sKey_) && c.iOrder_ > pWindow.iOrder_; }
 
 		private static bool whole(GUIControl c) { return c.cRect_.width >= Screen.width && c.cRect_.height >= Screen.height; }
