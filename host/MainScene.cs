@@ -181,7 +181,7 @@ namespace Host
 			// the extra panel stands where MenuManager.cEtcRect_ says it is
 			view<UIView>(pObject, "EtcBG", 0, 67, 145, 338);
 			GameObject pAquaring = GameObject.Find("AquaringManager");
-			// the dock's buttons, in the places of the states that show them; Focus has no action
+			// the dock's buttons, in the places of the states that show them
 			object[,] pButtons =
 			{
 				{ "MenuTank", 10, "showTankSubMenus" }, { "MenuFishInfo", 110, "selectFishInfo" }, { "MenuFriend", 210, "showFriendList" },
@@ -190,7 +190,7 @@ namespace Host
 				{ "MenuTankChange", 10, "showChangeTank" }, { "MenuTankBreeding", 110, "showBreedingTank" }, { "MenuDecoEdit", 210, "showEditDeco" },
 				{ "MenuCamera", 310, "showCamera" }, { "MenuTakeAPicture", 410, "takeAPicture" }, { "MenuFishbook_s", 210, "showBreedingFishbook" },
 				{ "MenuFishbook_friend", 510, "showMyFishbook" }, { "MenuGift", 310, "showGiftItem" }, { "MenuHome", 710, "goToHome" },
-				{ "MenuRequestFriend", 410, "addFriendRequest" }, { "Focus", 510, null }, { "MenuFacebook", 510, "startFacebook" },
+				{ "MenuRequestFriend", 410, "addFriendRequest" }, { "MenuFacebook", 510, "startFacebook" },
 				{ "MenuBuyDeco", 10, "buyDecoBtn" }, { "MenuCancelBuyDeco", 110, "cancelBuyDecoBtn" }, { "MenuSellDeco", 210, "showSellDecoWindow" },
 				{ "MenuMoveDeco", 310, "moveDeco" },
 			};
@@ -207,6 +207,8 @@ namespace Host
 				else if (sName == "MenuFood") button<FoodManager>(pObject, sName, x, 565, pDelegate, (string)pButtons[i, 2]).pModel_ = Resources.Load<GameObject>("Host/FoodBtn");
 				else button<UIButton>(pObject, sName, x, 565, pDelegate, (string)pButtons[i, 2]);
 			}
+			// the camera mode's Focus: a view that nothing in the code gives an action
+			view<UIView>(pObject, "Focus", 510, 565, 90, 70);
 			// the extra panel that MenuOpenEtc opens
 			// its button is inside it too: the touch that opens it must not close it
 			button<UIButton>(pObject, "MenuOpenEtc", 25, 320, pObject, "openEtc");

@@ -92,10 +92,15 @@ public class DecoCameraTests
 			s.send("press MenuTank\nwait 0.5");
 			string sFish = s.below("coin_smile_bubble", 54);
 			s.send("press MenuCamera\nhold " + sFish + " 0\nwait 2");
-			// the camera went in close to the fish it follows
-			Assert.True(camera(s.send("screen"))[2] > -20f);
+			// the camera went in close to the fish it follows; the mode shows Focus, which answers a touch with nothing
+			string sCamera = s.send("screen");
+			Assert.True(camera(sCamera)[2] > -20f);
+			Assert.Contains("Box (510,565,90,70) [Focus]", sCamera);
+			Assert.DoesNotContain("Error", s.send("tap 555 600\nwait 1"));
 
-			s.send("press MenuBack\nwait 2\npress MenuTank\nwait 0.5\npress MenuCamera\nwait 1\ndrag 480 320 380 320 1\nwait 2");
+			s.send("press MenuBack\nwait 2");
+			Assert.DoesNotContain("[Focus]", s.send("screen"));
+			s.send("press MenuTank\nwait 0.5\npress MenuCamera\nwait 1\ndrag 480 320 380 320 1\nwait 2");
 			Assert.True(camera(s.send("screen"))[0] > 5f);
 			s.send("pinch 480 320 100 400 1\nwait 2");
 			Assert.True(camera(s.send("screen"))[2] > -20f);

@@ -115,12 +115,43 @@ public class ProgressTests
 				JsonArray pLeft = (JsonArray)Players.account(h)["pVisitors_"];
 				Assert.Equal("3", (string)pLeft.Single()["amount"]);
 
-				s.send("tap 760 180\nwait 1");
+				s.send("tap 510 92\nwait 1");
 				Assert.Contains("\"Guest2번식 상대\"", s.send("screen"));
 				// the notices show the news picture the version file names (8 by 4 pixels)
-				Assert.Contains("got texture", s.send("tap 900 320\nwait 2"));
+				Assert.Contains("got texture", s.send("tap 740 92\nwait 2"));
 				Assert.Contains("Texture (48,126,8,4)", s.send("screen"));
 			}
+		}
+	}
+
+	[Fact]
+	public void theHistorysTabsAndCloseAnswerOverTwoListedRows()
+	{
+		using (HostRun h = Players.returning())
+		{
+			Players.changeState(h, pState =>
+			{
+				pState["pAccounts_"][0]["pVisitors_"] = JsonNode.Parse("["
+					+ "{\"visitorid\":\"1000102\",\"visitornick\":\"Mina\",\"nick\":\"Mina\",\"visittime\":\"20261214110000\",\"objtype\":\"1\",\"objid\":\"f1\",\"amount\":\"1\",\"iconimagehash\":\"\"},"
+					+ "{\"visitorid\":\"1000103\",\"visitornick\":\"Jules\",\"nick\":\"Jules\",\"visittime\":\"20261214110500\",\"objtype\":\"1\",\"objid\":\"f1\",\"amount\":\"1\",\"iconimagehash\":\"\"}]");
+				string sGift = "{\"instanceid\":\"1\",\"data\":\"20261214120000\",\"sender\":\"1000102\",\"recipient\":\"" + pState["pAccounts_"][0]["iID_"]
+					+ "\",\"itemid\":\"103\",\"message\":\"For you\",\"thanks\":\"0\",\"checked\":\"0\",\"checkeddate\":\"20261214120000\",\"sendername\":\"Mina\"}";
+				pState["pGifts_"] = JsonNode.Parse("[" + sGift + "," + sGift.Replace("\"instanceid\":\"1\"", "\"instanceid\":\"2\"") + "]");
+			});
+			using (HostRun.Session s = Players.play(h))
+			{
+				s.send("press MenuOpenEtc\nwait 1\npress MenuNews\nwait 3");
+				Assert.Contains("\"Jules님이 방문했어요.\"", s.send("screen"));
+				// the breed request tab's centre, beside the rows' buttons
+				s.send("tap 510 92\nwait 1");
+				Assert.Contains("[s_breedrequest_on]", s.send("screen"));
+				// the close button's centre, beside the second gift's row
+				s.send("tap 625 92\nwait 2");
+				Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(s.send("screen"), "\\[s_social_gift_bg\\]").Count);
+				s.send("tap 870 92\nwait 2");
+				Assert.DoesNotContain("[s_pop_bg]", s.send("screen"));
+			}
+			Assert.Equal(2, ((JsonArray)Players.account(h)["pVisitors_"]).Count);
 		}
 	}
 

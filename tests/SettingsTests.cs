@@ -22,7 +22,7 @@ public class SettingsTests
 				s.send("tap 480 320\nwait 1");
 				Assert.Contains("[setting_texWindowBG_]", s.send("screen"));
 				// its X, drawn after the window outside it, closes it
-				s.send("tap 500 230\nwait 1");
+				s.send("tap 870 92\nwait 1");
 				Assert.DoesNotContain("[setting_texWindowBG_]", s.send("screen"));
 			}
 			using (HostRun.Session s = Players.play(h))

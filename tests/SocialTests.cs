@@ -148,7 +148,7 @@ public class SocialTests
 				Assert.Contains("선물을 받았어요.", sClaimed);
 
 				// the claimed gift is thanked for: the card goes to the sender, the gift away
-				s.send("tap 466 483\nwait 2\ntap 760 320\nwait 2\ntap 300 200\nwait 1\ntap 660 275\nwait 1");
+				s.send("tap 466 483\nwait 2\ntap 625 92\nwait 2\ntap 300 200\nwait 1\ntap 660 275\nwait 1");
 				Assert.Contains("감사 메시지를 입력하세요", s.send("screen"));
 				s.send("tap 300 150\ntype Thank you\ntap 580 497\nwait 2\ntap 461 483\nwait 3");
 				JsonObject c = (JsonObject)((JsonArray)JsonNode.Parse(p.pSecond_.serverState())["pGifts_"]).Single();
@@ -241,7 +241,7 @@ public class SocialTests
 				+ "\",\"itemid\":\"103\",\"message\":\"For you\",\"thanks\":\"0\",\"checked\":\"1\",\"checkeddate\":\"20261214120000\",\"sendername\":\"Guest1\"}]"));
 			using (HostRun.Session s = Players.play(p.pSecond_))
 			{
-				s.send("press MenuOpenEtc\nwait 1\npress MenuNews\nwait 3\ntap 760 320\nwait 2\ntap 300 200\nwait 1");
+				s.send("press MenuOpenEtc\nwait 1\npress MenuNews\nwait 3\ntap 625 92\nwait 2\ntap 300 200\nwait 1");
 				Assert.Contains("'라벤더 향초' 선물", s.send("screen"));
 				s.send("tap 800 275\nwait 1\ntap 369 483\nwait 3");
 				Assert.Empty((JsonArray)JsonNode.Parse(p.pSecond_.serverState())["pGifts_"]);
