@@ -98,14 +98,19 @@ public class ProgressTests
 		}
 	}
 
+	/// A visit to the player's fish that the history lists.
+	private static string visit(string sMember, string sNick, string sFish, int iAmount)
+	{
+		return "{\"visitorid\":\"" + sMember + "\",\"visitornick\":\"" + sNick + "\",\"nick\":\"" + sNick + "\",\"visittime\":\"20261214110000\",\"objtype\":\"1\",\"objid\":\""
+			+ sFish + "\",\"amount\":\"" + iAmount + "\",\"iconimagehash\":\"\"}";
+	}
+
 	[Fact]
 	public void theHistoryListsTheVisitorsRemovesOneOnTheServerAndShowsTheNews()
 	{
 		using (HostRun h = Players.returning())
 		{
-			Players.change(h, a => a["pVisitors_"] = JsonNode.Parse("["
-				+ "{\"visitorid\":\"1000102\",\"visitornick\":\"Guest2\",\"nick\":\"Guest2\",\"visittime\":\"20261214110000\",\"objtype\":\"1\",\"objid\":\"f1\",\"amount\":\"1\",\"iconimagehash\":\"\"},"
-				+ "{\"visitorid\":\"1000102\",\"visitornick\":\"Guest2\",\"nick\":\"Guest2\",\"visittime\":\"20261214110000\",\"objtype\":\"1\",\"objid\":\"f2\",\"amount\":\"3\",\"iconimagehash\":\"\"}]"));
+			Players.change(h, a => a["pVisitors_"] = JsonNode.Parse("[" + visit("1000102", "Guest2", "f1", 1) + "," + visit("1000102", "Guest2", "f2", 3) + "]"));
 			using (HostRun.Session s = Players.play(h))
 			{
 				s.send("press MenuOpenEtc\nwait 1\npress MenuNews\nwait 3");
@@ -131,9 +136,7 @@ public class ProgressTests
 		{
 			Players.changeState(h, pState =>
 			{
-				pState["pAccounts_"][0]["pVisitors_"] = JsonNode.Parse("["
-					+ "{\"visitorid\":\"1000102\",\"visitornick\":\"Mina\",\"nick\":\"Mina\",\"visittime\":\"20261214110000\",\"objtype\":\"1\",\"objid\":\"f1\",\"amount\":\"1\",\"iconimagehash\":\"\"},"
-					+ "{\"visitorid\":\"1000103\",\"visitornick\":\"Jules\",\"nick\":\"Jules\",\"visittime\":\"20261214110500\",\"objtype\":\"1\",\"objid\":\"f1\",\"amount\":\"1\",\"iconimagehash\":\"\"}]");
+				pState["pAccounts_"][0]["pVisitors_"] = JsonNode.Parse("[" + visit("1000102", "Mina", "f1", 1) + "," + visit("1000103", "Jules", "f1", 1) + "]");
 				string sGift = "{\"instanceid\":\"1\",\"data\":\"20261214120000\",\"sender\":\"1000102\",\"recipient\":\"" + pState["pAccounts_"][0]["iID_"]
 					+ "\",\"itemid\":\"103\",\"message\":\"For you\",\"thanks\":\"0\",\"checked\":\"0\",\"checkeddate\":\"20261214120000\",\"sendername\":\"Mina\"}";
 				pState["pGifts_"] = JsonNode.Parse("[" + sGift + "," + sGift.Replace("\"instanceid\":\"1\"", "\"instanceid\":\"2\"") + "]");
