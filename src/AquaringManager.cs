@@ -809,7 +809,9 @@ public class BGMManager
     {
         if (Plugin.IsMusicPlaying())
         {
-            setOn(false);
+            bOn_ = false;
+            bNeedToFadeout_ = true;
+            iNeedToPlay_ = BGMKey.eBGMMAX;
         } else {
             if (PlayerPrefs.HasKey("BGMOn"))
             {
