@@ -684,16 +684,16 @@ public class BreedingManager : MonoBehaviour
             pBreedableFishes_[i].transform.position = new Vector3(vPos.x, vPos.y + vDelta.y, vPos.z);
         }
 
-        // The fish rotate slots once the middle one drifts more than 20% of the gap from center (2
+        // The fish rotate slots once the middle one drifts more than half the gap from center (5
         // units with a gap of 10), and one rotation moves them a full gap back.
-        if (pBreedableFishes_[1].transform.position.y < iScrollCenter_ - iObjGap_ * 0.2f)
+        if (pBreedableFishes_[1].transform.position.y < iScrollCenter_ - iObjGap_ * 0.5f)
         {
             print("down");
             UpdateScrollingFishes(true);
             SFXManager.shared.play(SFXKey.eSplash_01);
         }
 
-        if (pBreedableFishes_[1].transform.position.y > iScrollCenter_ + iObjGap_ * 0.2f)
+        if (pBreedableFishes_[1].transform.position.y > iScrollCenter_ + iObjGap_ * 0.5f)
         {
             print("up");
             UpdateScrollingFishes(false);
