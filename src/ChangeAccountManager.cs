@@ -71,8 +71,10 @@ public class ChangeAccountManager : MonoBehaviour {
 		
 		sJ9Key = PlayerManager.shared.sJ9Key_;
 		
+#if UNITY_EDITOR
 		sDevicekey_ = "1111";
         sOSType_ = "1";
+#endif
 		
 		WWWForm pForm = new WWWForm();
 		pForm.AddField("enctype", J9Crypt.EncryptAES("j9enc"));
@@ -605,7 +607,17 @@ public class ChangeAccountManager : MonoBehaviour {
 			else
 			{				
 				print("error : "+pRequest_.error + " (" + pRequest_.url + ")");
+				if(bUpdataStart_)
+				{
+					bCreateIDPopupFail_ = true;
+					sErrorMessage_ = "error 1011";
+					iStarY_ = -420;
+				}
+				if(bUpdataStartNick_)
+					bNicknameChangeFail_ = true;
 				bUpdataStart_ = false;
+				bUpdataStartNick_ = false;
+				Plugin.RemoveIndicatorView();
 			}
 		}
 		else if(pRequest_ != null && !pRequest_.isDone && fRequestTime_ > 5f)
