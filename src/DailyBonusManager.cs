@@ -230,8 +230,9 @@ public class DailyBonusManager : MonoBehaviour
 		gslMC40_.release();
 		gslMR60_.release();
 		
-		// Both bonuses must be non-null here. A missing XML entry throws when the window closes.
-		pCurrDailyBonus_.releaseImage();
+		// The next bonus must be non-null here. A missing entry for tomorrow throws when the window closes.
+		if(pCurrDailyBonus_ != null)
+			pCurrDailyBonus_.releaseImage();
 		pCurrDailyBonus_ = null;
 		
 		pNextDailyBonus_.releaseImage();
@@ -260,9 +261,12 @@ public class DailyBonusManager : MonoBehaviour
 			i++;
 		}
 		
-		GUI.Label(gslMR60_.rect, pCurrDailyBonus_.sHead_, gslMR60_.guiStyle);
-		GUI.Label(gslML40_.rect, pCurrDailyBonus_.sTail_, gslML40_.guiStyle);
-		GUI.DrawTexture(rBigIconDailyBonus_, pCurrDailyBonus_.pImage_);
+		if(pCurrDailyBonus_ != null)
+		{
+			GUI.Label(gslMR60_.rect, pCurrDailyBonus_.sHead_, gslMR60_.guiStyle);
+			GUI.Label(gslML40_.rect, pCurrDailyBonus_.sTail_, gslML40_.guiStyle);
+			GUI.DrawTexture(rBigIconDailyBonus_, pCurrDailyBonus_.pImage_);
+		}
 		
 		// This also assumes tomorrow's entry exists in the XML. Otherwise drawing the window
 		// throws every frame.
