@@ -427,15 +427,18 @@ public class DecoManager : InteractionResponder
     public void tutoAromaDeco()
     {
         // removeDeco only queues a server request and does not change the list, so iterating
-        // pDecoInfos_ here is sound. The list itself is left intact.
+        // pDecoInfos_ here is sound. The list is cleared once the loop is done.
         foreach (DecoInfo pDecoInfo in pDecoInfos_)
         {
             removeDeco(pDecoInfo);
         }
+        pDecoInfos_.Clear();
+        pDecoScripts_.Clear();
         foreach (GameObject pObj in pDecos_)
         {
             Destroy(pObj);
         }
+        pDecos_.Clear();
 
         // The tutorial sets the player's currencies and experience to fixed values.
         PlayerManager.shared.iCoin_ = 430;
@@ -700,6 +703,8 @@ public class DecoManager : InteractionResponder
         if (pTryingDeco_ != null)
         {
             Deco cDeco = pTryingDeco_.GetComponentInChildren<Deco>();
+            pDecoScripts_.Remove(cDeco);
+            pDecos_.Remove(pTryingDeco_);
             Destroy(pTryingDeco_);
             pTryingDeco_ = null;
             // A trial deco was already added to pDecoInfos_ by addDeco, so canceling must take it
