@@ -34,7 +34,7 @@ public class EffectStar
         vCenter_.x += vDir_.x * Random.Range(0, Screen.width * 0.1f);
         vCenter_.y += vDir_.y * Random.Range(0, Screen.height * 0.1f);
 
-        bLarge_ = ((Random.Range(0, 1) == 0) ? true : false);
+        bLarge_ = ((Random.Range(0, 2) == 0) ? true : false);
         fSpeed_ = Random.Range(400f, 700f);
 
         // The rect is centred on vCenter_: a 124 box is offset by 62, and a 78 box by 39.
