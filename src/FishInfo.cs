@@ -409,9 +409,9 @@ public class FishInfo {
 	}
 	
 	public void syncAlarm() {
-		// An existing saved key resets the alarm to off; otherwise the current state is saved.
+		// An existing saved key restores the alarm state; otherwise the current state is saved.
 		if(PlayerPrefs.HasKey(sID_ + "_alarm")) {
-			bAlarm_ = false;
+			bAlarm_ = (PlayerPrefs.GetInt(sID_ + "_alarm") == 1);
 		} else {
 			registerAlarm();
 		}
