@@ -4381,7 +4381,7 @@ public class FishManager : InteractionResponder
 	{
 		GetTargetFishInfos();
 		InitTargetFishObjects();
-		bScrollInitialized_ = true;
+		bScrollInitialized_ = pTargetFishInfos_.Count > 0;
 	}
 	
 	private void GetTargetFishInfos()
@@ -4410,6 +4410,10 @@ public class FishManager : InteractionResponder
 		
 		// Three slots: [0] is the previous fish, iObjGap_ above; [1] is the current fish; [2] is
 		// the next fish, below. Indices wrap around the list.
+		if(iCurr_ < 0 || iCurr_ >= pTargetFishInfos_.Count)
+		{
+			iCurr_ = 0;
+		}
 		duplicateFish(ref pTargetFishes_[1],
 					  (FishInfo)pTargetFishInfos_[iCurr_],
 					  new Vector3(100, 8, 0), -Vector3.right);
