@@ -630,6 +630,8 @@ public class FishMove : SimpleVehicle
 		float nForX = Random.Range(0, 10) > 5 ?  Random.Range(transform.position.x - 5, transform.position.x - 8) : Random.Range(transform.position.x + 5, transform.position.x + 8);
         // Food spawns within a unit of the tank's upper bound so it can sink toward the fish.
         Vector3 pos = new Vector3(Random.Range(nForX - 2, nForX + 2), Random.Range(vEnd_.y - 1, vEnd_.y + 1), Random.Range(vStart_.z, vEnd_.z));
+        if (pTargetFood_)
+            cleanFood();
         GameObject pPrefabFood = (GameObject)DataManager.GetResource("Food/FoodObj", typeof(GameObject));
         pTargetFood_ = (GameObject)GameObject.Instantiate(pPrefabFood, pos, Quaternion.LookRotation(Vector3.up));
 
