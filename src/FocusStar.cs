@@ -21,7 +21,7 @@ public class FocusStar : EffectStar
 		vCenter_.x += vDir_.x * Random.Range(0, Screen.width * 0.1f);
         vCenter_.y += vDir_.y * Random.Range(0, Screen.height * 0.1f);
 
-        bLarge_ = ((Random.Range(0, 1) == 0) ? true : false);
+        bLarge_ = ((Random.Range(0, 2) == 0) ? true : false);
         // This star is slower than the base star (100-200 vs 400-700 px/s), so the fade is
         // visible.
         fSpeed_ = Random.Range(100f, 200f);  
