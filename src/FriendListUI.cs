@@ -267,7 +267,7 @@ public class FriendListUI : MonoBehaviour {
 
                     // Only the first two domain parts are rebuilt. With "a.b.c", the ".c" part is
                     // dropped from what is shown.
-                    userEmail = tempEmail[0] + "@" + temptempEmail[0] + "." + temptempEmail[1];                    
+                    userEmail = tempEmail[0] + "@" + temptempEmail[0] + (temptempEmail.Length > 1 ? "." + temptempEmail[1] : "");                    
                 }                
 
 
