@@ -122,13 +122,12 @@ public class FriendSortByPopLevel : IComparer
 			}
 			else
 			{
-				// Equal nicknames return 1 rather than 0, so Compare(a, b) and Compare(b, a) both
-				// return 1 for identical entries.
+				// Equal nicknames return 0.
 				if (pInfoA.sNickname_.CompareTo(pInfoB.sNickname_) < 0)
 				{
 					iResult = -1;
 				}
-				else
+				else if (pInfoA.sNickname_.CompareTo(pInfoB.sNickname_) > 0)
 				{
 					iResult = 1;
 				}
