@@ -562,22 +562,20 @@ public partial class HistoryManager {
     }
 
     /// <summary>
-    /// The key order within pJson_ is not guaranteed, because it is a Hashtable. Add throws if a
-    /// key is already present, so this must not be called again before sendGiftItemList has cleared
-    /// pJson_.
+    /// The key order within pJson_ is not guaranteed, because it is a Hashtable. The check is built
+    /// in a fresh pJson_, and a pending visitor removal batch is put back once it is sent.
     /// </summary>
     public void checkGiftItemList()
     {
-        if ( pJson_ == null )
-		{
-            pJson_ = new Hashtable();
-        }
+        Hashtable pBatchJson = pJson_;
+        pJson_ = new Hashtable();
 
         pJson_.Add( "iSubProtocol", 1 ); 
         pJson_.Add( "sJ9Key", PlayerManager.shared.sJ9Key_ );
         sJsonCheckGiftData_ = JSON.JsonEncode( pJson_ );
         
         sendGiftItemList();
+        pJson_ = pBatchJson;
     }
 
     /// <summary>
@@ -1403,12 +1401,11 @@ public partial class HistoryManager {
     }
 
     /// <summary>
-    /// Queues the kept gift for removal on the next draw of the gift tab, which is where
-    /// pRemovedList_ is flushed.
+    /// Removes the kept gift from the gift list.
     /// </summary>
     public void DeletePostList()
     {
-        pRemovedList_.Add( pDeletePost_ );
+        pGiftRequest_.Remove( pDeletePost_ );
     }
 
     /// <summary>
