@@ -350,6 +350,8 @@ public class LoadingManager : MonoBehaviour
 				return true;
             print(pRequest_.url + " error : " + pRequest_.error);
 			if ( !setState(iLoadingState_) )
+                setState(eLoadingState.eLoadingFailed);
+            else
                 print("retry request(" + iTryCount_ + ") : " + pRequest_.url);
         }
         else if (null != pRequest_ && !pRequest_.isDone && 5.0f < fRequestTime_)
@@ -357,6 +359,8 @@ public class LoadingManager : MonoBehaviour
             print("Time out (" + fRequestTime_.ToString() + " sec) : " + pRequest_.url);
             fRequestTime_ = 0.0f;
             if ( !setState(iLoadingState_) )
+                setState(eLoadingState.eLoadingFailed);
+            else
                 print("retry request(" + iTryCount_ + ") : " + pRequest_.url);
         }
         
