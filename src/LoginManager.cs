@@ -1015,6 +1015,9 @@ public class LoginManager : MonoBehaviour {
 			}
 			finally
 			{
+				fUpdateTime_ = 0.0f;
+				fTime = 0.0f;
+				bRequestUpLoadComplete_ = false;
 				bRequestUpLoad = true;
 			}
 
@@ -1037,7 +1040,8 @@ public class LoginManager : MonoBehaviour {
 			
 			if(!setState(iLoginState_))
 			{
-				print("retry request(" + iTryCount_ + ") : " + pRequest_.url);
+				print("request failed(" + iTryCount_ + ") : " + pRequest_.url);
+				showErrorPopup(pRequest_.error);
 			}
 			
 		}else if(pRequest_ != null && !pRequest_.isDone && fRequestTime_ > 5.0f){
@@ -1047,7 +1051,8 @@ public class LoginManager : MonoBehaviour {
 			fRequestTime_ = 0f;
 			
 			if(!setState(iLoginState_)){
-				print("retry request(" + iTryCount_ + ") : " + pRequest_.url);
+				print("request failed(" + iTryCount_ + ") : " + pRequest_.url);
+				showErrorPopup("Time out");
 			}
 		}
 		
