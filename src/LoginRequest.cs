@@ -143,6 +143,7 @@ public class LoginRequest
 				if (this.iRequestCount_ < 3)
 				{
 					Debug.Log("timeout redo (" + this.sURL_ + ")");
+					this.fTime_ = 0.0f;
 					this.redo();
 					return false;
 				}
