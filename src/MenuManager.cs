@@ -585,14 +585,15 @@ public class MenuManager : UIButton
 			this.bTakeInput_ = false;
 		}
 		
-		// A new touch outside the dock brings a hidden dock back, unless it was deactivated, has
-		// no state, or the tutorial blocks its button.
+		// A new touch outside the dock brings a hidden dock back, unless it was deactivated or
+		// disabled, has no state, or the tutorial blocks its button.
 		if(this.bHidden_ 
 			&& QuestManager.shared.actableGUI(this.sButtonName_)
 			&& InteractionManager.GetTouchCount() > 0 
 			&& InteractionManager.GetTouchPhase(0) == TouchPhase.Began
 			&& this.bDeactivateAfterHidden_ == false
 			&& this.iState_ != MenuState.eNone
+			&& this.iState_ != MenuState.eDisabled
 			&& this.cCurrRect_.Contains(InteractionManager.GetTouchScreenPosition(0)) == false)
 		{
 			print(cCurrRect_);
