@@ -4403,8 +4403,11 @@ public class PlayerManager : MonoBehaviour
         }
         
         pFoodInfos_.Clear();
-        pCurrFood_.sID_ = "none";
-        pCurrFood_.iCount_ = 0;
+        if (pCurrFood_ != null)
+        {
+            pCurrFood_.sID_ = "none";
+            pCurrFood_.iCount_ = 0;
+        }
         sCurrFood_ = "none";
         updatePlayerInfo();
     }
