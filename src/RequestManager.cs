@@ -165,6 +165,7 @@ public class RequestManager : MonoBehaviour
             sBuf += RequestManager.shared.pRequestsTemp_.getFront().getData().sURL_ +
                     RequestManager.shared.pRequestsTemp_.getFront().getData().sFormAgument_ + "\n";
 
+            RequestManager.shared.pRequestsTemp_.enqueue(new NodeTemp(RequestManager.shared.pRequestsTemp_.getFront().getData()));
             RequestManager.shared.pRequestsTemp_.dequeue();
         }
         //////////////////////////////////////////////////////
