@@ -2998,7 +2998,7 @@ public class PlayerManager : MonoBehaviour
             }
             
 			if(!bThanksMessage_) {
-	            GUI.Label(GUIManager.GetRectAResize(-195f, 75f, 100f, 22f, Anchor.eMC), pCashDataForBuying_.iAmount_.ToString(), pNanum20WhiteML_.guiStyle);
+	            GUI.Label(GUIManager.GetRectAResize(-195f, 75f, 100f, 22f, Anchor.eMC), iGiftBuyPrice_.ToString(), pNanum20WhiteML_.guiStyle);
 	            GUI.Label(GUIManager.GetRectAResize(-297f, 33f, 221f, 21f, Anchor.eMC), GUIManager.GetText("gift_money"), pNanum20WhiteMC_.guiStyle);
 			}
 			else {

@@ -697,8 +697,9 @@ public class ShopManager : UIButton {
 	/// <summary>
 	/// Builds the gift lists from the visible entries of pGiftData, matching them by display name
 	/// against the deco, food, set and cash catalogs. Deco and food match only when they are bought
-	/// with cash. Sets and cash packs take their gift price from the gift entry by overwriting
-	/// iAmount_ on the shared catalog object. A name that appears twice in the gift data adds the
+	/// with cash. Sets take their gift price from the gift entry by overwriting iAmount_ on the
+	/// shared catalog object; cash packs are copied and the copy carries the gift price in
+	/// iAmount_. A name that appears twice in the gift data adds the
 	/// same item twice.
 	/// </summary>
 	public static void GetAllGiftData( ArrayList pGiftData )
@@ -781,8 +782,16 @@ public class ShopManager : UIButton {
 						shared.pGiftCashList_ = new ArrayList();		
 					}
 					
-					pC.iAmount_ = pGiftPrice[i];
-					shared.pGiftCashList_.Add(pC);
+					CashData pGC = new CashData();
+					pGC.iItemType_ = pC.iItemType_;
+					pGC.bAvailable_ = pC.bAvailable_;
+					pGC.sName_ = pC.sName_;
+					pGC.sProductID_ = pC.sProductID_;
+					pGC.sContentID_ = pC.sContentID_;
+					pGC.sImageName_ = pC.sImageName_;
+					pGC.iTier_ = pC.iTier_;
+					pGC.iAmount_ = pGiftPrice[i];
+					shared.pGiftCashList_.Add(pGC);
 				}
 			}
 		}
@@ -1775,7 +1784,7 @@ public class ShopManager : UIButton {
 				UIView.BeginScrollView( cScrollViewRect, 
 				                        ref vScrollPos_, 
 				                        GUIManager.GetRectAResize(0, 0, vTotalSize.x * (vButtonSize.x+10), 400, Anchor.eUL),
-				                        bTakeInput_ );
+				                        !bTakeInput_ );
 				
 				int			iCount					= 0;
 				bCanAddFish				= TankManager.shared.canAddFishToCurrTank();
@@ -3759,7 +3768,13 @@ public class ShopManager : UIButton {
 	{
 		rMainRect_					= GUIManager.GetRectAResize(40, 162, 350, 270, Anchor.eUL);
 		
+		pTempEye_ 		= null;
+		pTempHead_ 		= null;
+		pTempMouth_ 	= null;
+		pTempGlasses_ 	= null;
+		
 		GetCustomizeFishInfos();
+		if(iCurr_ >= pCustomizeFishInfos_.Count) iCurr_ = 0;
 		InitCustomizeObjects();
 		
 		bScrollInitialized_			= true;
