@@ -125,7 +125,7 @@ public class SimpleVehicle : MonoBehaviour {
         Vector3 vSum = vSub1 + vSub2;
         // Each axis is weighted by the inverse square of the summed offsets. The force is large
         // near the midpoint between start and end and falls off quickly away from it.
-        Vector3 vSteering = new Vector3(1.0f / (vSum.x * vSum.x), 1.0f / (vSum.y * vSum.y), 1.0f / (vSum.z * vSum.z));
+        Vector3 vSteering = new Vector3(vSum.x * vSum.x != 0.0f ? 1.0f / (vSum.x * vSum.x) : 0.0f, vSum.y * vSum.y != 0.0f ? 1.0f / (vSum.y * vSum.y) : 0.0f, vSum.z * vSum.z != 0.0f ? 1.0f / (vSum.z * vSum.z) : 0.0f);
         vSteering *= fSpeed_ * 5.0f;
 
         return vSteering;
@@ -162,7 +162,7 @@ public class SimpleVehicle : MonoBehaviour {
 	public Vector3 SteerForAlignment(float fMaxDistance, float fMaxCosAngle, GameObject pLeader)
 	{
 		Vector3 vSteering = Vector3.zero;
-		int iNeighborountCnt = 1;
+		int iNeighborountCnt = 0;
 		{
 		if (SSUtil.IsNeighborhood(this, pLeader, fRadius_ * 3.0f, fMaxDistance, fMaxCosAngle))
 		{
@@ -177,7 +177,8 @@ public class SimpleVehicle : MonoBehaviour {
 		
 		// The average heading is relative to this vehicle's own forward. When both face the same
 		// way, the result is zero.
-		vSteering = (vSteering / iNeighborountCnt) - fForward_;
+		if (iNeighborountCnt > 0)
+			vSteering = (vSteering / iNeighborountCnt) - fForward_;
 		vSteering.Normalize();
 		
 		return vSteering;
@@ -189,7 +190,7 @@ public class SimpleVehicle : MonoBehaviour {
 	public Vector3 SteerForCohesion(float fMaxDistance, float fMaxCosAngle, GameObject pLeader)
 	{
 		Vector3 vSteering = Vector3.zero;
-		int iNeighborountCnt = 1;
+		int iNeighborountCnt = 0;
 		{
 		if (SSUtil.IsNeighborhood(this, pLeader, fRadius_ * 3.0f, fMaxDistance, fMaxCosAngle))
 		{
@@ -200,9 +201,10 @@ public class SimpleVehicle : MonoBehaviour {
 		}
 		}
 		
-		// With the count starting at 1, a single neighbour at (4,0,0) averages to (2,0,0) before
+		// A single neighbour at (4,0,0) averages to (4,0,0) before
 		// the vehicle's own position is subtracted.
-		vSteering = (vSteering / iNeighborountCnt) - pTransform_.position;
+		if (iNeighborountCnt > 0)
+			vSteering = (vSteering / iNeighborountCnt) - pTransform_.position;
 		vSteering.Normalize();
 		
 		return vSteering;
