@@ -1050,9 +1050,8 @@ public class SocialScene : MonoBehaviour {
 			                                                                          0,
 			                                                                          640,
 			                                                                          iMaxIteration * 85, Anchor.eUL));
-			// This drag check tests for ViewList, so it never applies while the gift menu is
-			// shown.
-			if(InteractionManager.GetTouchCount() != 0 && (menu_ == Menu.ViewList && InteractionManager.GetTouchPhase(0) == TouchPhase.Moved)) {
+			// Adds the touch drag to the scroll offset while the gift menu is shown.
+			if(InteractionManager.GetTouchCount() != 0 && (menu_ == Menu.ReceivedGiftList && InteractionManager.GetTouchPhase(0) == TouchPhase.Moved)) {
 				vMapViewMiniMapScrollPosition.y += InteractionManager.GetTouchDeltaPosition(0).y;
 		    }
 			float iTempPaddingX_ = iScreenSizeW_ / 22.0f;
@@ -1072,10 +1071,11 @@ public class SocialScene : MonoBehaviour {
 						i,
 						pReceivedGiftList[i].bRemoveGiftList_
 					);
-					// The row index is used on the full history list, while these rows come from
-					// the filtered list. Returning at once skips the rest of this frame's drawing.
+					// These rows come from the filtered list, so the entry itself is removed from
+					// the full history list. Returning at once skips the rest of this frame's drawing.
 					if(temp) {
-						HistoryManager.pGiftRequest_.RemoveAt(i);
+						HistoryManager.pGiftRequest_.Remove(pReceivedGiftList[i]);
+						GUI.EndScrollView();
 						return;
 					}
 				}
@@ -1097,7 +1097,8 @@ public class SocialScene : MonoBehaviour {
 						pSendGiftList[i].bRemoveGiftList_
 					);
 					if(temp) {
-						HistoryManager.pSendGiftRequest_.RemoveAt(i);
+						HistoryManager.pSendGiftRequest_.Remove(pSendGiftList[i]);
+						GUI.EndScrollView();
 						return;
 					}
 				}
