@@ -39,6 +39,8 @@ public class Stat
 	
 	public static StatMethod ParseMethod( string sMethod )
 	{
+		if(sMethod == null)
+			return StatMethod.eSum;
 		if(sMethod.ToLower() == "sum")
 			return StatMethod.eSum;
 		if(sMethod.ToLower() == "replace")
