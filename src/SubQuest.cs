@@ -39,7 +39,7 @@ public class SubQuest
 		else
 			sTitle_ = pNode.Attributes["title"].Value;
 
-		iCondition_ = SubQuest.ParseCondition( XMLManager.sGetAttribute( pNode, "condition", null ) );
+		iCondition_ = SubQuest.ParseCondition( XMLManager.sGetAttribute( pNode, "condition", "none" ) );
 		
 		iGoal_ = XMLManager.iGetAttribute( pNode, "value", 0 );
 		iCurrValue_ = 0;
@@ -111,9 +111,8 @@ public class SubQuest
 
 		if(!GUIManager.IsNullString(sFuncName_))
 		{
-			// Function-driven steps recompute their value and add it to the current one rather
-			// than replace it.
-			updateValue( getCalculatedValue() );
+			// Function-driven steps recompute their value and replace the current one with it.
+			setValue( getCalculatedValue() );
 		}
 		else if( iCondition_ == Condition.eGET )
 		{
