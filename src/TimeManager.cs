@@ -60,14 +60,26 @@ public class TimeManager
         {
             if (pServerTimeRequest_.isDone == true)
             {
-                XmlDocument doc = new XmlDocument();
-                doc.XmlResolver = null;
-                // The reply is read as XML with J9Aqua/ServerDate carrying a DBDate attribute in
-                // yyyyMMddHHmmss form.
-                doc.LoadXml(pServerTimeRequest_.text);
-                string sTime = doc["J9Aqua"]["ServerDate"].Attributes["DBDate"].Value;
-                cServerStartUpTime_ = DateTime.ParseExact(sTime, "yyyyMMddHHmmss", null);
-                bServerTimeLoaded_ = true;
+                if (string.IsNullOrEmpty(pServerTimeRequest_.error) == false)
+                {
+                    loadServerTime();
+                    return;
+                }
+                try
+                {
+                    XmlDocument doc = new XmlDocument();
+                    doc.XmlResolver = null;
+                    // The reply is read as XML with J9Aqua/ServerDate carrying a DBDate attribute in
+                    // yyyyMMddHHmmss form.
+                    doc.LoadXml(pServerTimeRequest_.text);
+                    string sTime = doc["J9Aqua"]["ServerDate"].Attributes["DBDate"].Value;
+                    cServerStartUpTime_ = DateTime.ParseExact(sTime, "yyyyMMddHHmmss", null);
+                    bServerTimeLoaded_ = true;
+                }
+                catch (Exception)
+                {
+                    loadServerTime();
+                }
             }
         }
     }
