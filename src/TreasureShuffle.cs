@@ -3,6 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 public class TreasureShuffle : System.Collections.IComparer {
+	private Dictionary<object, float> pKeys_ = new Dictionary<object, float>();
+
 	public TreasureShuffle() {
 
 	}
@@ -10,8 +12,16 @@ public class TreasureShuffle : System.Collections.IComparer {
 	/* PRIVATE FUNCTION - MONO
 	===========================================================*/
 	int IComparer.Compare( object pDataA, object pDataB ) {
-		// Integer Random.Range excludes the upper bound, so each comparison returns -1 or 0, never
-		// 1.
-		return Random.Range(-1, 1);
+		// Each item gets one random key, so comparisons stay consistent for the whole sort.
+		return getKey(pDataA).CompareTo(getKey(pDataB));
+	}
+
+	private float getKey( object pData ) {
+		float fKey;
+		if (!pKeys_.TryGetValue(pData, out fKey)) {
+			fKey = Random.value;
+			pKeys_[pData] = fKey;
+		}
+		return fKey;
 	}
 }
