@@ -25,13 +25,12 @@ public class UITapButton : UIButton {
         
 		pSiblings_ = new ArrayList();
         
-		// Siblings are every other child of the same parent; a child without UITapButton adds null
-		// to the list.
+		// Siblings are every other child of the same parent that has a UITapButton.
 		foreach(Transform cCurrChild in transform.parent)
         {
             UITapButton pTemp;
             pTemp = cCurrChild.GetComponent<UITapButton>();
-            if(pTemp != this)
+            if(pTemp != null && pTemp != this)
                 pSiblings_.Add (pTemp);
         }
     }
