@@ -30,7 +30,8 @@ public class XMLManager : MonoBehaviour
     public delegate void XMLLoadedFucn(XmlDocument pRoot);
 
     /// <summary>
-    /// Runs asynchronously; pRet gets the parsed document only after the download finishes.
+    /// Runs asynchronously; pRet gets the parsed document only after the download finishes, or null
+    /// when the download fails or its text is no XML.
     /// </summary>
     public void loadDataFromWeb(string sPath, XMLLoadedFucn pRet)
     {
@@ -46,10 +47,25 @@ public class XMLManager : MonoBehaviour
 
         print("load complete : " + Path.GetFileName(sPath));
 
+        if (!string.IsNullOrEmpty(pWWW.error))
+        {
+            print("load failed : " + Path.GetFileName(sPath) + " : " + pWWW.error);
+            pRet(null);
+            yield break;
+        }
+
         XmlDocument pRoot_ = new XmlDocument();
         // A null resolver keeps the parser from fetching external resources named in the document.
         pRoot_.XmlResolver = null;
-        pRoot_.LoadXml(pWWW.text);
+        try
+        {
+            pRoot_.LoadXml(pWWW.text);
+        }
+        catch (XmlException e)
+        {
+            print("load xml failed : " + Path.GetFileName(sPath) + " : " + e.Message);
+            pRoot_ = null;
+        }
 
         print("load xml complete : " + Path.GetFileName(sPath));
 
