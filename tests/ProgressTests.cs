@@ -173,9 +173,11 @@ public class ProgressTests
 				string sFirst = s.send("screen");
 				Assert.Contains("Button (825,220,100,60) [s_btn_right]", sFirst);
 				Assert.Contains("Texture (591,199,120,76) [fish_goldfish]", sFirst);
-				// the second page holds the guppies
+				// the second page holds the guppies; a touch on the book leaves the dock hidden
 				s.send("tap 875 250\nwait 1");
-				Assert.Contains("[roulette]", s.send("screen"));
+				string sSecond = s.send("screen");
+				Assert.Contains("[roulette]", sSecond);
+				Assert.DoesNotContain("view=MenuManager", sSecond);
 				s.send("tap 788 442\nwait 1");
 				Assert.Contains("[s_tresure_05]", s.send("screen"));
 				Assert.Matches("selected e(Coin|Ring|Exp)", s.send("tap 172 322\nwait 1"));

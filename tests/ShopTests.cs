@@ -11,9 +11,9 @@ public class ShopTests
 		return s.send("screen");
 	}
 
-	private const string FISH = "415 390", DECO = "300 390", FOOD = "530 390", CASH = "70 390", SPECIAL = "645 390", CUSTOMIZE = "185 390";
+	internal const string FISH = "415 390", DECO = "300 390", FOOD = "530 390", CASH = "70 390", SPECIAL = "645 390", CUSTOMIZE = "185 390";
 	// the first and second items of a page, and a popup's buy button
-	private const string FIRST = "186 221", SECOND = "186 420", BUY = "369 483";
+	internal const string FIRST = "186 221", SECOND = "186 420", BUY = "369 483";
 
 	[Fact]
 	public void theShopsHomeAndTabsOpenAndCloseWithTheBanner()

@@ -119,13 +119,19 @@ public class SocialTests
 				s.tap("\"Guest2\" \\[s_friendname\\]");
 				s.send("wait 4\npress MenuGift\nwait 2");
 				s.tap("\"하트 10개\" \\[s_shop_item_btn\\]");
-				s.send("wait 1\ntap 300 150\ntype Hello friend\ntap 580 497\nwait 1");
+				// the popup names the gift's price, 2 rings
+				Assert.Contains("Label (285,395,100,22) \"2\" [s_nanum20WhiteML]", s.send("wait 1\nscreen"));
+				s.send("tap 300 150\ntype Hello friend\ntap 580 497\nwait 1");
 				Assert.Contains("'Guest2' 선물을", s.send("screen"));
 				s.send("tap 554 483\nwait 3");
 				JsonObject g = (JsonObject)JsonNode.Parse(p.pFirst_.serverState())["pGifts_"][0];
 				Assert.Equal("101", (string)g["itemid"]);
 				Assert.Equal("Hello friend", (string)g["message"]);
 				Assert.Equal((string)Players.account(p.pFirst_, 1)["iID_"].ToString(), (string)g["recipient"]);
+
+				// the gift's ring price is not the shop's pack: the player's 5 hearts and 10 bought at home
+				s.send("press Close\nwait 1\npress MenuHome\nwait 4\npress MenuShop\nwait 1\ntap " + ShopTests.CASH + "\nwait 2\ntap " + ShopTests.FIRST + "\nwait 1\ntap " + ShopTests.BUY + "\nwait 2");
+				Assert.Contains("\"5 +15\" [s_heart_text]", s.send("press Close\nwait 1\nscreen"));
 			}
 			p.handOver();
 			using (HostRun.Session s = Players.play(p.pSecond_))
