@@ -22,10 +22,41 @@ public class BreedingTests
 	/// From a grown fish's info window, Mate and the mating window's breed button.
 	private static string mate(HostRun.Session s)
 	{
+		mates(s);
+		s.send("tap 875 180\nwait 1");
+		return s.send("screen");
+	}
+
+	/// From a grown fish's info window, Mate: the mating window.
+	private static void mates(HostRun.Session s)
+	{
 		s.send("press MenuFishInfo\nwait 1");
 		for (int i = 0; i < 5 && !s.send("screen").Contains("view=Mate"); i++) s.send("hold " + s.below("s_smallfull", 70) + " 0\nwait 0.5");
-		s.send("press Mate\nwait 1\ntap 875 180\nwait 1");
-		return s.send("screen");
+		s.send("press Mate\nwait 1");
+	}
+
+	/// The name of the mate the mating window shows.
+	private static string shownMate(string sScreen)
+	{
+		return Regex.Match(sScreen, "Label \\(604,130,315,22\\) \"([^\"]*)\"").Groups[1].Value;
+	}
+
+	[Fact]
+	public void aDragOnTheMatesListShowsTheNextMate()
+	{
+		using (HostRun h = adults("30", "10", "600"))
+		{
+			Players.change(h, a => a["pFishes_"].AsArray().Add(System.Text.Json.Nodes.JsonNode.Parse(Players.fish("f7", "ClownWhite", "Kid", "Clown", "Clown_t_01_00", 10, "20261214115000", "20110101000000"))));
+			using (HostRun.Session s = Players.play(h))
+			{
+				mates(s);
+				string sFirst = shownMate(s.send("screen"));
+				s.send("drag 758 200 758 330 1\nwait 2");
+				string sNext = shownMate(s.send("screen"));
+				Assert.NotEqual("", sNext);
+				Assert.NotEqual(sFirst, sNext);
+			}
+		}
 	}
 
 	[Fact]
