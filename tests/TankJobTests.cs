@@ -287,6 +287,15 @@ public class FishJobTests
 			}
 			Assert.Equal("none", (string)Players.fishOf(h, "f4")["breedtankid"]);
 			Assert.Equal("tank_02", (string)Players.fishOf(h, "f4")["tankid"]);
+			// alone in that tank, it has no fish to follow: the follow window opens without errors
+			using (HostRun.Session s = Players.play(h))
+			{
+				s.send("press MenuTank\nwait 0.5\npress MenuTankChange\nwait 1");
+				string sTank = HostRun.Session.at(s.send("screen"), "\"둘째 수족관\"");
+				s.send("tap " + sTank + "\nwait 0.5\ntap " + sTank + "\nwait 4");
+				openInfo(s, "s_small", 70);
+				Assert.DoesNotContain("Exception", s.send("press Follow\nwait 1"));
+			}
 		}
 	}
 }
