@@ -5,7 +5,7 @@ using Xunit;
 public class ShopTests
 {
 	/// Opens the shop on a category of its home page (the buttons' centres) and waits for its items.
-	private static string open(HostRun.Session s, string sCategory)
+	internal static string open(HostRun.Session s, string sCategory)
 	{
 		s.send("press MenuShop\nwait 1\ntap " + sCategory + "\nwait 2");
 		return s.send("screen");

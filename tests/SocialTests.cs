@@ -130,7 +130,9 @@ public class SocialTests
 				Assert.Equal((string)Players.account(p.pFirst_, 1)["iID_"].ToString(), (string)g["recipient"]);
 
 				// the gift's ring price is not the shop's pack: the player's 5 hearts and 10 bought at home
-				s.send("press Close\nwait 1\npress MenuHome\nwait 4\npress MenuShop\nwait 1\ntap " + ShopTests.CASH + "\nwait 2\ntap " + ShopTests.FIRST + "\nwait 1\ntap " + ShopTests.BUY + "\nwait 2");
+				s.send("press Close\nwait 1\npress MenuHome\nwait 4");
+				ShopTests.open(s, ShopTests.CASH);
+				s.send("tap " + ShopTests.FIRST + "\nwait 1\ntap " + ShopTests.BUY + "\nwait 2");
 				Assert.Contains("\"5 +15\" [s_heart_text]", s.send("press Close\nwait 1\nscreen"));
 			}
 			p.handOver();
