@@ -137,10 +137,6 @@ public class FishStat : MonoBehaviour
 			bCollection = false;
 		}
 		
-		// This runs after the happy block, where bCollection is already false, so it never fires
-		// here. The inactive sound for a tap with nothing due comes from the check at the end.
-		if(bCollection == true) SFXManager.shared.play(SFXKey.eInactiveButton);
-		
 		if(pFishInfo_.fCurrSatiety_ >= pFishInfo_.pData_.fSatietyTime_)
 		{
 			print("tap");
